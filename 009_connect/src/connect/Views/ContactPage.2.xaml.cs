@@ -1,0 +1,370 @@
+namespace Connect.Views {
+    using System.Collections.Generic;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+    
+    
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ContactPage : ContentPage {
+        
+        /// <summary>
+        /// Throws KeyNotFoundException if the key is absent from application resources; casts then
+        /// fail on wrong types.
+        /// </summary>
+        private static object StaticResource(string key) {
+            return Application.Current.Resources[key];
+        }
+        
+        /// <summary>
+        /// Builds the page in code; OuterFrame, Btn_Save and MainGrid start hidden, leaving only
+        /// the looping animation visible.
+        /// </summary>
+        private void InitializeComponent() {
+            lottieanim = new Lottie.Forms.AnimationView();
+            OuterFrame = new Sharpnado.Shades.Shadows();
+            MainFrame = new Frame();
+            Img_Contact = new ImageCircle.Forms.Plugin.Abstractions.CircleImage();
+            Lbl_Name = new Label();
+            Lbl_Title = new Label();
+            Btn_Share = new Button();
+            Btn_Save = new Button();
+            MainGrid = new Grid();
+            Lbl_CompanyTitle = new Label();
+            Lbl_CompanyValue = new Label();
+            Ln_Company = new BoxView();
+            Lbl_EmailTitle = new Label();
+            Lbl_EmailValue = new Label();
+            Btn_Email = new Button();
+            Ln_Email = new BoxView();
+            Lbl_Mobile1Title = new Label();
+            Lbl_Mobile1Value = new Label();
+            Btn_Mobile1 = new Button();
+            Ln_Mobile1 = new BoxView();
+            Lbl_Mobile2title = new Label();
+            Lbl_Mobile2Value = new Label();
+            Btn_Mobile2 = new Button();
+            Ln_Mobile2 = new BoxView();
+            Lbl_AddressTitle = new Label();
+            Lbl_AddressValue = new Label();
+            Ln_Address = new BoxView();
+            Lbl_WebsiteTitle = new Label();
+            Lbl_WebsiteValue = new Label();
+            Btn_Website = new Button();
+            Ln_Website = new BoxView();
+            LV_Extras = new ListView();
+            Ln_OverView = new BoxView();
+            Lbl_OverViewTitle = new Label();
+            Lbl_OverViewValue = new Label();
+            myAds = new MarcTron.Plugin.Controls.MTAdView();
+            
+            Grid grid = new Grid();
+            StackLayout Star_stackLayout = new StackLayout();
+            StackLayout CompayStack = new StackLayout();
+            Button Btn_share = new Button();
+            Button Btn_saveContact = new Button();
+            ScrollView scroll = new ScrollView();
+            StackLayout FirstStack = new StackLayout();
+            StackLayout TheStack = new StackLayout();
+            
+            this.SetAppThemeColor(VisualElement.BackgroundColorProperty, (Color)StaticResource("BackgroundColor"), (Color)StaticResource("BackgroundColorDark"));
+            
+            lottieanim.SetValue(Lottie.Forms.AnimationView.AnimationProperty, "loading-card.json");
+            lottieanim.SetValue(Lottie.Forms.AnimationView.AutoPlayProperty, true);
+            lottieanim.SetValue(VisualElement.HeightRequestProperty, 300D);
+            lottieanim.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
+            lottieanim.SetValue(Lottie.Forms.AnimationView.RepeatModeProperty, Lottie.Forms.RepeatMode.Infinite);
+            lottieanim.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
+            lottieanim.SetValue(VisualElement.WidthRequestProperty, 300D);
+            TheStack.Children.Add(lottieanim);
+            
+            FirstStack.SetValue(Layout.IsClippedToBoundsProperty, true);
+            
+            OuterFrame.Margin = (Thickness)StaticResource("M0_-40_0_0");
+            OuterFrame.Padding = (Thickness)StaticResource("M0");
+            OuterFrame.SetValue(Sharpnado.Shades.Shadows.CornerRadiusProperty, 40);
+            OuterFrame.SetValue(VisualElement.HeightRequestProperty, 160D);
+            OuterFrame.SetValue(VisualElement.IsVisibleProperty, false);
+            OuterFrame.Shades = (IEnumerable<Sharpnado.Shades.Shade>)StaticResource("ShadowPrimary");
+            
+            MainFrame.Background = (Brush)StaticResource("grad3");
+            MainFrame.SetValue(Frame.CornerRadiusProperty, 40F);
+            
+            grid.Margin = (Thickness)StaticResource("M0_40_0_0");
+            grid.Padding = (Thickness)StaticResource("M0");
+            grid.SetValue(Grid.ColumnDefinitionsProperty, new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto,*,40"));
+            grid.SetValue(VisualElement.HeightRequestProperty, 180D);
+            grid.SetValue(Grid.RowDefinitionsProperty, new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("50,30"));
+            grid.SetValue(Grid.RowSpacingProperty, 0D);
+            grid.SetValue(View.VerticalOptionsProperty, LayoutOptions.Start);
+            
+            Img_Contact.SetValue(Grid.RowProperty, 0);
+            Img_Contact.SetValue(Grid.RowSpanProperty, 2);
+            Img_Contact.SetValue(Grid.ColumnProperty, 0);
+            Img_Contact.Margin = (Thickness)StaticResource("M0");
+            Img_Contact.SetValue(Image.AspectProperty, Aspect.AspectFill);
+            Img_Contact.SetValue(ImageCircle.Forms.Plugin.Abstractions.CircleImage.BorderColorProperty, Color.White);
+            Img_Contact.SetValue(ImageCircle.Forms.Plugin.Abstractions.CircleImage.BorderThicknessProperty, 2F);
+            Img_Contact.SetValue(VisualElement.HeightRequestProperty, 80D);
+            Img_Contact.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Start);
+            Img_Contact.SetValue(View.VerticalOptionsProperty, LayoutOptions.Start);
+            Img_Contact.SetValue(VisualElement.WidthRequestProperty, 80D);
+            TapGestureRecognizer ProfileImg_Tapped_TapGestureRecognizer = new TapGestureRecognizer();
+            ProfileImg_Tapped_TapGestureRecognizer.Tapped += new System.EventHandler(this.ProfileImg_Tapped);
+            Img_Contact.GestureRecognizers.Add(ProfileImg_Tapped_TapGestureRecognizer);
+            grid.Children.Add(Img_Contact);
+            
+            Lbl_Name.SetValue(Grid.RowProperty, 0);
+            Lbl_Name.SetValue(Grid.ColumnProperty, 1);
+            Lbl_Name.SetValue(Label.HorizontalTextAlignmentProperty, TextAlignment.Start);
+            Lbl_Name.Style = (Style)StaticResource("RenewPrice");
+            Lbl_Name.SetValue(Label.TextColorProperty, Color.White);
+            grid.Children.Add(Lbl_Name);
+            
+            Lbl_Title.SetValue(Grid.RowProperty, 1);
+            Lbl_Title.SetValue(Grid.ColumnSpanProperty, 2);
+            Lbl_Title.SetValue(Grid.ColumnProperty, 1);
+            Lbl_Title.SetValue(Label.FontSizeProperty, 16D);
+            Lbl_Title.SetValue(Label.HorizontalTextAlignmentProperty, TextAlignment.Start);
+            Lbl_Title.SetValue(Label.TextColorProperty, Color.White);
+            grid.Children.Add(Lbl_Title);
+            
+            Star_stackLayout.SetValue(Grid.RowProperty, 0);
+            Star_stackLayout.SetValue(Grid.RowSpanProperty, 2);
+            Star_stackLayout.SetValue(Grid.ColumnProperty, 2);
+            Star_stackLayout.Margin = (Thickness)StaticResource("M0");
+            Star_stackLayout.SetValue(StackLayout.OrientationProperty, StackOrientation.Vertical);
+            Star_stackLayout.SetValue(StackLayout.SpacingProperty, 12D);
+            
+            Btn_Share.Clicked += new System.EventHandler(this.Btn_Share_Click);
+            Btn_Share.Style = (Style)StaticResource("IconButton");
+            Btn_Share.SetValue(Button.TextProperty, "\uF1E0");
+            Star_stackLayout.Children.Add(Btn_Share);
+            
+            Btn_Save.Clicked += new System.EventHandler(this.Btn_Save_Clicked);
+            Btn_Save.SetValue(VisualElement.IsVisibleProperty, false);
+            Btn_Save.Style = (Style)StaticResource("IconButton");
+            Btn_Save.SetValue(Button.TextProperty, "\uF0C7");
+            Star_stackLayout.Children.Add(Btn_Save);
+            grid.Children.Add(Star_stackLayout);
+            
+            MainFrame.SetValue(ContentView.ContentProperty, grid);
+            OuterFrame.SetValue(ContentView.ContentProperty, MainFrame);
+            FirstStack.Children.Add(OuterFrame);
+            
+            MainGrid.SetValue(Grid.ColumnDefinitionsProperty, new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("*, Auto"));
+            MainGrid.SetValue(VisualElement.IsVisibleProperty, false);
+            MainGrid.SetValue(Grid.RowDefinitionsProperty, new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString(" Auto, Auto, Auto, 2, Auto, Auto, 2, Auto, Auto, 2, Auto, Auto, 2, Auto, Auto, 2, Auto, Auto, 2, Auto, 2, Auto, Auto"));
+            MainGrid.SetValue(Grid.RowSpacingProperty, 2D);
+            
+            CompayStack.SetValue(Grid.RowProperty, 0);
+            CompayStack.SetValue(Grid.ColumnProperty, 0);
+            CompayStack.SetValue(Grid.ColumnSpanProperty, 2);
+            CompayStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
+            Btn_share.Style = (Style)StaticResource("ProfileItemButton");
+            Btn_share.SetValue(Button.TextProperty, Connect.Resources.AppResources.share);
+            CompayStack.Children.Add(Btn_share);
+            Btn_saveContact.Style = (Style)StaticResource("ProfileItemButton");
+            Btn_saveContact.SetValue(Button.TextProperty, Connect.Resources.AppResources.savecontact);
+            CompayStack.Children.Add(Btn_saveContact);
+            MainGrid.Children.Add(CompayStack);
+            
+            Lbl_CompanyTitle.SetValue(Grid.RowProperty, 1);
+            Lbl_CompanyTitle.SetValue(Grid.ColumnProperty, 0);
+            Lbl_CompanyTitle.Style = (Style)StaticResource("ProfileItemTitle");
+            Lbl_CompanyTitle.SetValue(Label.TextProperty, Connect.Resources.AppResources.companyname);
+            MainGrid.Children.Add(Lbl_CompanyTitle);
+            
+            Lbl_CompanyValue.SetValue(Grid.RowProperty, 2);
+            Lbl_CompanyValue.SetValue(Grid.ColumnProperty, 0);
+            Lbl_CompanyValue.Style = (Style)StaticResource("ProfileItemValue");
+            MainGrid.Children.Add(Lbl_CompanyValue);
+            
+            Ln_Company.SetValue(Grid.RowProperty, 3);
+            Ln_Company.SetValue(Grid.ColumnProperty, 0);
+            Ln_Company.SetValue(Grid.ColumnSpanProperty, 2);
+            Ln_Company.Style = (Style)StaticResource("ProfileItemLine");
+            MainGrid.Children.Add(Ln_Company);
+            
+            Lbl_EmailTitle.SetValue(Grid.RowProperty, 4);
+            Lbl_EmailTitle.SetValue(Grid.ColumnProperty, 0);
+            Lbl_EmailTitle.Style = (Style)StaticResource("ProfileItemTitle");
+            Lbl_EmailTitle.SetValue(Label.TextProperty, Connect.Resources.AppResources.emailplaceholder);
+            MainGrid.Children.Add(Lbl_EmailTitle);
+            
+            Lbl_EmailValue.SetValue(Grid.RowProperty, 5);
+            Lbl_EmailValue.SetValue(Grid.ColumnProperty, 0);
+            Lbl_EmailValue.Style = (Style)StaticResource("ProfileItemValue");
+            MainGrid.Children.Add(Lbl_EmailValue);
+            
+            Btn_Email.SetValue(Grid.RowProperty, 4);
+            Btn_Email.SetValue(Grid.RowSpanProperty, 2);
+            Btn_Email.SetValue(Grid.ColumnProperty, 1);
+            Btn_Email.Clicked += new System.EventHandler(this.Btn_Email_Clicked);
+            Btn_Email.Style = (Style)StaticResource("ProfileItemButton");
+            Btn_Email.SetValue(Button.TextProperty, Connect.Resources.AppResources.emailplaceholder);
+            MainGrid.Children.Add(Btn_Email);
+            
+            Ln_Email.SetValue(Grid.RowProperty, 6);
+            Ln_Email.SetValue(Grid.ColumnProperty, 0);
+            Ln_Email.SetValue(Grid.ColumnSpanProperty, 2);
+            Ln_Email.Style = (Style)StaticResource("ProfileItemLine");
+            MainGrid.Children.Add(Ln_Email);
+            
+            Lbl_Mobile1Title.SetValue(Grid.RowProperty, 7);
+            Lbl_Mobile1Title.SetValue(Grid.ColumnProperty, 0);
+            Lbl_Mobile1Title.Style = (Style)StaticResource("ProfileItemTitle");
+            Lbl_Mobile1Title.SetValue(Label.TextProperty, Connect.Resources.AppResources.mobile1);
+            MainGrid.Children.Add(Lbl_Mobile1Title);
+            
+            Lbl_Mobile1Value.SetValue(Grid.RowProperty, 8);
+            Lbl_Mobile1Value.SetValue(Grid.ColumnProperty, 0);
+            Lbl_Mobile1Value.Style = (Style)StaticResource("ProfileItemValue");
+            MainGrid.Children.Add(Lbl_Mobile1Value);
+            
+            Btn_Mobile1.SetValue(Grid.RowProperty, 7);
+            Btn_Mobile1.SetValue(Grid.RowSpanProperty, 2);
+            Btn_Mobile1.SetValue(Grid.ColumnProperty, 1);
+            Btn_Mobile1.Clicked += new System.EventHandler(this.Btn_Mobile1_Clicked);
+            Btn_Mobile1.Style = (Style)StaticResource("ProfileItemButton");
+            Btn_Mobile1.SetValue(Button.TextProperty, Connect.Resources.AppResources.call);
+            MainGrid.Children.Add(Btn_Mobile1);
+            
+            Ln_Mobile1.SetValue(Grid.RowProperty, 9);
+            Ln_Mobile1.SetValue(Grid.ColumnProperty, 0);
+            Ln_Mobile1.SetValue(Grid.ColumnSpanProperty, 2);
+            Ln_Mobile1.Style = (Style)StaticResource("ProfileItemLine");
+            MainGrid.Children.Add(Ln_Mobile1);
+            
+            Lbl_Mobile2title.SetValue(Grid.RowProperty, 10);
+            Lbl_Mobile2title.SetValue(Grid.ColumnProperty, 0);
+            Lbl_Mobile2title.Style = (Style)StaticResource("ProfileItemTitle");
+            Lbl_Mobile2title.SetValue(Label.TextProperty, Connect.Resources.AppResources.mobile2);
+            MainGrid.Children.Add(Lbl_Mobile2title);
+            
+            Lbl_Mobile2Value.SetValue(Grid.RowProperty, 11);
+            Lbl_Mobile2Value.SetValue(Grid.ColumnProperty, 0);
+            Lbl_Mobile2Value.Style = (Style)StaticResource("ProfileItemValue");
+            MainGrid.Children.Add(Lbl_Mobile2Value);
+            
+            Btn_Mobile2.SetValue(Grid.RowProperty, 10);
+            Btn_Mobile2.SetValue(Grid.RowSpanProperty, 2);
+            Btn_Mobile2.SetValue(Grid.ColumnProperty, 1);
+            Btn_Mobile2.Clicked += new System.EventHandler(this.Btn_Mobile2_Clicked);
+            Btn_Mobile2.Style = (Style)StaticResource("ProfileItemButton");
+            Btn_Mobile2.SetValue(Button.TextProperty, Connect.Resources.AppResources.call);
+            MainGrid.Children.Add(Btn_Mobile2);
+            
+            Ln_Mobile2.SetValue(Grid.RowProperty, 12);
+            Ln_Mobile2.SetValue(Grid.ColumnProperty, 0);
+            Ln_Mobile2.SetValue(Grid.ColumnSpanProperty, 2);
+            Ln_Mobile2.Style = (Style)StaticResource("ProfileItemLine");
+            MainGrid.Children.Add(Ln_Mobile2);
+            
+            Lbl_AddressTitle.SetValue(Grid.RowProperty, 13);
+            Lbl_AddressTitle.SetValue(Grid.ColumnProperty, 0);
+            Lbl_AddressTitle.Style = (Style)StaticResource("ProfileItemTitle");
+            Lbl_AddressTitle.SetValue(Label.TextProperty, Connect.Resources.AppResources.address);
+            MainGrid.Children.Add(Lbl_AddressTitle);
+            
+            Lbl_AddressValue.SetValue(Grid.RowProperty, 14);
+            Lbl_AddressValue.SetValue(Grid.ColumnProperty, 0);
+            Lbl_AddressValue.SetValue(Grid.ColumnSpanProperty, 2);
+            Lbl_AddressValue.Style = (Style)StaticResource("ProfileItemValue");
+            MainGrid.Children.Add(Lbl_AddressValue);
+            
+            Ln_Address.SetValue(Grid.RowProperty, 15);
+            Ln_Address.SetValue(Grid.ColumnProperty, 0);
+            Ln_Address.SetValue(Grid.ColumnSpanProperty, 2);
+            Ln_Address.Style = (Style)StaticResource("ProfileItemLine");
+            MainGrid.Children.Add(Ln_Address);
+            
+            Lbl_WebsiteTitle.SetValue(Grid.RowProperty, 16);
+            Lbl_WebsiteTitle.SetValue(Grid.ColumnProperty, 0);
+            Lbl_WebsiteTitle.Style = (Style)StaticResource("ProfileItemTitle");
+            Lbl_WebsiteTitle.SetValue(Label.TextProperty, Connect.Resources.AppResources.website);
+            MainGrid.Children.Add(Lbl_WebsiteTitle);
+            
+            Lbl_WebsiteValue.SetValue(Grid.RowProperty, 17);
+            Lbl_WebsiteValue.SetValue(Grid.ColumnProperty, 0);
+            Lbl_WebsiteValue.Style = (Style)StaticResource("ProfileItemValue");
+            MainGrid.Children.Add(Lbl_WebsiteValue);
+            
+            Btn_Website.SetValue(Grid.RowProperty, 16);
+            Btn_Website.SetValue(Grid.RowSpanProperty, 2);
+            Btn_Website.SetValue(Grid.ColumnProperty, 1);
+            Btn_Website.Clicked += new System.EventHandler(this.Btn_Website_Clicked);
+            Btn_Website.Style = (Style)StaticResource("ProfileItemButton");
+            Btn_Website.SetValue(Button.TextProperty, Connect.Resources.AppResources.visit);
+            MainGrid.Children.Add(Btn_Website);
+            
+            Ln_Website.SetValue(Grid.RowProperty, 18);
+            Ln_Website.SetValue(Grid.ColumnProperty, 0);
+            Ln_Website.SetValue(Grid.ColumnSpanProperty, 2);
+            Ln_Website.Style = (Style)StaticResource("ProfileItemLine");
+            MainGrid.Children.Add(Ln_Website);
+            
+            LV_Extras.SetValue(Grid.RowProperty, 19);
+            LV_Extras.SetValue(Grid.ColumnProperty, 0);
+            LV_Extras.SetValue(Grid.ColumnSpanProperty, 2);
+            LV_Extras.SetValue(VisualElement.BackgroundColorProperty, Color.Transparent);
+            LV_Extras.SetValue(ListView.HasUnevenRowsProperty, true);
+            LV_Extras.ItemSelected += new System.EventHandler<SelectedItemChangedEventArgs>(this.LV_Extras_ItemSelected);
+            LV_Extras.SetValue(ListView.SeparatorVisibilityProperty, SeparatorVisibility.None);
+            DataTemplate LV_Extras___DataTemplate = new DataTemplate();
+            ContactPage.LV_Extras___DataTemplateXaml LV_Extras___DataTemplateLoader = new ContactPage.LV_Extras___DataTemplateXaml();
+            LV_Extras___DataTemplateLoader.parentValues = new object[] {
+                    LV_Extras___DataTemplate,
+                    LV_Extras,
+                    MainGrid,
+                    scroll,
+                    FirstStack,
+                    TheStack,
+                    this};
+            LV_Extras___DataTemplateLoader.root = this;
+            ((Xamarin.Forms.Internals.IDataTemplate)LV_Extras___DataTemplate).LoadTemplate = new System.Func<object>(LV_Extras___DataTemplateLoader.LoadDataTemplate);
+            LV_Extras.SetValue(ItemsView<Cell>.ItemTemplateProperty, LV_Extras___DataTemplate);
+            MainGrid.Children.Add(LV_Extras);
+            
+            Ln_OverView.SetValue(Grid.RowProperty, 20);
+            Ln_OverView.SetValue(Grid.ColumnProperty, 0);
+            Ln_OverView.SetValue(Grid.ColumnSpanProperty, 2);
+            Ln_OverView.Style = (Style)StaticResource("ProfileItemLine");
+            MainGrid.Children.Add(Ln_OverView);
+            
+            Lbl_OverViewTitle.SetValue(Grid.RowProperty, 21);
+            Lbl_OverViewTitle.SetValue(Grid.ColumnProperty, 0);
+            Lbl_OverViewTitle.SetValue(Grid.ColumnSpanProperty, 2);
+            Lbl_OverViewTitle.Style = (Style)StaticResource("ProfileItemTitle");
+            Lbl_OverViewTitle.SetValue(Label.TextProperty, Connect.Resources.AppResources.overview);
+            MainGrid.Children.Add(Lbl_OverViewTitle);
+            
+            Lbl_OverViewValue.SetValue(Grid.RowProperty, 22);
+            Lbl_OverViewValue.SetValue(Grid.ColumnProperty, 0);
+            Lbl_OverViewValue.SetValue(Grid.ColumnSpanProperty, 2);
+            Lbl_OverViewValue.SetValue(VisualElement.HeightRequestProperty, 180D);
+            Lbl_OverViewValue.SetValue(Label.LineBreakModeProperty, LineBreakMode.WordWrap);
+            Lbl_OverViewValue.Style = (Style)StaticResource("ProfileItemValue");
+            MainGrid.Children.Add(Lbl_OverViewValue);
+            
+            scroll.Content = MainGrid;
+            FirstStack.Children.Add(scroll);
+            TheStack.Children.Add(FirstStack);
+            
+            myAds.SetValue(VisualElement.HeightRequestProperty, 50D);
+            myAds.SetValue(View.VerticalOptionsProperty, LayoutOptions.EndAndExpand);
+            string adsId = null;
+            switch (Device.RuntimePlatform) {
+                case Device.Android:
+                    adsId = "YOUR_ANDROID_AD_UNIT_ID";
+                    break;
+                case Device.iOS:
+                    adsId = "YOUR_IOS_AD_UNIT_ID";
+                    break;
+            }
+            myAds.SetValue(MarcTron.Plugin.Controls.MTAdView.AdsIdProperty, adsId);
+            TheStack.Children.Add(myAds);
+            
+            this.SetValue(ContentPage.ContentProperty, TheStack);
+        }
+    }
+}

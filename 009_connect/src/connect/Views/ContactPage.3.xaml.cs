@@ -1,0 +1,197 @@
+using System;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Connect.Models;
+using ZXing.Net.Mobile.Forms;
+using ImageCircle.Forms.Plugin;
+using Connect.ViewModels;
+using System.Net.Http;
+
+namespace Connect.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+
+    public partial class ContactPage : ContentPage
+    {
+        public ContactPage()
+        {
+            InitializeComponent();
+            // Set before BindingContext so the Extras list already has a template when its items
+            // arrive through binding.
+            LV_Extras.ItemTemplate = CreateExtrasTemplate();
+            this.BindingContext = Global.contactViewModel;
+
+            var TapGestureRecognizer = new TapGestureRecognizer();
+            TapGestureRecognizer.Tapped += OpenShapeImage;
+            StartIconAnimation();
+        }
+
+        private DataTemplate CreateExtrasTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                // Styles are resolved when each cell is built, so a missing key leaves the label
+                // with default styling.
+                var titleLabel = new Label { IsVisible = true, Style = FindStyle("ProfileItemTitle") };
+                titleLabel.SetBinding(Label.TextProperty, "Title");
+
+                var valueLabel = new Label { IsVisible = true, Style = FindStyle("ProfileItemValue") };
+                valueLabel.SetBinding(Label.TextProperty, "Value");
+
+                var line = new BoxView { IsVisible = true, Style = FindStyle("ProfileItemLine") };
+
+                // Fixed 90-unit height per row holds a title, a value and a divider line.
+                var layout = new StackLayout { HeightRequest = 90, IsVisible = true };
+                layout.Children.Add(titleLabel);
+                layout.Children.Add(valueLabel);
+                layout.Children.Add(line);
+
+                return new ViewCell { View = layout };
+            });
+        }
+
+        /// <summary>
+        /// Looks in the page's resources first, then the application's, so a page-level style
+        /// overrides an app-wide one. Returns null when neither holds the key or the value is not a
+        /// Style.
+        /// </summary>
+        private Style FindStyle(string key)
+        {
+            object value;
+            if (Resources != null && Resources.TryGetValue(key, out value))
+            {
+                return value as Style;
+            }
+            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
+            {
+                return value as Style;
+            }
+            return null;
+        }
+
+        void StartIconAnimation()
+        {
+            // Fires every 8 seconds for as long as the callback returns true; the first argument
+            // is passed as true and its meaning is not shown here.
+            new MainThreadTimer(true, TimeSpan.FromSeconds(8f), () =>
+            {
+                // The animation call is marshalled onto the main thread because it touches a view.
+                MainThread.BeginInvokeOnMainThread(() =>
+                {
+                    lottieanim.PlayAndHide(2000);
+                }
+
+                );
+                // Returning true keeps the timer repeating, so the animation loops for the page's
+                // lifetime.
+                return true;
+            });
+        }
+
+        private async void OpenShapeImage(object sender, EventArgs e)
+        {
+            try
+            {
+                if (this.Img_Contact.Source != null)
+                {
+                    // Only a file-backed image is expected; any other source type throws on this
+                    // cast and the catch below ignores it.
+                    FileImageSource s = (FileImageSource)Img_Contact.Source;
+                    string imageFile = s.File;
+                    NavigateToImageAsync(imageFile);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private async void NavigateToImageAsync(string imageUrl)
+        {
+            Popup_Image popup = new Popup_Image(imageUrl);
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(popup);
+            // Enabled only after the push completes, so the popup is on screen first.
+            popup.Enable();
+
+        }
+
+
+        async void Log_Out()
+        {
+            Global.profileViewModel.SetLogOut();
+        }
+
+
+
+        private void ContactViewAgenda(object sender, EventArgs e)
+        {
+            Global.MainscreenPage.ContactViewAgenda();
+        }
+
+        private void ContactViewWebsite(object sender, EventArgs e)
+        {
+            Global.MainscreenPage.ContactViewWebsite();
+        }
+
+        private void ShareContact(object sender, EventArgs e)
+        {
+            // Regular_User of 1 takes a separate share path.
+            if (Global.contactViewModel.Contact.Regular_User == 1)
+            {
+                Global.MainscreenPage.ShareContactRegularUser();
+            }
+            else
+            {
+                Global.MainscreenPage.ShareContact();
+            }
+        }
+
+        private void RemoveContact(object sender, EventArgs e)
+        {
+            Global.profileViewModel.DoRemoveContact();
+        }
+
+        private void SaveContact(object sender, EventArgs e)
+        {
+            // The regular-user add path is used only when the contact is not already one of the
+            // user's contacts (MyContact == 0).
+            if (Global.contactViewModel.Contact.Regular_User == 1 && Global.contactViewModel.Contact.MyContact == 0)
+            {
+                Global.MainscreenPage.AddContactRegularUser();
+            }
+            else
+            {
+
+                Global.MainscreenPage.SaveContact();
+            }
+        }
+
+        private void CallMobile1(object sender, EventArgs e)
+        {
+            Global.contactViewModel.DoCallMobile1();
+        }
+
+        private void CallMobile2(object sender, EventArgs e)
+        {
+            Global.contactViewModel.DoCallMobile2();
+        }
+
+        private void EmailContact(object sender, EventArgs e)
+        {
+            Global.contactViewModel.DoEmailContact();
+        }
+
+        private void WebsiteContact(object sender, EventArgs e)
+        {
+            Global.contactViewModel.DoWebsiteContact();
+        }
+
+        private void LocationContact(object sender, EventArgs e)
+        {
+            Global.contactViewModel.DoLocationContact();
+        }
+
+    }
+
+}

@@ -1,0 +1,137 @@
+using Connect.Helpers;
+using Connect.Models;
+using Newtonsoft.Json;
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Connect.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SignIn : ContentPage
+    {
+        AdsClass AdsClass = new AdsClass();
+        public SignIn()
+        {
+            InitializeComponent();
+
+            var adInfo = AdsClass.GetAdId();
+            if (adInfo.ShowAd)
+            {
+                myAds.AdsId = adInfo.AdId;
+            }
+            else
+            {
+                myAds.IsVisible = false;
+            }
+
+            TB_Email.Text = Settings.Email;
+            TB_password.Text = Settings.Password;
+        }
+
+        private async void BtnSignIn_Clicked(object sender, EventArgs e)
+        {
+            activityind.IsRunning = true;
+            if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+            {
+                if ((!string.IsNullOrEmpty(TB_Email.Text))
+                    && (!string.IsNullOrEmpty(TB_password.Text)))
+                {
+                    await LoginAsync(TB_Email.Text, TB_password.Text);
+                }
+                else
+                {
+                    await DisplayAlert(Resources.AppResources.fillform, Resources.AppResources.fillformmsg, Resources.AppResources.ok);
+                }
+
+            }
+            else
+            {
+                await DisplayAlert(Resources.AppResources.nointernetconnection, Resources.AppResources.pleaseconnecttry, Resources.AppResources.ok);
+            }
+            activityind.IsRunning = false;
+        }
+
+        private async void BtnSignup_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new SignUp());
+        }
+
+        private async void BtnForgotPass_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new ForgotPassword());
+        }
+
+        public async Task LoginAsync(string email, string password)
+        {
+
+            HttpClient client = new HttpClient();
+            LoginModel login = new LoginModel()
+            {
+                Email = email,
+                Password = password,
+                Platform = DeviceInfo.Platform.ToString(),
+                DeviceName = DeviceInfo.Name,
+                OSVersion = DeviceInfo.VersionString
+            };
+
+            var json = JsonConvert.SerializeObject(login);
+            HttpContent c = new StringContent(json);
+            c.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+
+            string url = Settings.WebsiteUrl + "user/login";
+            
+            HttpResponseMessage response = await client.PutAsync(url, c);
+            string outputmsg = await response.Content.ReadAsStringAsync();
+
+            var output = JsonConvert.DeserializeObject<LoginReplyModel>(outputmsg);
+
+            if (response.StatusCode == HttpStatusCode.OK)
+            {
+                if (output.IsLogged)
+                {
+                    // STORE USER INFO
+                    Settings.Email = email;
+                    Settings.Password = password;
+                    Settings.UserID = output.UserId;
+                    Settings.FirstName = output.FirstName;
+                    Settings.LastName = output.LastName;
+                    Settings.RefKey = output.Ref_Key;
+                    Settings.SubscriptionEndDate = output.SubscriptionEndDate;
+                    Settings.Language = output.Language;
+                    Settings.IsCompanyAccount = output.IsCompanyAccount;
+                    Settings.IsEditsAllowed = output.IsEditsAllowed;
+                    Settings.IsAddCardAllowed = output.IsAddCardAllowed;
+                    Settings.IsDelConnAllowed = output.IsDelConnAllowed;
+                    Settings.MailVerified = output.MailVerified;
+
+                    Settings.ConnectionCredits = Settings.ConnectionCredits + 1;
+
+                    Application.Current.MainPage = new AppShell();
+
+                }
+                else if (!output.IsRegistered)
+                {
+                    if (await DisplayAlert(Resources.AppResources.accountnotregistered, Resources.AppResources.createnewaccount, Resources.AppResources.create, Resources.AppResources.cancel))
+                    {
+                        await Navigation.PushAsync(new SignUp());
+                    }
+                }
+                else
+                {
+                    await DisplayAlert(Resources.AppResources.notloggedin, Resources.AppResources.notloggedmsg, Resources.AppResources.ok);
+                }
+            }
+            else
+            {
+                await DisplayAlert(Resources.AppResources.notloggedin, Resources.AppResources.notloggedmsg, Resources.AppResources.ok);
+            }
+        }
+
+    }
+}
