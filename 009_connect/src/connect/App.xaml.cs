@@ -12,7 +12,6 @@ namespace Connect
 {
     public partial class App : Application
     {
-        public static string DBLocation;
         /// <summary>
         /// Start-up routing: no saved language opens the language picker; otherwise the culture is
         /// applied, then onboarding, sign-in or the shell is chosen from the saved flags.
@@ -64,6 +63,8 @@ namespace Connect
         /// </summary>
         public App(string databaselocation)
         {
+            // Stored before any page is built, since page constructors open the database.
+            DBLocation = databaselocation;
             InitializeComponent();
             // Here the theme is set before Sharpnado is initialized, the reverse of the other
             // constructor.
@@ -85,9 +86,6 @@ namespace Connect
                     MainPage = new NavigationPage(new OnBoarding());
 
             }
-            // Stored only after MainPage is assigned, so page constructors run while DBLocation
-            // may not be set yet.
-            DBLocation = databaselocation;
             CrossFirebasePushNotification.Current.OnTokenRefresh += Current_OnTokenRefresh;
             CrossFirebasePushNotification.Current.OnNotificationOpened += Current_OnNotificationOpened;
         }

@@ -10,7 +10,7 @@ namespace Connect.Helpers
     /// of your client applications. All settings are laid out the same exact way with getters
     /// and setters. 
     /// </summary>
-    internal static class Settings
+    public static partial class Settings
     {
         #region Setting Constants
 
@@ -19,19 +19,6 @@ namespace Connect.Helpers
 
         #endregion
 
-
-        /// <summary>
-        /// Every setting goes through the plugin's current platform store, so values outlive app
-        /// restarts. Each key string below is the stored name, and renaming one leaves the earlier
-        /// value unread.
-        /// </summary>
-        private static ISettings AppSettings
-        {
-            get
-            {
-                return CrossSettings.Current;
-            }
-        }
 
         #region Setting Properties
         public static string GeneralSettings
@@ -47,18 +34,6 @@ namespace Connect.Helpers
             }
         }
 
-        /// <summary>
-        /// This property checks whether Onboarding Pages Shown Or Not.
-        /// </summary>
-        public static bool OnBoardingShown
-        {
-
-            // False until set, so a fresh install reads as onboarding not yet shown.
-            get { return AppSettings.GetValueOrDefault("OnBoardingShown", false); }
-
-            set { AppSettings.AddOrUpdateValue("OnBoardingShown", value); }
-        }
-
         public static string PreferredConnView
         {
             // "List" is the view returned until another value is stored.
@@ -70,6 +45,12 @@ namespace Connect.Helpers
         {
             get { return AppSettings.GetValueOrDefault("WebsiteUrl", "https://appserver.example/api/"); }
             set { AppSettings.AddOrUpdateValue("WebsiteUrl", value); }
+        }
+
+        public static string ResetPasswordUrl
+        {
+            get { return AppSettings.GetValueOrDefault("ResetPasswordUrl", "https://service.example/api/"); }
+            set { AppSettings.AddOrUpdateValue("ResetPasswordUrl", value); }
         }
 
         public static string AppTheme
@@ -85,47 +66,16 @@ namespace Connect.Helpers
             set { AppSettings.AddOrUpdateValue("AppThemeSelected", value); }
         }
 
-        public static string FirstName
-        {
-            get { return AppSettings.GetValueOrDefault("FirstName", ""); }
-            set { AppSettings.AddOrUpdateValue("FirstName", value); }
-        }
-
-        public static string LastName
-        {
-            get { return AppSettings.GetValueOrDefault("LastName", ""); }
-            set { AppSettings.AddOrUpdateValue("LastName", value); }
-        }
-
-        public static string Email
-        {
-            get { return AppSettings.GetValueOrDefault("Email", ""); }
-            set { AppSettings.AddOrUpdateValue("Email", value); }
-        }
-
         public static string Password
         {
             get { return AppSettings.GetValueOrDefault("Password", ""); }
             set { AppSettings.AddOrUpdateValue("Password", value); }
         }
 
-        public static int UserID
-        {
-            // Zero comes back while no user ID has been stored.
-            get { return AppSettings.GetValueOrDefault("UserID", 0); }
-            set { AppSettings.AddOrUpdateValue("UserID", value); }
-        }
-
         public static string RefKey
         {
             get { return AppSettings.GetValueOrDefault("RefKey", ""); }
             set { AppSettings.AddOrUpdateValue("RefKey", value); }
-        }
-
-        public static string Language
-        {
-            get { return AppSettings.GetValueOrDefault("Language", ""); }
-            set { AppSettings.AddOrUpdateValue("Language", value); }
         }
 
         public static string Mobile
@@ -215,9 +165,9 @@ namespace Connect.Helpers
         public static bool ReadContactsSaved
         {
 
-            get { return AppSettings.GetValueOrDefault("ReadContacts", false); }
+            get { return AppSettings.GetValueOrDefault("ReadContactsSaved", false); }
 
-            set { AppSettings.AddOrUpdateValue("ReadContacts", value); }
+            set { AppSettings.AddOrUpdateValue("ReadContactsSaved", value); }
         }
 
         public static bool ContactsNeverAsk

@@ -10,7 +10,7 @@ namespace Connect.Helpers
     /// Static facade over the platform key-value store; every property reads or writes it directly,
     /// so there is no in-memory cache and each get sees the latest stored value.
     /// </summary>
-    public static class Settings
+    public static partial class Settings
     {
         /// <summary>
         /// Resolved on every access rather than captured once, so the store is only touched when a

@@ -4,9 +4,75 @@ namespace Connect.Views {
     using Xamarin.Forms.Xaml;
     
     
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactPage : ContentPage {
         
+        private Lottie.Forms.AnimationView lottieanim;
+        private Sharpnado.Shades.Shadows OuterFrame;
+        private Frame MainFrame;
+        private ImageCircle.Forms.Plugin.Abstractions.CircleImage Img_Contact;
+        private Label Lbl_Name, Lbl_Title, Lbl_CompanyTitle, Lbl_CompanyValue, Lbl_EmailTitle, Lbl_EmailValue, Lbl_Mobile1Title, Lbl_Mobile1Value,
+            Lbl_Mobile2title, Lbl_Mobile2Value, Lbl_AddressTitle, Lbl_AddressValue, Lbl_WebsiteTitle, Lbl_WebsiteValue, Lbl_OverViewTitle, Lbl_OverViewValue;
+        private Button Btn_Share, Btn_Save, Btn_Email, Btn_Mobile1, Btn_Mobile2, Btn_Website;
+        private Grid MainGrid;
+        private BoxView Ln_Company, Ln_Email, Ln_Mobile1, Ln_Mobile2, Ln_Address, Ln_Website, Ln_OverView;
+        private ListView LV_Extras;
+        private MarcTron.Plugin.Controls.MTAdView myAds;
+
+        /// <summary>
+        /// Builds one extras row for LV_Extras from the row template below.
+        /// </summary>
+        private sealed class LV_Extras___DataTemplateXaml {
+            public object[] parentValues;
+            public ContactPage root;
+
+            public object LoadDataTemplate() {
+                return root.CreateExtrasTemplate().CreateContent();
+            }
+        }
+
+        private DataTemplate CreateExtrasTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                // Styles are resolved when each cell is built, so a missing key leaves the label
+                // with default styling.
+                var titleLabel = new Label { IsVisible = true, Style = FindStyle("ProfileItemTitle") };
+                titleLabel.SetBinding(Label.TextProperty, "Title");
+
+                var valueLabel = new Label { IsVisible = true, Style = FindStyle("ProfileItemValue") };
+                valueLabel.SetBinding(Label.TextProperty, "Value");
+
+                var line = new BoxView { IsVisible = true, Style = FindStyle("ProfileItemLine") };
+
+                // Fixed 90-unit height per row holds a title, a value and a divider line.
+                var layout = new StackLayout { HeightRequest = 90, IsVisible = true };
+                layout.Children.Add(titleLabel);
+                layout.Children.Add(valueLabel);
+                layout.Children.Add(line);
+
+                return new ViewCell { View = layout };
+            });
+        }
+
+        /// <summary>
+        /// Looks in the page's resources first, then the application's, so a page-level style
+        /// overrides an app-wide one. Returns null when neither holds the key or the value is not a
+        /// Style.
+        /// </summary>
+        private Style FindStyle(string key)
+        {
+            object value;
+            if (Resources != null && Resources.TryGetValue(key, out value))
+            {
+                return value as Style;
+            }
+            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
+            {
+                return value as Style;
+            }
+            return null;
+        }
+
         /// <summary>
         /// Throws KeyNotFoundException if the key is absent from application resources; casts then
         /// fail on wrong types.
@@ -77,7 +143,7 @@ namespace Connect.Views {
             lottieanim.SetValue(VisualElement.WidthRequestProperty, 300D);
             TheStack.Children.Add(lottieanim);
             
-            FirstStack.SetValue(Layout.IsClippedToBoundsProperty, true);
+            FirstStack.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             
             OuterFrame.Margin = (Thickness)StaticResource("M0_-40_0_0");
             OuterFrame.Padding = (Thickness)StaticResource("M0");

@@ -27,49 +27,6 @@ namespace Connect.Views
             StartIconAnimation();
         }
 
-        private DataTemplate CreateExtrasTemplate()
-        {
-            return new DataTemplate(() =>
-            {
-                // Styles are resolved when each cell is built, so a missing key leaves the label
-                // with default styling.
-                var titleLabel = new Label { IsVisible = true, Style = FindStyle("ProfileItemTitle") };
-                titleLabel.SetBinding(Label.TextProperty, "Title");
-
-                var valueLabel = new Label { IsVisible = true, Style = FindStyle("ProfileItemValue") };
-                valueLabel.SetBinding(Label.TextProperty, "Value");
-
-                var line = new BoxView { IsVisible = true, Style = FindStyle("ProfileItemLine") };
-
-                // Fixed 90-unit height per row holds a title, a value and a divider line.
-                var layout = new StackLayout { HeightRequest = 90, IsVisible = true };
-                layout.Children.Add(titleLabel);
-                layout.Children.Add(valueLabel);
-                layout.Children.Add(line);
-
-                return new ViewCell { View = layout };
-            });
-        }
-
-        /// <summary>
-        /// Looks in the page's resources first, then the application's, so a page-level style
-        /// overrides an app-wide one. Returns null when neither holds the key or the value is not a
-        /// Style.
-        /// </summary>
-        private Style FindStyle(string key)
-        {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value))
-            {
-                return value as Style;
-            }
-            if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-            {
-                return value as Style;
-            }
-            return null;
-        }
-
         void StartIconAnimation()
         {
             // Fires every 8 seconds for as long as the callback returns true; the first argument

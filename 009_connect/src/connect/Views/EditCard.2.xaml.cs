@@ -1,12 +1,9 @@
-using Connect.Airtable;
-using Connect.Data;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml; using Connect.Resources; using System.Globalization;
 
 namespace Connect.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditCard : ContentPage
     {
         public EditCard()

@@ -56,7 +56,7 @@ namespace Connect.Views
                 // XAML sets it.
                 if (Settings.IsAddCardAllowed == true)
                 {
-                    Title = Resources.AppResources.addcard;
+                    Title = Connect.Resources.AppResources.addcard;
                     MainStack.IsVisible = true;
                     lottieanim.IsVisible = false;
                     Img.IsVisible = false;
@@ -70,20 +70,20 @@ namespace Connect.Views
                 }
                 else
                 {
-                    await DisplayAlert(Resources.AppResources.editsnotallowed, Resources.AppResources.admindisabledadds, Resources.AppResources.ok);
+                    await DisplayAlert(Connect.Resources.AppResources.editsnotallowed, Connect.Resources.AppResources.admindisabledadds, Connect.Resources.AppResources.ok);
                 }
             }
             else
             {
                 if (Settings.IsEditsAllowed == true)
                 {
-                    Title = Resources.AppResources.editcard;
+                    Title = Connect.Resources.AppResources.editcard;
                     await GetContactData();
 
                 }
                 else
                 {
-                    await DisplayAlert(Resources.AppResources.editsnotallowed, Resources.AppResources.admindisablededits, Resources.AppResources.ok);
+                    await DisplayAlert(Connect.Resources.AppResources.editsnotallowed, Connect.Resources.AppResources.admindisablededits, Connect.Resources.AppResources.ok);
                 }
             }
         }
@@ -144,12 +144,12 @@ namespace Connect.Views
                 }
                 catch
                 {
-                    await DisplayAlert(Resources.AppResources.erroroccured, Resources.AppResources.errorloadingdata, Resources.AppResources.ok);
+                    await DisplayAlert(Connect.Resources.AppResources.erroroccured, Connect.Resources.AppResources.errorloadingdata, Connect.Resources.AppResources.ok);
                 }
             }
             else
             {
-                await DisplayAlert(Resources.AppResources.nointernetconnection, Resources.AppResources.pleaseconnecttry, Resources.AppResources.ok);
+                await DisplayAlert(Connect.Resources.AppResources.nointernetconnection, Connect.Resources.AppResources.pleaseconnecttry, Connect.Resources.AppResources.ok);
             }
             lottieanim.IsVisible = false;
         }
@@ -213,7 +213,7 @@ namespace Connect.Views
             }
             else
             {
-                await DisplayAlert(Resources.AppResources.notsaved, Resources.AppResources.errorsavingdata, Resources.AppResources.ok);
+                await DisplayAlert(Connect.Resources.AppResources.notsaved, Connect.Resources.AppResources.errorsavingdata, Connect.Resources.AppResources.ok);
             }
             activityind.IsRunning = false;
             activityind.IsVisible = false;
@@ -268,7 +268,7 @@ namespace Connect.Views
             }
             else
             {
-                await DisplayAlert(Resources.AppResources.notsaved, Resources.AppResources.errorsavingdata, Resources.AppResources.ok);
+                await DisplayAlert(Connect.Resources.AppResources.notsaved, Connect.Resources.AppResources.errorsavingdata, Connect.Resources.AppResources.ok);
             }
             activityind.IsRunning = false;
             activityind.IsVisible = false;

@@ -51,7 +51,7 @@ namespace Connect.Views
                     // A null Text becomes an empty string so the concatenation never fails, and
                     // escaping keeps characters like '+' or '&' in the address from breaking the
                     // query string.
-                    string url = "https://service.example/api/UserData/ResetPassword/?mainmail=" + Uri.EscapeDataString(mail ?? string.Empty);
+                    string url = Settings.ResetPasswordUrl + "UserData/ResetPassword/?mainmail=" + Uri.EscapeDataString(mail ?? string.Empty);
                     var sendoutputloginClient = await loginClient.GetStringAsync(url);
                     // The body must be a JSON string literal; any other JSON makes this throw, so
                     // the alert shows instead of the confirmation.

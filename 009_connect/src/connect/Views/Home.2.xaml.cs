@@ -136,7 +136,7 @@ namespace Connect.Views
                 VerticalOptions = LayoutOptions.Start
             };
             MyCardsList.ItemTapped += MyCardsList_ItemTapped;
-            MyCardsList.ItemTemplate = new DataTemplate(new CardTemplate { root = this }.LoadDataTemplate);
+            MyCardsList.ItemTemplate = LoadDataTemplate();
             grid.Children.Add(MyCardsList, 0, 4);
             Grid.SetColumnSpan(MyCardsList, 2);
 

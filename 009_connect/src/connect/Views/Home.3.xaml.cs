@@ -1,6 +1,4 @@
 using Connect.Models;
-using Connect.ViewModels;
-using Connect.Views.Popups;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Lottie.Forms;
 using MarcTron.Plugin;
@@ -13,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Connect.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Home : ContentPage
     {
         #region Template_Loader
@@ -60,9 +57,9 @@ namespace Connect.Views
                 
                 #region Designing
                 var layout = new Grid();
-                layout.ColumnDefinitions = ColumnDefinitionCollection.Parse("Auto, *");
+                layout.ColumnDefinitions = (ColumnDefinitionCollection)new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto, *");
                 // Content height is 40 + 5 spacing + 30 = 75.
-                layout.RowDefinitions = RowDefinitionCollection.Parse("40, 30");
+                layout.RowDefinitions = (RowDefinitionCollection)new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("40, 30");
                 layout.RowSpacing = 5;
 
                 #region Image

@@ -45,7 +45,7 @@ namespace Connect.Views
             cult = new CultureInfo("ar");
             // Resource lookups after this use the chosen culture; the saved setting below restores
             // it on later runs.
-            Resources.AppResources.Culture = cult;
+            Connect.Resources.AppResources.Culture = cult;
             Helpers.Settings.Language = "ar";
             // PushAsync is not awaited, so a second tap can push another OnBoarding page.
             Navigation.PushAsync(new OnBoarding());
@@ -54,7 +54,7 @@ namespace Connect.Views
         private void English_Clicked(object sender, EventArgs e)
         {
             cult = new CultureInfo("en");
-            Resources.AppResources.Culture = cult;
+            Connect.Resources.AppResources.Culture = cult;
             Helpers.Settings.Language = "en";
             Navigation.PushAsync(new OnBoarding());
         }

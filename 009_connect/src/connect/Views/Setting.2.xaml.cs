@@ -1,6 +1,5 @@
 using System;
 using Connect.Resources;
-using Connect.ViewModels;
 using MarcTron.Plugin.Controls;
 using Rg.Plugins.Popup.Extensions;
 using Sharpnado.Shades;
@@ -20,47 +19,6 @@ namespace Connect.Views
         private RadioButton RadioTheme_Light;
         private RadioButton RadioTheme_Dark;
         private MTAdView myAds;
-
-        public Setting()
-        {
-            InitializeComponent();            
-            
-            switch (Settings.Theme)
-            {
-                case 0:
-                    RadioTheme_Default.IsChecked = true;
-                    break;
-
-                case 1:
-                    RadioTheme_Light.IsChecked = true;
-                    break;
-
-                case 2:
-                    RadioTheme_Dark.IsChecked = true;
-                    break;
-            }
-
-            switch (Settings.Language)
-            {
-                case 0:
-                    RadioTheme_Light.IsChecked = true;
-                    break;
-
-                default:
-                    RadioTheme_Dark.IsChecked = true;
-                    break;
-            }           
-
-            // Settings.UserObject must be set before this page is built, since its fields are read
-            // without a null check.
-            User vuser = Settings.UserObject;
-            Lbl_Email.Text      = vuser.Email;
-            Lbl_EmailVerified.Text = vuser.isEmailVerified ? AppResources.emailverified : AppResources.emailnotverified;
-            // The send button is shown only while the email is unverified.
-            Btn_SendVerify.IsVisible = !vuser.isEmailVerified;
-            Lbl_Mobile.Text  = vuser.Mobile;
-
-        }
 
         private void InitializeComponent()
         {
@@ -95,6 +53,7 @@ namespace Connect.Views
             var changePasswordButton = new Button { Style = StyleOf("SettingDefaultButton"), Text = AppResources.changepassword };
             changePasswordButton.Clicked += Btn_ChangePassword_Tapped;
             var editInfoButton = new Button { Style = StyleOf("SettingDefaultButton"), Text = AppResources.editinfo };
+            editInfoButton.Clicked += Btn_EditInfo_Clicked;
 
             var accountButtons = new StackLayout { Orientation = StackOrientation.Horizontal };
             accountButtons.Children.Add(new Shadows { Style = StyleOf("SettingDefaultButtonShadow"), Content = changePasswordButton });
@@ -242,75 +201,12 @@ namespace Connect.Views
             return Application.Current.Resources[key];
         }
 
-        //#### RadioTheme_CheckedChanged
-        void RadioTheme_CheckedChanged(System.Object sender, Xamarin.Forms.CheckedChangedEventArgs e)
+        private object LoadThemeRadioTemplate()
         {
-            // CheckedChanged fires on both checking and unchecking, so each theme handler acts
-            // only when its own button ends up checked. Theme values 0, 1 and 2 map to
-            // Unspecified, Light and Dark, matching the constructor's switch.
-            if (RadioTheme_Default.IsChecked) { Settings.Theme = 0; Application.Current.UserAppTheme = OSAppTheme.Unspecified; }
+            var frame = new Frame { Padding = (Thickness)StaticResource("M10"), Content = new ContentPresenter() };
+            frame.SetAppThemeColor(BackgroundColorProperty, (Color)StaticResource("LightRadioButtonColor"), (Color)StaticResource("DarkRadioButtonColor"));
+            return frame;
         }
-
-        //#### RadioTheme_Light_CheckedChanged
-        void RadioTheme_Light_CheckedChanged(System.Object sender, Xamarin.Forms.CheckedChangedEventArgs e)
-        {
-            if (RadioTheme_Light.IsChecked) { Settings.Theme = 1; Application.Current.UserAppTheme = OSAppTheme.Light; }
-        }
-
-        //#### RadioTheme_Dark_CheckedChanged
-        void RadioTheme_Dark_CheckedChanged(System.Object sender, Xamarin.Forms.CheckedChangedEventArgs e)
-        {
-            if (RadioTheme_Dark.IsChecked) { Settings.Theme = 2; Application.Current.UserAppTheme = OSAppTheme.Dark; }
-        }
-
-        /// <summary>
-        /// Handlers are async void, so an exception thrown after the await cannot be caught by
-        /// whoever raised the event.
-        /// </summary>
-        async void Btn_ChangePassword_Tapped(System.Object sender, System.EventArgs e)
-        {
-
-            await Navigation.PushPopupAsync(new Views.Popups.ChangePasswordPopup());
-
-        }
-
-        //#### Btn_SendVerify_Clicked
-        async void Btn_SendVerify_Clicked(System.Object sender, EventArgs e)
-        {
-            ConnApi cn = new ConnApi();
-
-            // The success message is added only when resp.end is true. Any other response leaves
-            // the page unchanged.
-            var resp = await cn.GetData(send: new
-            {
-                type = "verify"
-            }, url: ConnApi.Action_Verify);
-
-            if (resp.end)
-            {
-                myMessage.Messages.Add("Wait to receive mail, and come back for update");
-            }
-
-        }
-
-        async void Btn_En_Tapped(System.Object sender, System.EventArgs e)
-        {
-            // The cast requires the running Application to be this app's App type.
-            App test = (App)Application.Current;
-            await test.ChangeCult("en");
-
-            return;
-        }
-
-
-        async void Btn_Ar_Tapped(System.Object sender, System.EventArgs e)
-        {
-            App test = (App)Application.Current;
-            await test.ChangeCult("ar");
-
-            return;
-        }
-        
     }
 
 }

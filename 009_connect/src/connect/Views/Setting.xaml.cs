@@ -77,6 +77,11 @@ namespace Connect.Views
             Navigation.PushAsync(new usersetting.ChangePassword());
         }
 
+        private void Btn_EditInfo_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new usersetting.editinfo());
+        }
+
         private async void Btn_En_Tapped(object sender, EventArgs e)
         {
             await SaveLang("en");
@@ -134,23 +139,26 @@ namespace Connect.Views
         }
 
         /// <summary>
-        /// This handler always stores "Default", whatever the event reports, and then reapplies the
-        /// theme.
+        /// Each theme handler acts only when its own button ends up checked, since CheckedChanged
+        /// also fires on unchecking.
         /// </summary>
         private void RadioTheme_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value) return;
             Settings.AppTheme = "Default";
             TheTheme.SetTheme();
         }
 
         private void RadioTheme_Light_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value) return;
             Settings.AppTheme = "Light";
             TheTheme.SetTheme();
         }
 
         private void RadioTheme_Dark_CheckedChanged(object sender, CheckedChangedEventArgs e)
         {
+            if (!e.Value) return;
             Settings.AppTheme = "Dark";
             TheTheme.SetTheme();
         }

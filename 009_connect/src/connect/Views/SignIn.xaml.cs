@@ -46,13 +46,13 @@ namespace Connect.Views
                 }
                 else
                 {
-                    await DisplayAlert(Resources.AppResources.fillform, Resources.AppResources.fillformmsg, Resources.AppResources.ok);
+                    await DisplayAlert(Connect.Resources.AppResources.fillform, Connect.Resources.AppResources.fillformmsg, Connect.Resources.AppResources.ok);
                 }
 
             }
             else
             {
-                await DisplayAlert(Resources.AppResources.nointernetconnection, Resources.AppResources.pleaseconnecttry, Resources.AppResources.ok);
+                await DisplayAlert(Connect.Resources.AppResources.nointernetconnection, Connect.Resources.AppResources.pleaseconnecttry, Connect.Resources.AppResources.ok);
             }
             activityind.IsRunning = false;
         }
@@ -117,19 +117,19 @@ namespace Connect.Views
                 }
                 else if (!output.IsRegistered)
                 {
-                    if (await DisplayAlert(Resources.AppResources.accountnotregistered, Resources.AppResources.createnewaccount, Resources.AppResources.create, Resources.AppResources.cancel))
+                    if (await DisplayAlert(Connect.Resources.AppResources.accountnotregistered, Connect.Resources.AppResources.createnewaccount, Connect.Resources.AppResources.create, Connect.Resources.AppResources.cancel))
                     {
                         await Navigation.PushAsync(new SignUp());
                     }
                 }
                 else
                 {
-                    await DisplayAlert(Resources.AppResources.notloggedin, Resources.AppResources.notloggedmsg, Resources.AppResources.ok);
+                    await DisplayAlert(Connect.Resources.AppResources.notloggedin, Connect.Resources.AppResources.notloggedmsg, Connect.Resources.AppResources.ok);
                 }
             }
             else
             {
-                await DisplayAlert(Resources.AppResources.notloggedin, Resources.AppResources.notloggedmsg, Resources.AppResources.ok);
+                await DisplayAlert(Connect.Resources.AppResources.notloggedin, Connect.Resources.AppResources.notloggedmsg, Connect.Resources.AppResources.ok);
             }
         }
 

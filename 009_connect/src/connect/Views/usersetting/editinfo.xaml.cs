@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using Connect.Resources;
 using Connect.Helpers;
 using Connect.Models;
-using Connect.Views.main;
 
 namespace Connect.Views.usersetting
 {
@@ -17,8 +16,8 @@ namespace Connect.Views.usersetting
         public editinfo()
         {
             InitializeComponent();
-
-
+            Lbl_Email.Text = Settings.Email;
+            Lbl_Mobile.Text = Settings.Mobile;
 
             AdReplyModel adString = adsClass.GetAdId();
 

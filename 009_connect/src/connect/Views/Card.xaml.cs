@@ -22,7 +22,7 @@ using MarcTron.Plugin.Controls;
 
 namespace Connect.Views
 {
-    public partial class MyProfile : ContentPage
+    public partial class Card : ContentPage
     {
         private AnimationView lottieanim;
         private StackLayout MainStack;
@@ -259,18 +259,19 @@ namespace Connect.Views
 
                 var lbllk = new Label();
                 lbllk.Style = (Style)Application.Current.Resources["ProfileItemTitle"];
-                lbllk.Text = "Linkedin";
+                lbllk.SetBinding(Label.TextProperty, "Title");
                 lbllk.IsVisible = true;
                 grid.Children.Add(lbllk, 0, 1);
 
                 var lblfb = new Label();
                 lblfb.Style = (Style)Application.Current.Resources["ProfileItemValue"];
                 lblfb.IsVisible = true;
+                lblfb.SetBinding(Label.TextProperty, "Value");
                 grid.Children.Add(lblfb, 1, 1);
 
                 var linelk = new BoxView();
                 linelk.Style =(Style)Application.Current.Resources["ProfileItemLine"];
-                linetop.IsVisible = true;
+                linelk.IsVisible = true;
                 grid.Children.Add(linelk, 0, 2);
                 return new ViewCell { View = grid };
             });

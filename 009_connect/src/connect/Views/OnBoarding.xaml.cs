@@ -1,0 +1,32 @@
+using Connect.Helpers;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Connect.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OnBoarding : ContentPage
+    {
+        readonly AdsClass AdsClass = new AdsClass();
+        public OnBoarding()
+        {
+            InitializeComponent();
+            var ad = AdsClass.GetAdId();
+            if (ad.ShowAd)
+            {
+                myAds.AdsId = ad.AdId;
+            }
+            else
+            {
+                myAds.IsVisible = false;
+            }
+        }
+
+        void BtnNext_Clicked(object sender, System.EventArgs e)
+        {
+            // Marked as seen so App starts on sign-in from now on.
+            Settings.OnBoardingShown = true;
+            Application.Current.MainPage = new NavigationPage(new SignIn());
+        }
+    }
+}

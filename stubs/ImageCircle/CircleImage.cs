@@ -1,0 +1,35 @@
+// Stand-in for ImageCircle (NuGet Xam.Plugins.Forms.ImageCircle), for running on the stand-in
+// phone: an Image that keeps its border settings; the console phone draws no circle.
+using Xamarin.Forms;
+
+namespace ImageCircle.Forms.Plugin.Abstractions
+{
+    public class CircleImage : Image
+    {
+        public static readonly BindableProperty BorderColorProperty =
+            BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(CircleImage), Color.White);
+
+        public static readonly BindableProperty BorderThicknessProperty =
+            BindableProperty.Create(nameof(BorderThickness), typeof(float), typeof(CircleImage), 0f);
+
+        public Color BorderColor
+        {
+            get => (Color)GetValue(BorderColorProperty);
+            set => SetValue(BorderColorProperty, value);
+        }
+
+        public float BorderThickness
+        {
+            get => (float)GetValue(BorderThicknessProperty);
+            set => SetValue(BorderThicknessProperty, value);
+        }
+    }
+}
+
+// Imported by the app (ContactPage.3) though nothing in it is used.
+namespace ImageCircle.Forms.Plugin
+{
+    static class NamespaceMarker
+    {
+    }
+}
