@@ -6,7 +6,7 @@ namespace connect
     /// connect 的摘要说明。
     /// it is connect to the SQLserver
     /// </summary>
-    public class connect
+    public class lianjie
     {
         /// <summary>
         /// Each call builds a new, unopened connection; the caller must open and dispose it.

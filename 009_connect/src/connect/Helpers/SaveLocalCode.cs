@@ -235,6 +235,15 @@ namespace Connect.Helpers
         }
 
         /// <summary>
+        /// Removes a card that the server has deleted.
+        /// </summary>
+        public void RemoveCard(string cardid)
+        {
+            DB.CreateTable<CardTableModel>();
+            DB.Table<CardTableModel>().Delete(p => p.CardId == cardid);
+        }
+
+        /// <summary>
         /// Returns null unless the card was saved through SaveCard, meaning it is a full card. A
         /// summary-only row counts as not found.
         /// </summary>
@@ -417,9 +426,8 @@ namespace Connect.Helpers
         }
 
         /// <summary>
-        /// Matching is by RefKey. An entry that is not found gets a new RefKey and a negative Id,
-        /// so the RefKey passed in is thrown away. The Img passed in is also replaced by
-        /// "defaultimg".
+        /// Matching is by RefKey. An entry that is not found keeps the RefKey, Id and Img passed in;
+        /// only a local entry without them gets a new RefKey, a negative Id and "defaultimg".
         /// </summary>
         public void SaveConnectionManual(ConnectionManualModel manualModel)
         {
@@ -429,7 +437,7 @@ namespace Connect.Helpers
             {
                 ConnectionManualModel connectionManualModel = new ConnectionManualModel()
                 {
-                    Id = 0 - GenerateIds.Getnumid(),
+                    Id = manualModel.Id != 0 ? manualModel.Id : 0 - GenerateIds.Getnumid(),
                     CardId = manualModel.CardId,
                     UserName = manualModel.UserName,
                     JobTitle = manualModel.JobTitle,
@@ -439,18 +447,19 @@ namespace Connect.Helpers
                     Address = manualModel.Address,
                     Mobile1 = manualModel.Mobile1,
                     Mobile2 = manualModel.Mobile2,
-                    RefKey = GenerateIds.GetUniqueid(),
+                    RefKey = string.IsNullOrEmpty(manualModel.RefKey) ? GenerateIds.GetUniqueid() : manualModel.RefKey,
                     DateAdded = dateTime,
                     IsSavedOnline = manualModel.IsSavedOnline,
-                    Img = "defaultimg",
+                    Img = string.IsNullOrEmpty(manualModel.Img) ? "defaultimg" : manualModel.Img,
                 };
                 DB.Insert(connectionManualModel);
             }
             else
             {
-                // An update overwrites Id with the caller's value. CardId, RefKey, DateAdded and
-                // Img are left unchanged.
-                manualFound.Id = manualModel.Id;
+                // An update takes the caller's Id only when it has one. CardId, RefKey, DateAdded
+                // and Img are left unchanged.
+                if (manualModel.Id != 0)
+                    manualFound.Id = manualModel.Id;
                 manualFound.UserName = manualModel.UserName;
                 manualFound.JobTitle = manualModel.JobTitle;
                 manualFound.Website = manualModel.Website;

@@ -12,6 +12,8 @@ namespace Connect.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppShell : Shell
     {
+        static AppShell subscribedShell;
+
         public AppShell()
         {
             // FlowDirection is set before InitializeComponent so the flyout is built right-to-left
@@ -23,8 +25,13 @@ namespace Connect.Views
             // label plus the version, for example "Version 1.2.0".
             VersionTracking.Track();
             ItemVersion.Text = AppResources.version + " " + VersionTracking.CurrentVersion;
-            // These subscriptions are never removed, so each new AppShell adds another pair of
-            // handlers.
+            // Only the newest shell handles push messages, so one message raises one alert.
+            if (subscribedShell != null)
+            {
+                CrossFirebasePushNotification.Current.OnNotificationReceived -= subscribedShell.Current_OnNotificationReceived;
+                CrossFirebasePushNotification.Current.OnNotificationOpened -= subscribedShell.Current_OnNotificationOpened;
+            }
+            subscribedShell = this;
             CrossFirebasePushNotification.Current.OnNotificationReceived += Current_OnNotificationReceived;
             CrossFirebasePushNotification.Current.OnNotificationOpened += Current_OnNotificationOpened;
         }

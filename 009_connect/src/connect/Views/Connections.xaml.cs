@@ -53,6 +53,7 @@ namespace Connect.Views
         public Connections(string cardid)
         {
             InitializeComponent();
+            BindingContext = this;
             Card_Id = cardid;
             AdReplyModel res = AdsClass.GetAdId();
             if (res.ShowAd == true)
@@ -65,9 +66,8 @@ namespace Connect.Views
             }
         }
         /// <summary>
-        /// The server list is fetched first because only it sets MainStack visible. The manual
-        /// lists live inside MainStack, so they show only when the server returned at least one
-        /// connection.
+        /// The server list is fetched first, then the manual lists; either one sets MainStack
+        /// visible when it has rows.
         /// </summary>
         protected override async void OnAppearing()
         {
@@ -220,6 +220,7 @@ namespace Connect.Views
                             item.IsSavedOnline = true;
                             localCode.SaveConnectionManual(item);                            
                         }
+                        MainStack.IsVisible = true;
                         ConnectionManualList = cards;
                         List_ConnectionManual.ItemsSource = ConnectionManualList;
                         List_ConnectionManual.HeightRequest = (ConnectionManualList.Count * 127) + 1;

@@ -277,9 +277,9 @@ namespace Connect.Views
                 Lbl_WebsiteValue.Text = card.Website;
             }
 
-            // The overview text is not copied into its label here; only its row is made visible.
             if (!string.IsNullOrEmpty(card.OverView))
             {
+                Lbl_OverViewValue.Text = card.OverView;
                 Lbl_OverViewTitle.IsVisible = true;
                 Lbl_OverViewValue.IsVisible = true;
                 Ln_OverView.IsVisible = true;

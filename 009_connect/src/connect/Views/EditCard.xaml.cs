@@ -22,15 +22,20 @@ namespace Connect.Views
         public string SelectedColorTheme;
         readonly SaveLocalCode saveLocal = new SaveLocalCode();
         /// <summary>
-        /// This initializer reads cardExtras, so that member must be static. The displayed copy
-        /// starts with whatever that list already holds, which can carry across instances of this
-        /// page.
+        /// This initializer reads cardExtras, so that member must be static. The constructor
+        /// empties both for a new card.
         /// </summary>
         System.Collections.ObjectModel.ObservableCollection<CardExtraModel> myExtrasList = new System.Collections.ObjectModel.ObservableCollection<CardExtraModel>(cardExtras);
         public EditCard(string cardid)
         {
             Card_Id = cardid;
+            if (cardid == "")
+            {
+                cardExtras = new System.Collections.Generic.List<CardExtraModel>();
+                myExtrasList.Clear();
+            }
             InitializeComponent();
+            CV_Extras.ItemTemplate = CreateExtrasItemTemplate();
             // The banner is shown only when the ad lookup says so. Otherwise its space is hidden.
             AdReplyModel GetAd = AdsClass.GetAdId();
             if (GetAd.ShowAd == true)

@@ -57,7 +57,9 @@ namespace Connect.Views
                 MyCardsList.ItemsSource = cardsOffline;
                 MyCardsList.HeightRequest = cardsOffline.Count * 120;
                 MyCardsList.IsVisible = true;
+                CardsCount = cardsOffline.Count;
                 await localCode.GetCardsFromOnline();
+                MyCardsList.ItemsSource = localCode.GetCardsOffline();
             }
             Lbl_Credits.Text = AppResources.connectioncredits + Settings.ConnectionCredits.ToString() + " / " + Settings.MaxConnectionCredits.ToString();
             if (Settings.SubscriptionEndDate <= dateTime && ToolbarItems.Count == 0 && Device.RuntimePlatform == Device.Android)
@@ -192,6 +194,7 @@ namespace Connect.Views
                     HttpResponseMessage response = await httpClient.DeleteAsync(content);
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
+                        localCode.RemoveCard(selectedCardId);
                         await DisplayAlert(AppResources.cardremoved, AppResources.selectedcardremoved, AppResources.ok);
                         await GetCards();
                     }

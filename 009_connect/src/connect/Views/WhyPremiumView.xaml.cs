@@ -16,7 +16,7 @@ namespace Connect.Views
 
         private async void Btn_Subscribe_Clicked(object sender, EventArgs e)
         {
-            await this.Navigation.PushAsync(new Views.Balance());
+            await Application.Current.MainPage.Navigation.PushAsync(new Views.Balance());
             await PopupNavigation.Instance.PopAsync();
         }
     }

@@ -1,11 +1,5 @@
 using System;
 using System.Data;
-using System.Web;
-using System.Web.Security;
-using System.Web.UI;
-using System.Web.UI.WebControls;
-using System.Web.UI.WebControls.WebParts;
-using System.Web.UI.HtmlControls;
 
 /// <summary>
 /// daoruxt 的摘要说明

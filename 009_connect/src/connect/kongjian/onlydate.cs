@@ -65,7 +65,7 @@ namespace connect.kongjian
 			}
 			try
 			{
-				qsrq.Value = Convert.ToDateTime(connect.gonggong.qita.shijzh.liutoshi(connect.gonggong.qita.shijzh.shito8(DateTime.Today.ToShortDateString())));
+				qsrq.Value = Convert.ToDateTime(connect.shij.shijzh.liutoshi(connect.shij.shijzh.shito6(DateTime.Today.ToShortDateString())));
 				// Set last, so the end date is today even if the start handler moved it.
 				zzrq.Value = DateTime.Today;
 			}

@@ -1,7 +1,4 @@
 using System;
-using System.Web;
-using System.Web.Security;
-using System.Web.UI;
 using System.Windows.Forms;
 
 /// <summary>

@@ -38,7 +38,7 @@ namespace connect.kefu.gongs
                     string zb = yfk.Rows[kk]["组别"].ToString().Replace(" ", "");
                     string xm = yfk.Rows[kk]["姓名"].ToString();
                     string gh = yfk.Rows[kk]["新工号"].ToString();
-                    string rq = connect.gonggong.qita.shijzh.shito8(yfk.Columns[j].ColumnName.ToString());
+                    string rq = connect.shij.shijzh.shito6(yfk.Columns[j].ColumnName.ToString());
                     string gs = yfk.Rows[kk][j].ToString();
                     // The site column is always "武汉", the post-transfer department repeats the
                     // current group, and reason and rotation stay null.

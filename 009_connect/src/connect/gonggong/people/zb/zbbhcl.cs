@@ -1,5 +1,4 @@
 using connect.biaoge;
-using connect.ddsj;
 using System;
 
 namespace connect.gonggong.people.zb
