@@ -1,8 +1,8 @@
 // The stand-in phone for running the Connect app here: the platform side of Xamarin.Forms
 // (main thread, timers, named sizes, screen, system resources) that a phone's renderers would give.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Reflection;
 using System.IO;
 using System.Net.Http;
 using System.Security.Cryptography;
@@ -17,9 +17,9 @@ namespace Connect.Phone
     /// <summary>Runs everything the app does on the phone's one main thread, one action after another.</summary>
     public class MainLoop : SynchronizationContext
     {
-        readonly System.Collections.Concurrent.BlockingCollection<Action> queue = new System.Collections.Concurrent.BlockingCollection<Action>();
+        readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         readonly Thread thread;
-        int running, busy;
+        int running;
 
         public MainLoop(Action<Exception> crashed)
         {
@@ -30,7 +30,6 @@ namespace Connect.Phone
                 {
                     try { action(); }
                     catch (Exception e) { crashed(e); }
-                    finally { Interlocked.Decrement(ref busy); }
                 }
             }) { IsBackground = true, Name = "phone main thread" };
             thread.Start();
@@ -39,13 +38,12 @@ namespace Connect.Phone
         public bool IsMainThread => Thread.CurrentThread == thread;
 
         /// <summary>Async void handlers still running, and actions still queued.</summary>
-        public bool Idle => Volatile.Read(ref running) == 0 && Volatile.Read(ref busy) == 0;
+        public bool Idle => Volatile.Read(ref running) == 0 && queue.Count == 0;
 
         public void Post(Action action)
         {
-            Interlocked.Increment(ref busy);
-            if (!queue.IsAddingCompleted)
-                queue.Add(action);
+            try { queue.Add(action); }
+            catch (InvalidOperationException) { } // the phone is off: nothing runs any more
         }
 
         public T Invoke<T>(Func<T> func)
@@ -70,10 +68,12 @@ namespace Connect.Phone
     {
         readonly MainLoop loop;
         readonly List<Timer> timers = new List<Timer>();
+        readonly string dataDir;
 
-        public PhonePlatformServices(MainLoop loop, string platform)
+        public PhonePlatformServices(MainLoop loop, string platform, string dataDir)
         {
             this.loop = loop;
+            this.dataDir = dataDir;
             RuntimePlatform = platform;
         }
 
@@ -83,7 +83,7 @@ namespace Connect.Phone
 
         public void BeginInvokeOnMainThread(Action action) => loop.Post(action);
         public Ticker CreateTicker() => new PhoneTicker();
-        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+        public System.Reflection.Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
         public string GetHash(string input) => GetMD5Hash(input);
 
@@ -93,23 +93,11 @@ namespace Connect.Phone
                 return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(input))).Replace("-", "").ToLowerInvariant();
         }
 
-        // Sizes in device-independent units, as an Android phone gives them.
-        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
-        {
-            switch (size)
-            {
-                case NamedSize.Micro: return 10;
-                case NamedSize.Small: return 14;
-                case NamedSize.Medium: return 17;
-                case NamedSize.Large: return 22;
-                case NamedSize.Body: return 16;
-                case NamedSize.Caption: return 12;
-                case NamedSize.Header: return 96;
-                case NamedSize.Title: return 24;
-                case NamedSize.Subtitle: return 16;
-                default: return targetElementType == typeof(Button) ? 14 : 14;
-            }
-        }
+        // Sizes in device-independent units as an Android phone gives them, in NamedSize order:
+        // Default, Micro, Small, Medium, Large, Body, Header, Title, Subtitle, Caption.
+        static readonly double[] namedSizes = { 14, 10, 14, 17, 22, 16, 96, 24, 16, 12 };
+
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => namedSizes[(int)size];
 
         public Color GetNamedColor(string name) => Color.Default;
 
@@ -122,8 +110,7 @@ namespace Connect.Phone
             }
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() =>
-            throw new NotSupportedException("The stand-in phone keeps no image cache.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new PhoneStorage(Path.Combine(dataDir, "store"));
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[browser] " + uri.AbsoluteUri);
 
@@ -147,6 +134,23 @@ namespace Connect.Phone
 
         // Nothing is drawn, so views measure as empty.
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(0, 0));
+    }
+
+    /// <summary>The app's own storage (Xamarin.Forms keeps its image cache there), a folder in the data folder.</summary>
+    class PhoneStorage : IIsolatedStorageFile
+    {
+        readonly string root;
+
+        public PhoneStorage(string root) => this.root = root;
+
+        string At(string path) => Path.Combine(root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(At(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(At(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(At(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(At(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(At(path), mode, access));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(At(path), mode, access, share));
     }
 
     /// <summary>Animation frames, about 60 a second, run on the main thread of the current platform services.</summary>

@@ -10,6 +10,10 @@ namespace Connect.Views
         readonly AdsClass AdsClass = new AdsClass();
         public OnBoarding()
         {
+            // Set before InitializeComponent so the page is built right-to-left for Arabic, as
+            // AppShell does.
+            if (Settings.Language == "ar")
+                FlowDirection = FlowDirection.RightToLeft;
             InitializeComponent();
             var ad = AdsClass.GetAdId();
             if (ad.ShowAd)
@@ -26,7 +30,7 @@ namespace Connect.Views
         {
             // Marked as seen so App starts on sign-in from now on.
             Settings.OnBoardingShown = true;
-            Application.Current.MainPage = new NavigationPage(new SignIn());
+            Application.Current.MainPage = new NavigationPage(new SignIn()) { FlowDirection = FlowDirection };
         }
     }
 }

@@ -262,7 +262,7 @@ namespace Connect.Views
             foreach (CultureInfo cInfo in cInfoList)
             {
                 // here we get Culture info with Country Code and Name
-                RegionInfo regionInfo = new RegionInfo(cInfo.LCID);
+                RegionInfo regionInfo = new RegionInfo(cInfo.Name);
 
                 // Names are deduplicated here, and the list is re-sorted after each insert so it
                 // stays alphabetical.

@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using Connect.Phone;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Connect.Tests
+{
+    /// <summary>
+    /// Starts the API stand-in once on a free port of 127.0.0.1 for all the app's tests.
+    /// </summary>
+    public class ApiFixture : IDisposable
+    {
+        public WebApplication Server { get; } = ApiServer.Start("http://127.0.0.1:0");
+        public string Url => Server.Urls.First() + "/api/";
+        public void Dispose() => Server.StopAsync().Wait();
+    }
+
+    /// <summary>
+    /// Each test runs the app from its start on a new stand-in phone with a data folder of its own.
+    /// </summary>
+    [Collection("app")]
+    public abstract class AppTest : IDisposable
+    {
+        protected readonly ApiFixture api;
+        protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "connect-test-" + Guid.NewGuid().ToString("N"));
+        protected PhoneHost phone;
+
+        protected AppTest(ApiFixture api)
+        {
+            this.api = api;
+            Plugin.Settings.CrossSettings.DataFolder = dataDir;
+        }
+
+        protected string Start(string platform = "Android")
+        {
+            phone = new PhoneHost();
+            return phone.Start(dataDir, api.Url, platform);
+        }
+
+        /// <summary>Signs a new user up through the API and starts the app signed in.</summary>
+        protected string StartSignedIn(string email = null, string platform = "Android")
+        {
+            Start(platform);
+            email = email ?? Guid.NewGuid().ToString("N") + "@mail.test";
+            Do("tap English");
+            Do("tap BtnNext");
+            Do("tap BtnSignup");
+            SignUp(email);
+            return Do("tap BtnOK");
+        }
+
+        protected void SignUp(string email, string password = "secret1")
+        {
+            Do("type TB_FName Sara");
+            Do("type TB_Lname Adel");
+            Do("type TB_Email " + email);
+            Do("type TB_Password " + password);
+            Do("type TB_ConfirmPassword " + password);
+            Do("type TB_Mobile 0100000000");
+            Do("pick PC_Countries Egypt");
+            Do("pick Picker_How Search");
+            Do("tap BtnSignUp");
+        }
+
+        protected string Do(string command) => phone.Do(command);
+
+        public void Dispose()
+        {
+            phone?.Dispose();
+            try { Directory.Delete(dataDir, true); } catch (IOException) { }
+        }
+    }
+
+    [CollectionDefinition("app")]
+    public class AppCollection : ICollectionFixture<ApiFixture> { }
+}
