@@ -1,5 +1,3 @@
-using Connect.FileSystem;
-using Connect.ChangeJournal;
 using System.Security.AccessControl;
 using System.Security.Principal;
 

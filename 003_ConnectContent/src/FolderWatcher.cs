@@ -1,6 +1,5 @@
 using System;
 using System.Security.Permissions;
-using Connect.Logging;
 
 namespace Connect.Content
 {

@@ -1,5 +1,4 @@
 using System;
-using Connect.Logging;
 
 namespace Connect.Content
 {

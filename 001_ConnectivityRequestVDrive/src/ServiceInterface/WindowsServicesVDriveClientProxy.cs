@@ -1,10 +1,8 @@
 using System;
 using System.ServiceProcess;
-using Connectivity.Request.Runtime;
 using Connectivity.Request.VDrive;
 using Connectivity.Request.VDrive.ServiceInterface;
 using Connectivity.Request.VDrive.Request;
-using Connectivity.Request.VDrive.Internal.Utils;
 
 namespace Connectivity.Request.VDrive.ServiceInterface
 {

@@ -3,7 +3,7 @@ namespace Connect.Indexing.Lucene
     /// <summary>
     /// Provides definition of Property identifier.
     /// </summary>
-    internal class PropertyId
+    public class PropertyId
     {
         /// <summary>
         /// Constructor with provider and moniker identifier.

@@ -13,7 +13,7 @@ namespace Connect.Indexing.Lucene
         //Constructor for the class
         //</summary>
         //<param name="propsToGet"> The property ids to return, or null to return all properties</param>
-        public PropertyIdsToReturn(SearchParameter.PropertyId[] propsToGet)
+        public PropertyIdsToReturn(PropertyId[] propsToGet)
         {
             // Null means return everything and leaves the list empty. An empty array is different:
             // nothing is flagged and no ids are listed.
@@ -22,7 +22,7 @@ namespace Connect.Indexing.Lucene
                 ReturnAllProperties = true;
                 return;
             }
-            foreach (SearchParameter.PropertyId prop in propsToGet)
+            foreach (PropertyId prop in propsToGet)
             {
                 // Each id is stored as "Moniker@ProviderId".
                 m_propIdsToReturn.Add(prop.Moniker + "@" + prop.ProviderId);
