@@ -110,9 +110,11 @@ namespace Connect.Views
             };
 
             RadioTheme_Default = new RadioButton();
+            // Checked before the handler is attached, so building the page does not save Default
+            // over the kept theme.
+            RadioTheme_Default.IsChecked = true;
             RadioTheme_Default.CheckedChanged += RadioTheme_CheckedChanged;
             RadioTheme_Default.ControlTemplate = (ControlTemplate)StaticResource("ThemeRadioTemplate");
-            RadioTheme_Default.IsChecked = true;
             RadioTheme_Default.Content = CreateThemeRadioContent("\uF4FE", "System");
             themeGrid.Children.Add(RadioTheme_Default, 0, 0);
 
