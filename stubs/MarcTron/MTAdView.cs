@@ -1,5 +1,5 @@
 // Stand-in for MarcTron ads (NuGet MarcTron.Admob), for running on the stand-in phone: the banner
-// view keeps its ad unit id; the console phone shows no ad.
+// view keeps its ad unit id, which the stand-in phone shows as an "ad" line.
 using Xamarin.Forms;
 
 namespace MarcTron.Plugin.Controls

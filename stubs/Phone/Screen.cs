@@ -177,11 +177,16 @@ namespace Connect.Phone
                         text.AppendLine("busy…");
                     return;
                 case Image image:
-                    if (tap != "" && !inRow)
-                        Add("image", image, (image.Source as FileImageSource)?.File, tap);
+                    // A picture the app makes (a QR code, a picked photo) shows too, and an image from the web by its URL.
+                    if ((tap != "" || image.Source is StreamImageSource) && !inRow)
+                        Add("image", image, (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri?.ToString()
+                            ?? (image.Source is StreamImageSource ? "(picture)" : null), tap);
                     return;
                 case ZXingScannerView scanner:
                     Add("scanner", scanner, null, scanner.IsScanning ? " (scanning)" : " (off)");
+                    return;
+                case MarcTron.Plugin.Controls.MTAdView banner:
+                    Add("ad", banner, banner.AdsId);
                     return;
                 case ListView list:
                     Rows(list, list.ItemsSource, list.ItemTemplate);
