@@ -82,10 +82,10 @@ namespace Connect.Views
         private void TB_Search_TextChanged(object sender, TextChangedEventArgs e)
         {
             string key = TB_Search.Text.ToLower();
-            List<ConnectionReplyModel> FilteredList = ConnectionList.Where(x => x.UserName.ToLower().Contains(key) || x.JobTitle.ToLower().Contains(key)).ToList();
-            // ConnectionManualList stays null when the manual fetch found nothing or failed, so an
-            // empty list stands in.
-            List<ConnectionManualModel> FilteredListManual = (ConnectionManualList ?? new List<ConnectionManualModel>()).Where(x => x.UserName.ToLower().Contains(key) || x.JobTitle.ToLower().Contains(key) ).ToList();
+            // Either list stays null when its fetch found nothing or failed, so an empty list
+            // stands in; a missing job title matches on the name alone.
+            List<ConnectionReplyModel> FilteredList = (ConnectionList ?? new List<ConnectionReplyModel>()).Where(x => x.UserName.ToLower().Contains(key) || (x.JobTitle ?? "").ToLower().Contains(key)).ToList();
+            List<ConnectionManualModel> FilteredListManual = (ConnectionManualList ?? new List<ConnectionManualModel>()).Where(x => x.UserName.ToLower().Contains(key) || (x.JobTitle ?? "").ToLower().Contains(key) ).ToList();
             List_Connection.ItemsSource = FilteredList;
             List_ConnectionManual.ItemsSource = FilteredListManual;
             ListGrid_Connection.ItemsSource = FilteredList;
@@ -379,6 +379,10 @@ namespace Connect.Views
                         // The local copy is removed only after the server confirms the delete, so
                         // both stores stay in step.
                         localCode.RemoveConnectionManual(id);
+                        // The reload below leaves the lists as they are when none is left, so the
+                        // deleted row is taken out here.
+                        ConnectionManualList = ConnectionManualList?.Where(x => x.Id != id).ToList();
+                        List_ConnectionManual.ItemsSource = ListGrid_ConnectionManual.ItemsSource = ConnectionManualList;
                         await DisplayAlert(AppResources.connectionremoved, AppResources.selectedconnectionremoved, AppResources.ok);
                         await GetConnectionsManual();
                     }

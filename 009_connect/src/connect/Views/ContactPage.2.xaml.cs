@@ -412,6 +412,11 @@ namespace Connect.Views {
             Lbl_OverViewValue.Style = (Style)StaticResource("ProfileItemValue");
             MainGrid.Children.Add(Lbl_OverViewValue);
             
+            // The fields start hidden; ShowFields and ShowFieldsManual show the filled ones.
+            foreach (View field in new View[] { Lbl_CompanyTitle, Lbl_CompanyValue, Ln_Company, Lbl_EmailTitle, Lbl_EmailValue, Btn_Email, Ln_Email,
+                Lbl_Mobile1Title, Lbl_Mobile1Value, Btn_Mobile1, Ln_Mobile1, Lbl_Mobile2title, Lbl_Mobile2Value, Btn_Mobile2, Ln_Mobile2,
+                Lbl_AddressTitle, Lbl_AddressValue, Ln_Address, Lbl_WebsiteTitle, Lbl_WebsiteValue, Btn_Website, Ln_Website, Ln_OverView, Lbl_OverViewTitle, Lbl_OverViewValue })
+                field.IsVisible = false;
             scroll.Content = MainGrid;
             FirstStack.Children.Add(scroll);
             TheStack.Children.Add(FirstStack);

@@ -386,6 +386,7 @@ namespace Connect.Views
 
         public void ShowFieldsManual(ConnectionManualModel manualModel)
         {
+            OuterFrame.IsVisible = true;
             this.Title = manualModel.UserName;
             Lbl_Name.Text = manualModel.UserName;
             Lbl_Title.Text = manualModel.JobTitle;
