@@ -100,9 +100,6 @@ namespace Connect.Phone
                     Text = "sheet \"" + sheet.Title + "\": " + string.Join(" | ", sheet.Buttons.Where(b => b != null)) +
                         (sheet.Destruction == null ? "" : " | " + sheet.Destruction) + (sheet.Cancel == null ? "" : "  (no: " + sheet.Cancel + ")")
                 }));
-                // A new phone shows no popup left open by an app run before it in this process.
-                while (PopupNavigation.Instance.PopupStack.Count > 0)
-                    PopupNavigation.Instance.PopAsync();
                 // A new phone has no popups open.
                 while (PopupNavigation.Instance.PopupStack.Count > 0)
                     PopupNavigation.Instance.PopAsync();

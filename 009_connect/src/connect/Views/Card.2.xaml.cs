@@ -76,7 +76,8 @@ namespace Connect.Views
                         LV_Extras.HeightRequest = card.CardExtras.Count * 90;
                         ProfileImgSrc = string.IsNullOrEmpty(card.Img) ? "defaultimg" : card.Img;
                         Img_Contact.Source = ProfileImgSrc;
-                        MainStack.IsVisible = true;
+                        // Back from a connection or a manual one, the open panel stays alone on screen.
+                        MainStack.IsVisible = !ConnectFrame.IsVisible && !ConnectedFrame.IsVisible;
                         localCode.SaveCard(card);
                     }
                 }

@@ -57,6 +57,7 @@ namespace Connect.Views
                 MyCardsList.ItemsSource = cardsOffline;
                 MyCardsList.HeightRequest = cardsOffline.Count * 120;
                 MyCardsList.IsVisible = true;
+                Lbl_NoCards.IsVisible = false;
                 CardsCount = cardsOffline.Count;
                 await localCode.GetCardsFromOnline();
                 MyCardsList.ItemsSource = localCode.GetCardsOffline();
@@ -120,6 +121,7 @@ namespace Connect.Views
                         if (allCards.Count == 0)
                         {
                             Lbl_NoCards.IsVisible = true;
+                            MyCardsList.IsVisible = false;
                         }
                         else
                         {
