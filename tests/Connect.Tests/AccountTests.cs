@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using System.Threading.Tasks;
 using Connect.Helpers;
 using Connect.Models;
 using SQLite;
@@ -13,8 +12,6 @@ namespace Connect.Tests
     public class AccountTests : AppTest
     {
         public AccountTests(ApiFixture api) : base(api) { }
-
-        static string NewEmail() => Guid.NewGuid().ToString("N") + "@mail.test";
 
         /// <summary>Starts signed in, then logs out so the phone is on SignIn with a registered user.</summary>
         string StartSignedOut(string email)
@@ -102,14 +99,14 @@ namespace Connect.Tests
         }
 
         [Fact]
-        public async Task SettingsChangeLanguageSendVerificationAndShowEditInfo()
+        public void SettingsChangeLanguageSendVerificationAndShowEditInfo()
         {
             StartSignedIn();
             Do("flyout Settings");
             Assert.Contains("alert \"Success\"", Do("tap عربى"));
             Do("yes");
             Assert.Equal("ar", Settings.Language);
-            var user = await new HttpClient().GetStringAsync(api.Url + "user/getuser?userid=" + Settings.UserID);
+            var user = Api(HttpMethod.Get, "user/getuser?userid=" + Settings.UserID);
             Assert.Contains("\"Language\":\"ar\"", user);
             Assert.Contains("alert \"Email sent\"", Do("tap Btn_SendVerify"));
             Do("yes");

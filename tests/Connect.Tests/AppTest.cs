@@ -1,8 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
 using Connect.Phone;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -28,6 +31,21 @@ namespace Connect.Tests
         protected readonly ApiFixture api;
         protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "connect-test-" + Guid.NewGuid().ToString("N"));
         protected PhoneHost phone;
+        protected static readonly HttpClient http = new HttpClient();
+
+        protected static string NewEmail() => Guid.NewGuid().ToString("N") + "@mail.test";
+
+        /// <summary>Calls the API stand-in directly, as another phone would; the call must succeed.</summary>
+        protected string Api(HttpMethod method, string route, object body = null)
+        {
+            var request = new HttpRequestMessage(method, api.Url + route);
+            if (body != null)
+                request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+            var response = http.SendAsync(request).Result;
+            var text = response.Content.ReadAsStringAsync().Result;
+            Assert.True(response.IsSuccessStatusCode, route + ": " + text);
+            return text;
+        }
 
         protected AppTest(ApiFixture api)
         {
@@ -45,7 +63,7 @@ namespace Connect.Tests
         protected string StartSignedIn(string email = null, string platform = "Android")
         {
             Start(platform);
-            email = email ?? Guid.NewGuid().ToString("N") + "@mail.test";
+            email = email ?? NewEmail();
             Do("tap English");
             Do("tap BtnNext");
             Do("tap BtnSignup");

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using Connect.Helpers;
 using Plugin.InAppBilling;
@@ -16,10 +15,8 @@ namespace Connect.Tests
         /// <summary>Friends sign up with the user's Ref_Key; each earns the user the API's referral bonus (50 EGP).</summary>
         void Refer(int friends)
         {
-            var client = new HttpClient();
             for (int i = 0; i < friends; i++)
-                client.PostAsync(api.Url + "user/register", new StringContent("{\"Email\":\"" + Guid.NewGuid().ToString("N") +
-                    "@mail.test\",\"Password\":\"x\",\"AffKey\":\"" + Settings.RefKey + "\"}", Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+                Api(HttpMethod.Post, "user/register", new { Email = NewEmail(), Password = "x", AffKey = Settings.RefKey });
         }
 
         static DateTime EndDate(string screen) => DateTime.Parse(Regex.Match(screen, "Lbl_DateEnd \"([^\"]+)\"").Groups[1].Value);

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using System.Threading;
 using Connect.Helpers;
 using Connect.Models;
 using Connect.Phone;
 using Connect.Resources;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using QRCoder;
 using Xamarin.Forms;
@@ -20,14 +18,11 @@ namespace Connect.Tests
     /// <summary>Home, adding and editing a card, the Card page with its QR connect, the card image; permissions and the SQLite cache.</summary>
     public class CardTests : AppTest
     {
-        readonly HttpClient http = new HttpClient();
-
         public CardTests(ApiFixture api) : base(api) { }
 
-        string Post(string path, object body) =>
-            http.PostAsync(api.Url + path, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result.Trim('"');
+        string Post(string path, object body) => Api(HttpMethod.Post, path, body).Trim('"');
 
-        JObject GetCard(string id) => JObject.Parse(http.GetStringAsync(api.Url + "card/get?cardid=" + id).Result);
+        JObject GetCard(string id) => JObject.Parse(Api(HttpMethod.Get, "card/get?cardid=" + id));
 
         /// <summary>A card of the given user, made on the server as another phone would.</summary>
         string ServerCard(int userId, string name, string title) =>
@@ -86,7 +81,7 @@ namespace Connect.Tests
             var screen = Do("tap Btn_AddCard");
             Assert.Contains("== Card: Sara Adel", screen);
             Assert.Contains("1. Twitter | @sara", screen);
-            var card = JArray.Parse(http.GetStringAsync(api.Url + "card/getmycards?userid=" + Settings.UserID).Result).Single();
+            var card = JArray.Parse(Api(HttpMethod.Get, "card/getmycards?userid=" + Settings.UserID)).Single();
             var saved = GetCard((string)card["CardId"]);
             Assert.Equal("Red", (string)saved["ColorTheme"]);
             Assert.Equal("Twitter", (string)saved["CardExtras"].Single()["Title"]);
@@ -113,7 +108,7 @@ namespace Connect.Tests
         public void CardPageShowsQrConnectsAScannedCardAndOpensTheConnection()
         {
             var id = StartWithCard();
-            var other = ServerCard((int)JObject.Parse(Post("user/register", new { Email = Guid.NewGuid().ToString("N") + "@mail.test", Password = "x" }))["UserId"], "Omar Nabil", "Designer");
+            var other = ServerCard((int)JObject.Parse(Post("user/register", new { Email = NewEmail(), Password = "x" }))["UserId"], "Omar Nabil", "Designer");
             var screen = Do("select MyCardsList 1");
             Assert.Contains("1. Twitter | @x", screen);
             Assert.Contains("-- popup ImageView", Do("tap Img_Contact"));
@@ -124,7 +119,7 @@ namespace Connect.Tests
             Assert.Equal(new PngByteQRCode(new QRCodeGenerator().CreateQrCode(id, QRCodeGenerator.ECCLevel.Q)).GetGraphic(20), Qr());
             Assert.Contains("scanning", Do("tap Btn_Scan"));
             Assert.Contains(AppResources.connectionsuccessful, Do("scan " + other));
-            Assert.Contains(other, http.GetStringAsync(api.Url + "connection/getconnections?cardid=" + id).Result);
+            Assert.Contains(other, Api(HttpMethod.Get, "connection/getconnections?cardid=" + id));
             Assert.Contains("== ContactPage: Omar Nabil", Do("tap Btn_ViewConn"));
             Do("back");
             Assert.Contains("Lbl_Name \"Sara Adel\"", Do("tap Btn_Close"));
@@ -213,7 +208,7 @@ namespace Connect.Tests
         public void CachedCardsAreUpdatedByKeyAndHomeShowsThemOffline()
         {
             var id = StartWithCard();
-            http.PutAsync(api.Url + "card/edit", new StringContent(JsonConvert.SerializeObject(new { CardId = id, UserName = "Sara A.", JobTitle = "CTO" }), Encoding.UTF8, "application/json")).Wait();
+            Api(HttpMethod.Put, "card/edit", new { CardId = id, UserName = "Sara A.", JobTitle = "CTO" });
             Do("flyout Balance");
             Assert.Contains("list MyCardsList (1 rows)\n  1. Sara A. | CTO", Do("flyout Home").Replace("\r", ""));
             var screen = Restart(offline: true);

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using Connect.Helpers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -16,29 +15,17 @@ namespace Connect.Tests
     /// </summary>
     public class ConnectionTests : AppTest
     {
-        static readonly HttpClient http = new HttpClient();
         string myCard, bobCard, cidCard;
 
         public ConnectionTests(ApiFixture api) : base(api) { }
 
-        string Call(HttpMethod method, string route, object body = null)
-        {
-            var request = new HttpRequestMessage(method, api.Url + route);
-            if (body != null)
-                request.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
-            var response = http.SendAsync(request).Result;
-            var text = response.Content.ReadAsStringAsync().Result;
-            Assert.True(response.IsSuccessStatusCode, route + ": " + text);
-            return text;
-        }
-
         string NewCard(string name, string title, bool delAllowed = true)
         {
-            var email = Guid.NewGuid().ToString("N") + "@mail.test";
-            int user = (int)JObject.Parse(Call(HttpMethod.Post, "user/register", new { FirstName = name, Email = email, Password = "secret1", Language = "en" }))["UserId"];
+            var email = NewEmail();
+            int user = (int)JObject.Parse(Api(HttpMethod.Post, "user/register", new { FirstName = name, Email = email, Password = "secret1", Language = "en" }))["UserId"];
             if (!delAllowed)
                 ((ApiServerStore.Store)api.Server.Services.GetService(typeof(ApiServerStore.Store))).Change(s => s.Users.First(u => u.UserId == user).IsDelConnAllowed = false);
-            return JsonConvert.DeserializeObject<string>(Call(HttpMethod.Post, "card/add", new
+            return JsonConvert.DeserializeObject<string>(Api(HttpMethod.Post, "card/add", new
             {
                 UserId = user, UserName = name, JobTitle = title, Company = "Co", Email = email, Mobile1 = "0101", Mobile2 = "0102",
                 Address = "Street 1", Website = "site.example", OverView = "About " + name, ColorTheme = "Blue",
@@ -56,9 +43,9 @@ namespace Connect.Tests
             cidCard = NewCard("Cid Y", "Designer").Split('|')[0];
             if (connect)
                 foreach (var other in new[] { bobCard, cidCard })
-                    Call(HttpMethod.Post, $"connection/connect?cardid={myCard}&contactcardid={other}");
+                    Api(HttpMethod.Post, $"connection/connect?cardid={myCard}&contactcardid={other}");
             if (manual != null)
-                Call(HttpMethod.Post, "connection/manual", new { CardId = myCard, RefKey = "rk-" + myCard, UserName = manual, Mobile1 = "0155" });
+                Api(HttpMethod.Post, "connection/manual", new { CardId = myCard, RefKey = "rk-" + myCard, UserName = manual, Mobile1 = "0155" });
             Start();
             Do("tap English");
             Do("tap BtnNext");
@@ -67,7 +54,7 @@ namespace Connect.Tests
             return Do("tap BtnSignIn");
         }
 
-        string Manuals() => Call(HttpMethod.Get, "connection/manualconnections?cardid=" + myCard);
+        string Manuals() => Api(HttpMethod.Get, "connection/manualconnections?cardid=" + myCard);
 
         [Fact]
         public void Job1_ConnectionsListGridOpenDeleteAndBack()
@@ -86,7 +73,7 @@ namespace Connect.Tests
             Assert.Contains("list ListGrid_Connection (1 rows)", Do("back"));
             Assert.Contains("alert \"Connection removed\"", Do("swipe ListGrid_Connection 1 Delete"));
             Assert.Contains("Lbl_NoConn", Do("yes"));
-            Assert.Equal("[]", Call(HttpMethod.Get, "connection/getconnections?cardid=" + myCard));
+            Assert.Equal("[]", Api(HttpMethod.Get, "connection/getconnections?cardid=" + myCard));
             Assert.Contains("== Home", Do("back"));
         }
 
@@ -202,7 +189,7 @@ namespace Connect.Tests
             Do("yes");
             Assert.Contains("alert \"Not allowed\"", Do("swipe List_ConnectionManual 1 Delete"));
             Do("yes");
-            Assert.Contains("Bob X", Call(HttpMethod.Get, "connection/getconnections?cardid=" + myCard));
+            Assert.Contains("Bob X", Api(HttpMethod.Get, "connection/getconnections?cardid=" + myCard));
             Assert.Contains("Eve Manual", Manuals());
         }
 
@@ -211,8 +198,8 @@ namespace Connect.Tests
         {
             SignInWithConnections();
             Do("tap \"View Connections\"");
-            var conn = JArray.Parse(Call(HttpMethod.Get, "connection/getconnections?cardid=" + myCard)).First(c => (string)c["CardId"] == bobCard);
-            Call(HttpMethod.Delete, "connection/delete?conid=" + conn["ConnId"]);
+            var conn = JArray.Parse(Api(HttpMethod.Get, "connection/getconnections?cardid=" + myCard)).First(c => (string)c["CardId"] == bobCard);
+            Api(HttpMethod.Delete, "connection/delete?conid=" + conn["ConnId"]);
             Assert.Contains("alert \"Connection not found\"", Do("swipe List_Connection 1 Delete"));
         }
 
