@@ -72,6 +72,18 @@ namespace Connect.Tests
         }
 
         [Fact]
+        public void SettingsShowTheMobileOfTheUserWhoSignedInLast()
+        {
+            StartSignedOut(NewEmail());
+            var other = NewEmail();
+            Api(HttpMethod.Post, "user/register", new { FirstName = "Bob", Email = other, Password = "secret1", Mobile = "0122222222", Language = "en" });
+            Do("type TB_Email " + other);
+            Do("type TB_password secret1");
+            Do("tap BtnSignIn");
+            Assert.Contains("Lbl_Mobile \"0122222222\"", Do("flyout Settings"));
+        }
+
+        [Fact]
         public void ForgotPasswordTellsTheMailWasSent()
         {
             var email = NewEmail();

@@ -9,6 +9,7 @@ namespace Connect.Models
         public int UserId { get; set; }
         public string FirstName { get; set; }
         public string LastName { get; set; }
+        public string Mobile { get; set; }
         public string Ref_Key { get; set; }
         public string Language { get; set; }
         public DateTime SubscriptionEndDate { get; set; }

@@ -136,10 +136,13 @@ namespace Connect.Views
                 else
                 {
                     // A 200 response with an empty array takes the same path as an error status
-                    // and shows the "no connections" label.
+                    // and shows the "no connections" label; the emptied list replaces the old rows
+                    // so that switching the view or searching does not bring a deleted one back.
                     List<ConnectionReplyModel> cards = JsonConvert.DeserializeObject<List<ConnectionReplyModel>>(content);
                     if (cards.Count == 0)
                     {
+                        ConnectionList = cards;
+                        List_Connection.ItemsSource = ListGrid_Connection.ItemsSource = ConnectionList;
                         Lbl_NoConn.IsVisible = true;
                         List_Connection.IsVisible = false;
                         ListGrid_Connection.IsVisible = false;

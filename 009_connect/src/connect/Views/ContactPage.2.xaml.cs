@@ -226,9 +226,11 @@ namespace Connect.Views {
             CompayStack.SetValue(Grid.ColumnProperty, 0);
             CompayStack.SetValue(Grid.ColumnSpanProperty, 2);
             CompayStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
+            Btn_share.Clicked += new System.EventHandler(this.Btn_Share_Click);
             Btn_share.Style = (Style)StaticResource("ProfileItemButton");
             Btn_share.SetValue(Button.TextProperty, Connect.Resources.AppResources.share);
             CompayStack.Children.Add(Btn_share);
+            Btn_saveContact.Clicked += new System.EventHandler(this.Btn_Save_Clicked);
             Btn_saveContact.Style = (Style)StaticResource("ProfileItemButton");
             Btn_saveContact.SetValue(Button.TextProperty, Connect.Resources.AppResources.savecontact);
             CompayStack.Children.Add(Btn_saveContact);

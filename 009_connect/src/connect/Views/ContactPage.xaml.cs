@@ -480,7 +480,8 @@ namespace Connect.Views
 
         private void Btn_Save_Clicked(object sender, EventArgs e)
         {
-
+            // Saves the contact on screen into the phone's own contacts.
+            DependencyService.Get<IPhoneContacts>()?.SaveContact(Lbl_Name.Text, Lbl_Mobile1Value.Text, Lbl_EmailValue.Text);
         }
     }
 }

@@ -101,6 +101,7 @@ namespace Connect.Views
                     Settings.UserID = output.UserId;
                     Settings.FirstName = output.FirstName;
                     Settings.LastName = output.LastName;
+                    Settings.Mobile = output.Mobile;
                     Settings.RefKey = output.Ref_Key;
                     Settings.SubscriptionEndDate = output.SubscriptionEndDate;
                     Settings.Language = output.Language;
