@@ -7,7 +7,6 @@ public class RenewalModel
 {
     public int userid { get; set; }
     public int years { get; set; }
-    public bool FromBalance { get; set; }
 }
 
 public static class ApiServer
@@ -395,8 +394,6 @@ public static class ApiServer
                 var plan = store.Data.Plans.FirstOrDefault(p => p.PlanId == m?.years);
                 if (u == null || plan == null)
                     return Bad("User or plan not found");
-                if (!m.FromBalance)
-                    return Bad("Only renewal from the balance is paid here");
                 if (u.BalanceCents < plan.DiscountedCost)
                     return Bad("Your balance is less than the plan's cost");
                 u.BalanceCents -= plan.DiscountedCost;

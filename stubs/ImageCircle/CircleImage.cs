@@ -25,11 +25,3 @@ namespace ImageCircle.Forms.Plugin.Abstractions
         }
     }
 }
-
-// Imported by the app (ContactPage.3) though nothing in it is used.
-namespace ImageCircle.Forms.Plugin
-{
-    static class NamespaceMarker
-    {
-    }
-}

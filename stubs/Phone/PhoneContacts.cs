@@ -1,5 +1,6 @@
 // The stand-in phone's address book, for running the Connect app here: contacts the app saves are
-// kept in contacts.txt in the phone's data folder, one per line, and printed.
+// kept in contacts.txt in the phone's data folder, one per line, and printed; a contact kept already
+// is not added again.
 using System;
 using System.IO;
 using System.Linq;
@@ -18,10 +19,10 @@ namespace Connect.Phone
         public void SaveContact(string name, string mobile, string email)
         {
             string line = name + "\t" + mobile + "\t" + email;
-            if (File.Exists(file) && File.ReadAllLines(file).Contains(line))
-                return;
-            File.AppendAllLines(file, new[] { line });
-            Console.WriteLine("[contacts] saved " + name + ", " + mobile + ", " + email);
+            bool known = File.Exists(file) && File.ReadAllLines(file).Contains(line);
+            if (!known)
+                File.AppendAllLines(file, new[] { line });
+            Console.WriteLine("[contacts] " + (known ? "already saved " : "saved ") + name + ", " + mobile + ", " + email);
         }
     }
 }

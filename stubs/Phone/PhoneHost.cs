@@ -142,9 +142,6 @@ namespace Connect.Phone
             return Settle();
         }
 
-        /// <summary>The screen as it is now.</summary>
-        public string Screen() => loop.Invoke(Read);
-
         string Settle()
         {
             var clock = Stopwatch.StartNew();

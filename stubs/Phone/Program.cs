@@ -1,5 +1,5 @@
 // The stand-in phone for running the Connect app here: the console loop over PhoneHost.
-// dotnet run --project stubs/Phone -- [--data DIR] [--api URL] [--platform Android|iOS] [--offline] [--location LAT,LONG]
+// dotnet run --project stubs/Phone -- [--data DIR] [--api URL] [--platform Android|iOS] [--offline] [--deny-permissions] [--location LAT,LONG]
 using System;
 using System.Globalization;
 
@@ -19,13 +19,14 @@ namespace Connect.Phone
                     case "--api": api = args[++i]; break;
                     case "--platform": platform = args[++i]; break;
                     case "--offline": offline = true; break;
+                    case "--deny-permissions": Xamarin.Essentials.Permissions.Answer = Xamarin.Essentials.PermissionStatus.Denied; break;
                     case "--location":
                         var at = args[++i].Split(',');
                         Xamarin.Essentials.Geolocation.Position = new Xamarin.Essentials.Location(
                             double.Parse(at[0], CultureInfo.InvariantCulture), double.Parse(at[1], CultureInfo.InvariantCulture));
                         break;
                     default:
-                        Console.Error.WriteLine("usage: Phone [--data DIR] [--api URL] [--platform Android|iOS] [--offline] [--location LAT,LONG]");
+                        Console.Error.WriteLine("usage: Phone [--data DIR] [--api URL] [--platform Android|iOS] [--offline] [--deny-permissions] [--location LAT,LONG]");
                         return 2;
                 }
             }

@@ -1,5 +1,5 @@
 // Stand-in for Plugin.FirebasePushNotification, for running on the stand-in phone:
-// the phone hands a push message in through RaiseNotificationReceived / RaiseNotificationOpened.
+// the phone hands a push message in through RaiseNotificationReceived.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,6 @@ namespace Plugin.FirebasePushNotification
 {
     public class FirebasePushNotificationTokenEventArgs : EventArgs
     {
-        public FirebasePushNotificationTokenEventArgs(string token) => Token = token;
         public string Token { get; }
     }
 
@@ -19,7 +18,6 @@ namespace Plugin.FirebasePushNotification
 
     public class FirebasePushNotificationResponseEventArgs : EventArgs
     {
-        public FirebasePushNotificationResponseEventArgs(IDictionary<string, object> data) => Data = data;
         public IDictionary<string, object> Data { get; }
     }
 
@@ -31,16 +29,8 @@ namespace Plugin.FirebasePushNotification
         public event EventHandler<FirebasePushNotificationDataEventArgs> OnNotificationReceived;
         public event EventHandler<FirebasePushNotificationResponseEventArgs> OnNotificationOpened;
 
-        /// <summary>The phone hands in a new device token.</summary>
-        public void RaiseTokenRefresh(string token) =>
-            OnTokenRefresh?.Invoke(this, new FirebasePushNotificationTokenEventArgs(token));
-
         /// <summary>The phone hands in a push message that arrived while the app runs.</summary>
         public void RaiseNotificationReceived(IDictionary<string, object> data) =>
             OnNotificationReceived?.Invoke(this, new FirebasePushNotificationDataEventArgs(data));
-
-        /// <summary>The phone hands in a push message the user tapped.</summary>
-        public void RaiseNotificationOpened(IDictionary<string, object> data) =>
-            OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs(data));
     }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace Rg.Plugins.Popup.Services
@@ -17,15 +16,11 @@ namespace Rg.Plugins.Popup.Services
 
         public IReadOnlyList<PopupPage> PopupStack => stack;
 
-        /// <summary>Raised after a popup is pushed or popped, so the phone can show the screen again.</summary>
-        public event EventHandler StackChanged;
-
         public Task PushAsync(PopupPage page)
         {
             // A popup navigates on the app's pages: its Navigation reaches the main page's.
             page.Parent = Application.Current?.MainPage;
             stack.Add(page);
-            StackChanged?.Invoke(this, EventArgs.Empty);
             return Task.CompletedTask;
         }
 
@@ -34,7 +29,6 @@ namespace Rg.Plugins.Popup.Services
             if (stack.Count == 0)
                 throw new InvalidOperationException("No popup page to pop.");
             stack.RemoveAt(stack.Count - 1);
-            StackChanged?.Invoke(this, EventArgs.Empty);
             return Task.CompletedTask;
         }
     }
@@ -42,9 +36,8 @@ namespace Rg.Plugins.Popup.Services
 
 namespace Rg.Plugins.Popup.Extensions
 {
-    public static class NavigationExtensions
+    // Imported by the app (Setting.2) though nothing in it is used.
+    static class NamespaceMarker
     {
-        public static Task PushPopupAsync(this INavigation navigation, PopupPage page) =>
-            PopupNavigation.Instance.PushAsync(page);
     }
 }

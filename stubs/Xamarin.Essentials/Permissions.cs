@@ -14,7 +14,7 @@ namespace Xamarin.Essentials
 
     public static class Permissions
     {
-        /// <summary>The phone's answer to each prompt; set by the stand-in phone.</summary>
+        /// <summary>The phone's answer to each prompt; the stand-in phone's --deny-permissions refuses them.</summary>
         public static PermissionStatus Answer { get; set; } = PermissionStatus.Granted;
 
         public abstract class BasePermission { }
