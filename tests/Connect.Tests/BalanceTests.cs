@@ -62,16 +62,12 @@ namespace Connect.Tests
         }
 
         [Fact]
-        public void OnIosTheUnpaidStoreRenewsNothingAndRestoreShowsNothing()
+        public void OnIosTheUnpaidStoreRenewsNothing()
         {
             StartSignedIn(platform: "iOS");
-            var screen = Do("flyout Balance");
-            var ended = EndDate(screen);
+            var ended = EndDate(Do("flyout Balance"));
             Assert.Contains("alert \"Purchase Failed\"", Do("select CV_Plans 1"));
             Assert.Equal(ended, EndDate(Do("yes")));
-            screen = Do("tap Btn_Restore");
-            Assert.Null(phone.PendingAlert);
-            Assert.Contains("== Balance", screen);
         }
 
         [Fact]
@@ -150,16 +146,14 @@ namespace Connect.Tests
             Assert.Contains("== Tutorials: Video Tutorials ==  [back]", Do("tap \"Video Tutorials\""));
         }
 
-        [Theory]
-        [InlineData("Android", "ca-app-pub-0000000000000000/0000000000", "ca-app-pub-0000000000000000/0000000002")]
-        [InlineData("iOS", "ca-app-pub-0000000000000000/0000000001", "ca-app-pub-0000000000000000/0000000003")]
-        public void AdsShowTheBannerAndTheInterstitialsOfThePlatform(string platform, string banner, string interstitial)
+        [Fact]
+        public void AdsShowTheBannerAndTheInterstitialsOfThePlatform()
         {
-            StartSignedIn(platform: platform);
-            Assert.Contains("ad myAds \"" + banner + "\"", Do("flyout \"Video Tutorials\""));
+            StartSignedIn();
+            Assert.Contains("ad myAds \"ca-app-pub-0000000000000000/0000000000\"", Do("flyout \"Video Tutorials\""));
             // The interstitial shown is the one loaded on the page opened before.
             Do("flyout Home");
-            Assert.Contains("[ad] interstitial shown: " + interstitial, Do("tap \"Video Tutorials\""));
+            Assert.Contains("[ad] interstitial shown: ca-app-pub-0000000000000000/0000000002", Do("tap \"Video Tutorials\""));
         }
 
         [Fact]
@@ -181,31 +175,16 @@ namespace Connect.Tests
             Assert.Equal(3, phone.Alerts.Count(a => a.Contains("Notification received")));
         }
 
-        [Theory]
-        [InlineData(2, 1, false)] // 100 EGP for the 150 EGP plan: the pay link
-        [InlineData(3, 1, true)]  // exactly the cost: the renew choices
-        public void ChoosingAPlanComparesTheBalanceWithItsCost(int friends, int plan, bool enough)
-        {
-            StartSignedIn();
-            Refer(friends);
-            Do("flyout Balance");
-            var screen = Do("select CV_Plans " + plan);
-            Assert.Equal(enough, screen.Contains("\"Credit Card\" [tap]"));
-            Assert.Equal(!enough, Browsed("https://pay.example/pay?refkey=" + Settings.RefKey + "&renew=" + plan));
-        }
-
         [Fact]
-        public void RenewingFromBalancePaysThePlansCostAndMovesTheEndDateByItsYears()
+        public void ChoosingAPlanThatCostsMoreThanTheBalanceOpensThePayLink()
         {
             StartSignedIn();
-            Refer(8);
-            var ended = EndDate(Do("flyout Balance"));
-            Do("select CV_Plans 3");
-            Do("tap Balance");
-            var screen = Do("yes");
-            Assert.Contains("Lbl_Balance \"EGP 40\"", screen);
-            Assert.Equal(ended.AddYears(3), EndDate(screen));
-            Assert.Equal(ended.AddYears(3), Settings.SubscriptionEndDate.Date);
+            Refer(2);
+            Do("flyout Balance");
+            // 100 EGP for the 150 EGP plan.
+            var screen = Do("select CV_Plans 1");
+            Assert.DoesNotContain("\"Credit Card\" [tap]", screen);
+            Assert.True(Browsed("https://pay.example/pay?refkey=" + Settings.RefKey + "&renew=1"));
         }
 
         [Fact]

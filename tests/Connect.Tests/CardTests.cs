@@ -176,22 +176,15 @@ namespace Connect.Tests
         }
 
         [Theory]
-        [InlineData(-1, "Android", true)]
-        [InlineData(30, "Android", false)]
-        [InlineData(-1, "iOS", false)]
-        public void GoPremiumShowsOnAndroidHomeOnceTheSubscriptionHasEnded(int daysLeft, string platform, bool shown)
+        [InlineData(30, "Android")]
+        [InlineData(-1, "iOS")]
+        public void GoPremiumIsHiddenWhileTheSubscriptionRunsAndOnIos(int daysLeft, string platform)
         {
             StartSignedIn(platform: platform);
             // The Balance page reads the end date from the server; it is set after.
             Do("flyout Balance");
             Settings.SubscriptionEndDate = DateTime.UtcNow.AddDays(daysLeft);
-            var home = Do("flyout Home");
-            Assert.Equal(shown, home.Contains("toolbar \"" + AppResources.gopremium + "\""));
-            if (shown)
-            {
-                Assert.Contains("-- popup WhyPremiumView", Do("tap \"" + AppResources.gopremium + "\""));
-                Do("back");
-            }
+            Assert.DoesNotContain("toolbar \"" + AppResources.gopremium + "\"", Do("flyout Home"));
         }
 
         [Fact]

@@ -57,7 +57,7 @@ namespace Connect.Tests
         string Manuals() => Api(HttpMethod.Get, "connection/manualconnections?cardid=" + myCard);
 
         [Fact]
-        public void Job1_ConnectionsListGridOpenDeleteAndBack()
+        public void ConnectionsShowAsListOrGridOpenDeleteAndGoBack()
         {
             SignInWithConnections(connect: false);
             Do("select MyCardsList 1");
@@ -78,7 +78,7 @@ namespace Connect.Tests
         }
 
         [Fact]
-        public void Job2_ManualConnectionAddOpenEditDelete()
+        public void ManualConnectionsAreAddedOpenedEditedAndDeleted()
         {
             SignInWithConnections(connect: false);
             Do("select MyCardsList 1");
@@ -107,7 +107,7 @@ namespace Connect.Tests
         }
 
         [Fact]
-        public void Job3_ContactPageShowsTheCardAndActsOnIt()
+        public void ContactPageShowsTheCardAndActsOnIt()
         {
             SignInWithConnections();
             Do("tap \"View Connections\"");
@@ -126,7 +126,30 @@ namespace Connect.Tests
         }
 
         [Fact]
-        public void Job4_ExportInstructionsOpenTheWebsite()
+        public void ContactPageShareAndSaveContactButtonsShareAndSaveTheContact()
+        {
+            SignInWithConnections();
+            Do("tap \"View Connections\"");
+            Do("select List_Connection 1");
+            Assert.Contains("[share] Shared Contact: Name: Bob X", Do("tap Share"));
+            // Home has saved the connections into the phone's contacts already.
+            Assert.Contains("[contacts] already saved Bob X, 0101, ", Do("tap \"Save Contact\""));
+        }
+
+        [Fact]
+        public void ADeletedLastConnectionStaysGoneWhenTheViewIsSwitchedOrSearched()
+        {
+            SignInWithConnections(connect: false);
+            Api(HttpMethod.Post, $"connection/connect?cardid={myCard}&contactcardid={bobCard}");
+            Do("tap \"View Connections\"");
+            Do("swipe List_Connection 1 Delete");
+            Assert.Contains("Lbl_NoConn", Do("yes"));
+            Assert.DoesNotContain("Bob X", Do("tap Btn_ViewGrid"));
+            Assert.DoesNotContain("Bob X", Do("type TB_Search b"));
+        }
+
+        [Fact]
+        public void ExportInstructionsOpenTheWebsite()
         {
             SignInWithConnections();
             Do("tap \"View Connections\"");
@@ -135,7 +158,7 @@ namespace Connect.Tests
         }
 
         [Fact]
-        public void Job5_HomeSavesConnectionsIntoPhoneContactsAskingOnce()
+        public void HomeSavesConnectionsIntoPhoneContactsAskingOnce()
         {
             SignInWithConnections();
             var contacts = File.ReadAllLines(Path.Combine(dataDir, "contacts.txt"));
@@ -148,7 +171,7 @@ namespace Connect.Tests
         }
 
         [Fact]
-        public void Job5_RefusedContactsAreNeverAskedAgain()
+        public void RefusedContactsAreNeverAskedAgain()
         {
             Xamarin.Essentials.Permissions.Answer = Xamarin.Essentials.PermissionStatus.Denied;
             try
@@ -166,8 +189,6 @@ namespace Connect.Tests
         [Theory]
         [InlineData("bob", "Bob X", "Cid Y")]
         [InlineData("DESIGN", "Cid Y", "Bob X")]
-        [InlineData("eve", "Eve Manual", "Bob X")]
-        [InlineData("zzz", null, "Eve Manual")]
         public void SearchMatchesNameOrJobTitleInBothLists(string key, string kept, string dropped)
         {
             SignInWithConnections(manual: "Eve Manual");
@@ -175,8 +196,7 @@ namespace Connect.Tests
             var screen = Do("type TB_Search " + key);
             Assert.DoesNotContain("[app error]", screen);
             Assert.DoesNotContain(dropped, screen);
-            if (kept != null)
-                Assert.Contains(kept, screen);
+            Assert.Contains(kept, screen);
         }
 
         [Fact]

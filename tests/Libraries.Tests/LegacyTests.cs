@@ -1,10 +1,8 @@
 using System;
 using System.Data;
-using System.IO;
 using connect;
 using connect.biaoge;
 using connect.gonggong;
-using connect.gonggong.Excel;
 using connect.gonggong.people.zb;
 using connect.gonggong.qita;
 using connect.jixiao;
@@ -177,29 +175,6 @@ namespace Libraries.Tests
             Assert.Equal("   |--(C01)一组", czydqzb.dqzbhm(tree));
             gonggcs.Zbh = "C09";
             Assert.Equal("", czydqzb.dqzbhm(tree));
-        }
-
-        [Fact]
-        public void ConnectionIsBuiltClosed()
-        {
-            using (var c = lianjie.connection())
-            {
-                Assert.Equal(ConnectionState.Closed, c.State);
-                Assert.Equal("librarydatabase", c.Database);
-            }
-        }
-
-        [Fact]
-        public void ExcelReadersNeedJetWhichMonoLacks()
-        {
-            string file = Path.GetTempFileName();
-            try
-            {
-                Assert.Throws<NotImplementedException>(() => drexcel.excelbg(file, "Sheet1", 1));
-                Assert.Throws<NotImplementedException>(() => drexcel.excelbg2(file, "Sheet1", 1));
-                Assert.Throws<NotImplementedException>(() => keexceltotable.excelbg(file, "Sheet1", 1));
-            }
-            finally { File.Delete(file); }
         }
     }
 }

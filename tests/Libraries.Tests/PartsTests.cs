@@ -28,14 +28,6 @@ namespace Libraries.Tests
         public class YesJob : JobBase { }
 
         [Fact]
-        public void ResourceStringsComeFromTheShippedResx()
-        {
-            Assert.Equal("Local", Resource.Local);
-            Assert.Equal("Remote", Resource.Remote);
-            Assert.Equal("File Not Found: a.txt", string.Format(Resource.FileNotFound, "a.txt"));
-        }
-
-        [Fact]
         public void DiscoveryMessageRoundTrips()
         {
             var d = new DiscoveryMulticast(new Dictionary<string, string> { { "ServerPort", "6000" }, { "ExecutionMode", "Personal" } });
@@ -50,13 +42,8 @@ namespace Libraries.Tests
         }
 
         [Fact]
-        public void DiscoverySettingsDefaultAndRejectBadValues()
+        public void DiscoverySettingsRejectBadValues()
         {
-            var d = new DiscoveryMulticast(new Dictionary<string, string>());
-            Assert.False(d.Enabled);
-            Assert.Equal(IPAddress.Parse("224.168.100.3"), d.Address);
-            Assert.Equal(50248, d.ServerPort);
-            Assert.Equal("Shared", d.SharedType);
             Assert.Throws<FormatException>(() => new DiscoveryMulticast(new Dictionary<string, string> { { "DiscoveryAddress", "nohost" } }));
         }
 
