@@ -103,26 +103,7 @@ namespace Connect.Views
             await Btn_Share.FadeTo(0.5);
             await Btn_Share.FadeTo(1);
 
-            // Only filled fields are added, one per line, as ContactPage shares a card.
-            string text = $"{AppResources.name}: {Lbl_Name.Text}";
-            if (!string.IsNullOrEmpty(Lbl_Mobile1.Text))
-                text += Environment.NewLine + AppResources.mobile1 + $": {Lbl_Mobile1.Text}";
-            if (!string.IsNullOrEmpty(Lbl_Mobile2.Text))
-                text += Environment.NewLine + AppResources.mobile2 + $": {Lbl_Mobile2.Text}";
-            if (!string.IsNullOrEmpty(Lbl_Email.Text))
-                text += Environment.NewLine + AppResources.emailplaceholder + $": {Lbl_Email.Text}";
-            if (!string.IsNullOrEmpty(Lbl_CompanyName.Text))
-                text += Environment.NewLine + AppResources.companyname + $": {Lbl_CompanyName.Text}";
-            if (!string.IsNullOrEmpty(Lbl_Address.Text))
-                text += Environment.NewLine + AppResources.address + $": {Lbl_Address.Text}";
-            if (!string.IsNullOrEmpty(Lbl_Website.Text))
-                text += Environment.NewLine + AppResources.website + $": {Lbl_Website.Text}";
-
-            await Share.RequestAsync(new ShareTextRequest
-            {
-                Text = text,
-                Title = AppResources.sharedcontact
-            });
+            await ContactPage.ShareContact(Lbl_Name.Text, Lbl_Mobile1.Text, Lbl_Mobile2.Text, Lbl_Email.Text, Lbl_CompanyName.Text, Lbl_Address.Text, Lbl_Website.Text);
         }
 
         private async void Btn_Edit_Clicked(object sender, EventArgs e)

@@ -121,42 +121,48 @@ namespace Connect.Views
         {
             await Btn_Share.FadeTo(0.5);
             await Btn_Share.FadeTo(1);
+            await ShareContact(Lbl_Name.Text, Lbl_Mobile1Value.Text, Lbl_Mobile2Value.Text, Lbl_EmailValue.Text, Lbl_CompanyValue.Text, Lbl_AddressValue.Text, Lbl_WebsiteValue.Text);
+        }
 
-
+        /// <summary>
+        /// Shares a card as text; the Card page shares the user's own card through it too.
+        /// </summary>
+        internal static async Task ShareContact(string name, string mobile1, string mobile2, string email, string company, string address, string website)
+        {
             // Only filled fields are added, one per line in the order of the page, for example
             // "Name: A" followed by a "Mobile 1: 555" line when only a first mobile is set.
-            string text = $"{AppResources.name}: {Lbl_Name.Text}";
-            if (!string.IsNullOrEmpty(Lbl_Mobile1Value.Text))
+            string text = $"{AppResources.name}: {name}";
+            if (!string.IsNullOrEmpty(mobile1))
             {
-                text += $"" + Environment.NewLine + AppResources.mobile1 + $": {Lbl_Mobile1Value.Text}";
+                text += $"" + Environment.NewLine + AppResources.mobile1 + $": {mobile1}";
             }
 
-            if (!string.IsNullOrEmpty(Lbl_Mobile2Value.Text))
+            if (!string.IsNullOrEmpty(mobile2))
             {
-                text += $"" + Environment.NewLine + AppResources.mobile2 + $": {Lbl_Mobile2Value.Text}";
+                text += $"" + Environment.NewLine + AppResources.mobile2 + $": {mobile2}";
             }
 
-            if (!string.IsNullOrEmpty(Lbl_EmailValue.Text))
+            if (!string.IsNullOrEmpty(email))
             {
-                text += $"" + Environment.NewLine + AppResources.emailplaceholder + $": {Lbl_EmailValue.Text}";
-
-            }
-
-            if (!string.IsNullOrEmpty(Lbl_CompanyValue.Text))
-            {
-                text += $"" + Environment.NewLine + AppResources.companyname + $": {Lbl_CompanyValue.Text}";
+                text += $"" + Environment.NewLine + AppResources.emailplaceholder + $": {email}";
 
             }
 
-            if (!string.IsNullOrEmpty(Lbl_AddressValue.Text))
+            if (!string.IsNullOrEmpty(company))
             {
-                text += $"" + Environment.NewLine + AppResources.address + $": {Lbl_AddressValue.Text}";
+                text += $"" + Environment.NewLine + AppResources.companyname + $": {company}";
 
             }
 
-            if (!string.IsNullOrEmpty(Lbl_WebsiteValue.Text))
+            if (!string.IsNullOrEmpty(address))
             {
-                text += $"" + Environment.NewLine + AppResources.website + $": {Lbl_WebsiteValue.Text}";
+                text += $"" + Environment.NewLine + AppResources.address + $": {address}";
+
+            }
+
+            if (!string.IsNullOrEmpty(website))
+            {
+                text += $"" + Environment.NewLine + AppResources.website + $": {website}";
 
             }
 
