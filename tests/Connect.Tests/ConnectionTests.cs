@@ -5,6 +5,7 @@ using System.Net.Http;
 using Connect.Helpers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Connect.Tests
@@ -56,6 +57,8 @@ namespace Connect.Tests
 
         string Manuals() => Api(HttpMethod.Get, "connection/manualconnections?cardid=" + myCard);
 
+        double Height(string list) => ((Shell)phone.App.MainPage).CurrentPage.FindByName<CollectionView>(list).HeightRequest;
+
         [Fact]
         public void ConnectionsShowAsListOrGridOpenDeleteAndGoBack()
         {
@@ -71,6 +74,10 @@ namespace Connect.Tests
             Assert.Equal("Grid", Settings.PreferredConnView);
             Assert.Contains("== ContactPage: Bob X", Do("select ListGrid_Connection 1"));
             Assert.Contains("list ListGrid_Connection (1 rows)", Do("back"));
+            // One card takes a whole grid row, also when a search finds it.
+            Assert.Equal(201, Height("ListGrid_Connection"));
+            Do("type TB_Search b");
+            Assert.Equal(201, Height("ListGrid_Connection"));
             Assert.Contains("alert \"Connection removed\"", Do("swipe ListGrid_Connection 1 Delete"));
             Assert.Contains("Lbl_NoConn", Do("yes"));
             Assert.Equal("[]", Api(HttpMethod.Get, "connection/getconnections?cardid=" + myCard));
@@ -96,6 +103,7 @@ namespace Connect.Tests
             Assert.Contains("label Lbl_Mobile1Value \"0199\"", contact);
             Assert.DoesNotContain("Btn_Mobile2", contact);
             Do("back");
+            Assert.Equal(201, Height("ListGrid_ConnectionManual"));
             Assert.Contains("entry TB_Name \"Dan Manual\"", Do("swipe List_ConnectionManual 1 Edit"));
             Do("type TB_Company Pipes");
             Do("tap Btn_SaveChanges");

@@ -94,18 +94,20 @@ namespace Connect.Views
             {
                 try
                 {
+                    string link = e.Data["link"].ToString();
                     if (await DisplayAlert(AppResources.notificationrecieved, AppResources.wouldyouopenlink, AppResources.ok, AppResources.cancel))
                     {
-                        await Browser.OpenAsync(e.Data["link"].ToString(), BrowserLaunchMode.SystemPreferred);
+                        await Browser.OpenAsync(link, BrowserLaunchMode.SystemPreferred);
                     }
                 }
                 catch
                 {
                     try
                     {
+                        string card = e.Data["card"].ToString();
                         if (await DisplayAlert(AppResources.notificationrecieved, AppResources.wouldyouopencard, AppResources.ok, AppResources.cancel))
                         {
-                            await Navigation.PushAsync(new ContactPage(e.Data["card"].ToString(), false));
+                            await Navigation.PushAsync(new ContactPage(card, false));
                         }
                     }
                     catch

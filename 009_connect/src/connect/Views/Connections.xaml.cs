@@ -94,11 +94,11 @@ namespace Connect.Views
             {
                 // The lists sit inside one ScrollView, so each gets an explicit height from its
                 // item count. A list row is 127 units plus 1. Grid rows hold two items at 200
-                // each, with integer division, so 4 matches give 2 * 200 + 1 = 401.
+                // each, and an odd last item takes a row of its own, so 3 matches give 2 * 200 + 1 = 401.
                 List_Connection.HeightRequest = (FilteredList.Count * 127) + 1;
-                ListGrid_Connection.HeightRequest = (FilteredList.Count / 2 * 200) + 1;
+                ListGrid_Connection.HeightRequest = ((FilteredList.Count + 1) / 2 * 200) + 1;
                 List_ConnectionManual.HeightRequest = (FilteredListManual.Count * 127) + 1;
-                ListGrid_ConnectionManual.HeightRequest = (FilteredListManual.Count / 2 * 200) + 1;
+                ListGrid_ConnectionManual.HeightRequest = ((FilteredListManual.Count + 1) / 2 * 200) + 1;
             }
             catch { }
         }
@@ -164,7 +164,7 @@ namespace Connect.Views
                         List_Connection.ItemsSource = ConnectionList;
                         List_Connection.HeightRequest = (ConnectionList.Count * 127) + 1;
                         ListGrid_Connection.ItemsSource = ConnectionList;
-                        ListGrid_Connection.HeightRequest = (ConnectionList.Count / 2 * 200) + 1;
+                        ListGrid_Connection.HeightRequest = ((ConnectionList.Count + 1) / 2 * 200) + 1;
                         // The last view chosen by the buttons below is stored in Settings and
                         // restored here. Any value other than "List" shows the grid.
                         if (Settings.PreferredConnView == "List")
@@ -228,7 +228,7 @@ namespace Connect.Views
                         List_ConnectionManual.ItemsSource = ConnectionManualList;
                         List_ConnectionManual.HeightRequest = (ConnectionManualList.Count * 127) + 1;
                         ListGrid_ConnectionManual.ItemsSource = ConnectionManualList;
-                        ListGrid_ConnectionManual.HeightRequest = (ConnectionManualList.Count / 2 * 200) + 1;
+                        ListGrid_ConnectionManual.HeightRequest = ((ConnectionManualList.Count + 1) / 2 * 200) + 1;
                         if (Settings.PreferredConnView == "List")
                         {
                             List_ConnectionManual.IsVisible = true;
@@ -250,6 +250,7 @@ namespace Connect.Views
         private void List_Connection_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ConnectionReplyModel connection = e.CurrentSelection.FirstOrDefault() as ConnectionReplyModel;
+            if (connection == null) return;
 
             Navigation.PushAsync(new ContactPage(connection.CardId, false));
         }
@@ -361,6 +362,7 @@ namespace Connect.Views
         private void List_ConnectionManual_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ConnectionManualModel connection = e.CurrentSelection.FirstOrDefault() as ConnectionManualModel;
+            if (connection == null) return;
             Navigation.PushAsync(new ContactPage(connection.RefKey.ToString(), true));
         }
         private async void SwipeItemManual_Invoked(object sender, EventArgs e)
