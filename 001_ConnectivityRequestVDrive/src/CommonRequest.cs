@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using Connectivity.Request.Runtime;
 using System.Xml.Serialization;
 using System.Xml;
@@ -16,6 +17,12 @@ namespace Connectivity.Request.VDrive
         /// constructor.
         /// </summary>
         XmlSerializerNamespaces m_xmlSerializerNamespaces = null;
+
+        /// <summary>
+        /// One serializer per (type, element name). A serializer built with overrides loads a new
+        /// assembly that is never unloaded, so each is built once and reused.
+        /// </summary>
+        static readonly ConcurrentDictionary<Tuple<Type, string>, XmlSerializer> s_elementNameSerializers = new ConcurrentDictionary<Tuple<Type, string>, XmlSerializer>();
         public CommonRequest()
         {
             // Mapping the empty prefix to the empty namespace stops XmlSerializer from adding its
@@ -194,7 +201,7 @@ namespace Connectivity.Request.VDrive
         public void Serialize(XmlWriter xmlWriter, Object obj, string customElementName)
         {
             Type type = obj.GetType();
-            XmlSerializer xmlSerializer = new XmlSerializer(type, GetElementNameOverrides(type, customElementName));
+            XmlSerializer xmlSerializer = s_elementNameSerializers.GetOrAdd(Tuple.Create(type, customElementName), key => new XmlSerializer(type, GetElementNameOverrides(type, customElementName)));
             xmlSerializer.Serialize(xmlWriter, obj, m_xmlSerializerNamespaces);
         }
 
@@ -207,7 +214,7 @@ namespace Connectivity.Request.VDrive
         public TSerialize Deserialize<TSerialize>(XmlReader xmlReader, string customElementName)
         {
             XmlAttributeOverrides xmlAttributeOverride = GetElementNameOverrides(typeof(TSerialize), customElementName);
-            XmlSerializer xmlSerializer = new XmlSerializer(typeof(TSerialize), xmlAttributeOverride);
+            XmlSerializer xmlSerializer = s_elementNameSerializers.GetOrAdd(Tuple.Create(typeof(TSerialize), customElementName), key => new XmlSerializer(typeof(TSerialize), xmlAttributeOverride));
             return (TSerialize)xmlSerializer.Deserialize(xmlReader);
         }
 

@@ -30,7 +30,7 @@ namespace Connect.Content
         /// <summary>
         /// Content needs to know which providers to create.
         /// </summary>
-        [ConfigurationProperty(ENTITY_PROVIDER_ELEMENT_NAME, IsDefaultCollection = true)]
+        [ConfigurationProperty(ENTITY_PROVIDER_ELEMENT_NAME)]
         public ContentProviderCollection Providers
         {
             // The cast follows the declared property type, so the configuration system creates
@@ -41,7 +41,7 @@ namespace Connect.Content
         /// <summary>
         /// The various properties that are available for the content can be configured and controlled here.
         /// </summary>
-        [ConfigurationProperty(ENTITY_CONTENT_PROPERTIES, IsDefaultCollection = true)]
+        [ConfigurationProperty(ENTITY_CONTENT_PROPERTIES)]
         public ContentPropertyCollection Properties
         {
             get { return (ContentPropertyCollection)this[ENTITY_CONTENT_PROPERTIES]; }
@@ -53,8 +53,8 @@ namespace Connect.Content
         [ConfigurationProperty(BASIC_SEARCH_PROPERTIES, IsDefaultCollection = true)]
         public BasicSearchPropertyCollection BasicSearchProperties
         {
-            // Three properties are marked IsDefaultCollection; the configuration system allows
-            // only one default collection per element.
+            // The section's one default collection: the configuration system allows only one per
+            // element, and this is the collection the services read.
             get { return (BasicSearchPropertyCollection) this[BASIC_SEARCH_PROPERTIES]; }
         }
 

@@ -10,8 +10,8 @@ namespace Connect.Content
         private Guid m_Id = Guid.Empty;
         private Guid m_originalFileId = Guid.Empty;
         /// <summary>
-        /// Snapshots.CreateSnapshot passes the image file path here, yet DeleteSnapshot treats this
-        /// value as a directory to delete, so the two uses must agree on what is stored.
+        /// Snapshots.CreateSnapshot passes the image file path here; DeleteSnapshot deletes the folder
+        /// that holds it.
         /// </summary>
         private string m_snapshotPath = null;
         private string m_description = string.Empty;

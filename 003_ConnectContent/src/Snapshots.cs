@@ -104,13 +104,16 @@ namespace Connect.Content
             //delete the record
             _snapshotStore.DeleteSnapshot(snapshotId);
 
+            // SnapshotPath is the image file; its folder is the snapshot's own folder
+            string _snapshotDirPath = Path.GetDirectoryName(_snapshot.SnapshotPath);
+
             //remove Read-Only attribute of the files under snapshot folder
-            SetReadOnly(_snapshot.SnapshotPath, false, true);
+            SetReadOnly(_snapshotDirPath, false, true);
 
             //delete the snapshot folder
-            if (Directory.Exists(_snapshot.SnapshotPath))
+            if (Directory.Exists(_snapshotDirPath))
             {
-                Directory.Delete(_snapshot.SnapshotPath, true);
+                Directory.Delete(_snapshotDirPath, true);
             }
 
             //update the flag of the entity object if no snapshot is left associated with this file

@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Configuration;
 using Connect.Shared.ResourcesAndLocale;
 
@@ -17,7 +17,7 @@ namespace Connect.Scheduler
             ApplicationCulture.SetThreadCultures();
         }
 
-        private static Dictionary<string, bool> _enabledFlagPerDerivedCLass = new Dictionary<string, bool>();
+        private static ConcurrentDictionary<string, bool> _enabledFlagPerDerivedCLass = new ConcurrentDictionary<string, bool>();
         private static object _lock = new object();
         /// <summary>
         /// Result is cached per type name for the life of the process, so a config change is only

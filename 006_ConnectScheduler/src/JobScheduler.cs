@@ -96,10 +96,14 @@ namespace Connect.Scheduler
 
                 foreach (Job similarJob in similarJobs)
                 {
-                    // A stored job older than the current oldest is kept, but the previous oldest
-                    // is not deleted when it was a stored job, so earlier survivors may remain.
+                    // A stored job older than the current oldest is kept, and the previous oldest
+                    // is deleted when it was a stored job.
                     if (similarJob.CreateTime < createTime)
                     {
+                        if (jobToRun != job.Id)
+                        {
+                            jobStore.DeleteJob(jobToRun);
+                        }
                         jobToRun = similarJob.Id;
                         createTime = similarJob.CreateTime;
                     }

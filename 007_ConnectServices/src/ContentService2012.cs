@@ -346,7 +346,7 @@ namespace Connect.Services
 
             contracts.Add(new CR2012.Statistic(SERVER_MODE_STAT_NAME, CR2012.ServiceAccess.Write.ToString()));
 
-            contracts.Add(new CR2012.Statistic(UPTIME_STAT_NAME, DateTime.Now.Subtract(System.Diagnostics.Process.GetCurrentProcess().StartTime).Minutes));
+            contracts.Add(new CR2012.Statistic(UPTIME_STAT_NAME, (int)DateTime.Now.Subtract(System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalMinutes));
 
             // Translate Query Jobs
             CR2012.SearchResults queuedJobs = DataMemberTranslator<CR2012.SearchResults>.Instance().ToService<CR2012.SearchResults>(Convert.CoreResultsToServiceResults(stats.CoreQueuedJobsSearchResults));
@@ -394,7 +394,7 @@ namespace Connect.Services
                 throw new UnauthorizedAccessException();
             }
 
-            FileStream fs = new FileStream(fullPath, FileMode.Open);
+            FileStream fs = new FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
             return fs;
         }

@@ -301,7 +301,7 @@ namespace Connect.Services
             List<CR2013.Statistic> contracts = new List<CR2013.Statistic>(DataMemberTranslator<CR2013.Statistic>.Instance().ToServiceArray<CR2013.Statistic>(Convert.CoreToStatistics(stats.StatisticsList.ToArray())));
             contracts.Add(new CR2013.Statistic(USER_COUNT_STAT_NAME, UserData.GetUserCount()));
             contracts.Add(new CR2013.Statistic(INSTANCE_ID_STAT_NAME, MetaStorage.Instance.InstanceID));
-            contracts.Add(new CR2013.Statistic(UPTIME_STAT_NAME, DateTime.Now.Subtract(System.Diagnostics.Process.GetCurrentProcess().StartTime).Minutes));
+            contracts.Add(new CR2013.Statistic(UPTIME_STAT_NAME, (int)DateTime.Now.Subtract(System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalMinutes));
             
             // Translate Query Jobs
             CR2013.SearchResults queuedJobs = DataMemberTranslator<CR2013.SearchResults>.Instance().ToService<CR2013.SearchResults>(Convert.CoreResultsToServiceResults(stats.CoreQueuedJobsSearchResults));

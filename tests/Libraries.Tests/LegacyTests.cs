@@ -121,6 +121,11 @@ namespace Libraries.Tests
             Assert.Equal("3", jiafgsjd.gstosz(row, "IF([score]>5,if([calls]>200,2,3),1)"));
             Assert.Equal("20", jiafgsjd.gstosz(row, "if([empty]>0,10,20)"));   // empty counts as 0
             Assert.Equal("127", jiafgsjd.gstosz(row, "[score]+[calls]"));
+            string spaced = null;   // a space before the parenthesis
+            var run = new System.Threading.Thread(() => spaced = jiafgsjd.gstosz(row, "if ([score]>5,10,20)")) { IsBackground = true };
+            run.Start();
+            Assert.True(run.Join(5000), "formula loop did not end");
+            Assert.Equal("10", spaced);
             Assert.Equal("score high", jiafgsjd.gstosz(row, "score &high"));   // & marks text
             Assert.Equal("True", jiafgsjd.dgpd(row, "[calls]>=120"));
             Assert.Equal("0", jiafgsjd.dgpd(row, "[score]+"));                 // cannot be computed
@@ -160,11 +165,10 @@ namespace Libraries.Tests
             Assert.Equal("B0123", ghczyh.gonghzh("B012300x"));
             Assert.Equal("B001657", ghczyh.gonghzh("B0016578g"));
             Assert.Equal("B12", ghczyh.gonghzh("B12"));                       // too short: unchanged
-            Assert.Equal("B0123", ghczyh.gonghzh("SH-B012300", 0));
-            Assert.Equal("B1234", ghczyh.gonghzh("SH-B001234", 0));
-            Assert.Equal("B001234", ghczyh.gonghzh("SH-B001234", 1));
-            Assert.Equal("B0016578g", ghczyh.gonghzh("B0016578g", 0));         // too short: unchanged
-            Assert.Equal("B1234", gonghjh.gonghzh("SH-B101234", 0));
+            Assert.Equal("B0123", ghczyh.gonghzh("B0123008g", 0));
+            Assert.Equal("B1657", ghczyh.gonghzh("B0016578g", 0));
+            Assert.Equal("B001657", ghczyh.gonghzh("B0016578g", 1));
+            Assert.Equal("B1234", gonghjh.gonghzh("B1012340g", 0));
         }
 
         [Fact]

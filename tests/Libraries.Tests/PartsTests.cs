@@ -67,6 +67,25 @@ namespace Libraries.Tests
         }
 
         [Fact]
+        public void ListenerWithoutASocketStops()
+        {
+            var log = new StringWriter();
+            var saved = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(log));
+            try
+            {
+                using (var d = new DiscoveryMulticast(new Dictionary<string, string>()))
+                {
+                    d.Listener((msg, socket, from) => { });   // no socket: Join has not set one up
+                    Thread.Sleep(300);
+                }
+            }
+            finally { Console.SetOut(saved); }
+            // one receive error is printed, not one after another
+            Assert.Equal(2, log.ToString().Split(new[] { "NullReferenceException" }, StringSplitOptions.None).Length);
+        }
+
+        [Fact]
         public void WindowsServicesCompareByNameAndMachineIgnoringCase()
         {
             var s = new WindowsService("Spooler", "PC1");

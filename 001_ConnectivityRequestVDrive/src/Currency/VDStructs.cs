@@ -431,8 +431,10 @@ namespace Connectivity.Request.VDrive.Currency
                 {
                     return 0;
                 }
-                // Different LocalPaths never return 0. When the Names are equal, this returns 1.
-                if (string.Compare(x.Name, y.Name, true/*ignoreCase*/) < 0)
+                // Different LocalPaths never return 0. When the Names are equal, the LocalPaths
+                // decide the order.
+                int byName = string.Compare(x.Name, y.Name, true/*ignoreCase*/);
+                if ((byName != 0 ? byName : string.Compare(x.LocalPath, y.LocalPath, true/*ignoreCase*/)) < 0)
                 {
                     return -1;
                 }

@@ -59,7 +59,7 @@ namespace Connectivity.Request.VDrive.Services
                 mcastOption = new MulticastOption(Address, ipaddr);
                 listenerSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, mcastOption);
                 // ReuseAddress is set after Bind, so it does not affect this bind.
-                listenerSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.ReuseAddress, 255);
+                listenerSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 255);
             }
             catch (Exception ex)
             {
@@ -75,7 +75,7 @@ namespace Connectivity.Request.VDrive.Services
 
                 mcastOption = new MulticastOption(Address, ipaddr);
                 broadcasterSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, mcastOption);
-                broadcasterSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.ReuseAddress, 255);
+                broadcasterSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 255);
             }
             catch (Exception ex)
             {
@@ -110,6 +110,8 @@ namespace Connectivity.Request.VDrive.Services
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex.ToString());
+                        // Without a bound socket (Join failed or never ran) no receive can succeed.
+                        done = listenerSocket == null || !listenerSocket.IsBound;
                     }
                 }
             });

@@ -11,7 +11,7 @@ namespace Connectivity.Request.VDrive.Services
     internal class VDriveChangedNotificationService<T>
     {
         private List<Action<T, Connectivity.Request.VDrive.ServiceInterface.VDriveChangeType>> m_monitorList = new List<Action<T, Connectivity.Request.VDrive.ServiceInterface.VDriveChangeType>>();
-        private ReaderWriterLockSlim m_locked = new ReaderWriterLockSlim();
+        private ReaderWriterLockSlim m_locked = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
 
         /// <summary>
         /// 等待事件触发
@@ -75,12 +75,13 @@ namespace Connectivity.Request.VDrive.Services
                 }
 
                 // The write lock is held while callbacks run, so a callback that registers or
-                // unregisters on another thread blocks until Signal returns. An exception in one
-                // callback stops the ones after it.
+                // unregisters on another thread blocks until Signal returns; on the same thread it
+                // goes through and counts from the next Signal, as the loop runs over a copy. An
+                // exception in one callback stops the ones after it.
                 m_locked.EnterWriteLock();
                 try
                 {
-                    foreach (var m in m_monitorList)
+                    foreach (var m in m_monitorList.ToList())
                     {
                         if (m != null)
                         {

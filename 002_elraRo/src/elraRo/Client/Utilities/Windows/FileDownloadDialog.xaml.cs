@@ -74,6 +74,7 @@ namespace elraRo.Client.Utilities.Windows
                 DownloadException = e.Error;
             }
 
+            m_timer.Dispose();
             this.Close();
         }
 
@@ -94,11 +95,16 @@ namespace elraRo.Client.Utilities.Windows
         }
 
         /// <summary>
-        /// Activated can fire again each time the window regains focus, and each time this starts a
-        /// new timer and a new download.
+        /// Activated can fire again each time the window regains focus; only the first time starts
+        /// the timer and the download.
         /// </summary>
         private void DownloadDialog_Activated( object sender, EventArgs e )
         {
+            if( null != m_webClient )
+            {
+                return;
+            }
+
             System.Drawing.Point screenPoint = new System.Drawing.Point();
 
             Win32Util.GetCursorPos( ref screenPoint );
