@@ -99,9 +99,9 @@ namespace connect
                 {
                     if (abc.Length == 0)
                     {
-                        abc = zb + "=" + "'" + abca[i] + "'";
+                        abc = zb + "=" + "'" + abca[i].Replace("'", "''") + "'";
                     }
-                    else { abc = abc + " or " + zb + "=" + "'" + abca[i] + "'"; }
+                    else { abc = abc + " or " + zb + "=" + "'" + abca[i].Replace("'", "''") + "'"; }
                 }
                 catch
                 {

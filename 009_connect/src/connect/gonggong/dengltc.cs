@@ -13,6 +13,7 @@ namespace connect.gonggong
             //重新调取员工表中的信息，而不是从登录界面打开主程序，因为有时候不是从登录界面打开的(例如信审排班助手点击开启时间设置)
             DataTable DT;
             DT = dbmanager.GetFile("select * from 信审员工信息 where 新工号='" + (gh ?? "").Replace("'", "''") + "' or 旧工号='" + (gh ?? "").Replace("'", "''") + "'");
+            if (DT.Rows.Count == 0) return false;
 
             gonggcs.Zb = DT.Rows[0]["组别"].ToString();
             gonggcs.Zbh = DT.Rows[0]["组别号"].ToString();

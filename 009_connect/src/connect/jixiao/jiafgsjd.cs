@@ -15,7 +15,7 @@ namespace connect.jixiao
             string selc = "";
             while (num1 > 1)
             {
-                selc = tmp[num1 - 1].ToString().Substring(1).ToString();
+                selc = tmp[num1 - 1].ToString().TrimStart().Substring(1).ToString();
                 selc = selc.Split(')')[0].ToString();//取第一个分组外边的数据
                 string[] t = selc.Split(',');//[0]为条件额,[1]为TURE时处理数据，[2]为FALSE处理数据
                 string jg = dgpd(qusfw, t[0].ToString());//判断得到条件
@@ -25,7 +25,7 @@ namespace connect.jixiao
                 xs = zz;
                 if (jg== "True")//条件成立
                     xs = qs;
-                gs = gs.Replace("#(" + t[0].ToString() + "," + qs + "," + zz + ")", xs);
+                gs = string.Join("#", tmp, 0, num1 - 1) + xs + tmp[num1 - 1].Substring(tmp[num1 - 1].IndexOf(')') + 1);
                 tmp = gs.Split('#');
                 num1 = tmp.GetLength(0);
             }

@@ -108,7 +108,7 @@ namespace connect.jixiao
                 {
                     foreach (DataRow D1 in jlcx.Rows)
                     {
-                        if (D1["数据库名"].ToString() == zb1 && D1["条件"].ToString() == dr["条件"].ToString() && D1["关键字段"].ToString() == dr["关键字段"].ToString())
+                        if (D1["数据库名"].ToString() == zb1 && D1["条件"].ToString() == zb2 && D1["关键字段"].ToString() == dr["关键字段"].ToString())
                         {
                             D1["查询字段"] = D1["查询字段"].ToString()+ "," + jixiaohsdy.tjjfx.gs(dr["绩效动作"].ToString(), dr["数据库字段名"].ToString()) + " as " + dr["考核项"].ToString();
                         }
@@ -121,7 +121,7 @@ namespace connect.jixiao
                     drnew[0] = zb1;
                     drnew[2] = dr["关键字段"]; 
                     drnew[1] = jixiaohsdy.tjjfx.gs(dr["绩效动作"].ToString(), dr["数据库字段名"].ToString()) + " as " +  dr["考核项"].ToString();
-                    drnew[3] = dr["条件"];
+                    drnew[3] = zb2;
                     drnew["统计项目"] = zb3;
                     drnew["剔除异常"] = zb4;
                     drnew["个人工号码"] = zb7;

@@ -30,7 +30,7 @@ namespace connect.jixiao
             ft.Rows.Add("呼入业务量（通）", dt.Compute("sum([数值])", "名称='人工分配量' and 日期='" + rq + "'").ToString(), dt.Compute("sum([数值])", "名称='人工分配量'").ToString());
 
             string df1 = dt.Compute("sum([数值])", "名称='Number of Answered Calls 受理通数(Total)' and 日期='" + rq + "'").ToString(); string df2 = dt.Compute("sum([数值])", "名称='Number of Answered Calls 受理通数(Total)'").ToString();
-            decimal df3 = Convert.ToDecimal(dt.Compute("sum([数值])", "名称='在岗时间' and 日期='" + rq + "'").ToString()); decimal df4 = Convert.ToDecimal(dt.Compute("sum([数值])", "名称='在岗时间'").ToString());
+            string zg1 = dt.Compute("sum([数值])", "名称='在岗时间' and 日期='" + rq + "'").ToString(); decimal df3 = 0; if (zg1.Length > 0) { df3 = Convert.ToDecimal(zg1); } decimal df4 = Convert.ToDecimal(dt.Compute("sum([数值])", "名称='在岗时间'").ToString());
             ft.Rows.Add("电话受理量", df1, df2);
 
             string sl1 = dt.Compute("sum([数值])", "名称='20秒之内接起通数(中文)(Total)' and 日期='" + rq + "'").ToString(); string sl2 = dt.Compute("sum([数值])", "名称='20秒之内接起通数(中文)(Total)'").ToString();
@@ -88,14 +88,14 @@ namespace connect.jixiao
             ft.Rows.Add("非关键错误准确率", gjdfg1.ToString(), gjdfg2.ToString());
 
             decimal cpl1 = Convert.ToDecimal("0");
-            if (df3 > 0) cpl1 = Convert.ToDecimal(df1) / df3;
+            if (df3 > 0 && df1.Length > 0) cpl1 = Convert.ToDecimal(df1) / df3;
             decimal cpl2 = Convert.ToDecimal(df2) / df4;
             ft.Rows.Add("一线员工人均单产", cpl1.ToString(), cpl2.ToString());
 
             dt = dbmanager.GetFile("select * from CW_客服差错明细 where  月份='" + mn.Replace("'", "''") + "'");
             decimal dfcc1 = Convert.ToDecimal(dt.Compute("count([是否差错])", "是否差错='Y' and 日期='" + rq + "'").ToString());
             decimal dfcc2 = Convert.ToDecimal(dt.Compute("count([是否差错])", "是否差错='Y'").ToString());
-            decimal dfcc3 = dfcc1 / Convert.ToDecimal(df1);
+            decimal dfcc3 = 0; if (df1.Length > 0 && Convert.ToDecimal(df1) > 0) { dfcc3 = dfcc1 / Convert.ToDecimal(df1); }
             decimal dfcc4 = dfcc2 / Convert.ToDecimal(df2);
             ft.Rows.Add("综合差错率", dfcc3.ToString(), dfcc4.ToString());
 
@@ -110,7 +110,7 @@ namespace connect.jixiao
                     {
                         if (bss >= Convert.ToDecimal("0.83")) { kfb = Convert.ToDecimal("20"); }
                         else if (bss >= Convert.ToDecimal("0.78")) { kfb = Convert.ToDecimal("20") + bss * Convert.ToDecimal("160") - Convert.ToDecimal("132.8"); }
-                        else if (bss >= Convert.ToDecimal("0.73")) { kfb = Convert.ToDecimal("12") + bss * Convert.ToDecimal("240") - Convert.ToDecimal("175.2"); }
+                        else if (bss >= Convert.ToDecimal("0.73")) { kfb = Convert.ToDecimal("12") + bss * Convert.ToDecimal("240") - Convert.ToDecimal("187.2"); }
                         ft.Rows[i]["中心考核"] = kfb;
                     }
                     else if (ft.Rows[i]["指标项"].ToString().Trim() == "放弃率")
@@ -139,7 +139,7 @@ namespace connect.jixiao
                     else if (ft.Rows[i]["指标项"].ToString().Trim() == "综合差错率")
                     {
                         if (bss <= Convert.ToDecimal("0.0002")) { kfb = Convert.ToDecimal("15"); }
-                        else { kfb = Convert.ToDecimal("15") + (bss - Convert.ToDecimal("0.0002")) * Convert.ToDecimal("60000"); }
+                        else { kfb = Convert.ToDecimal("15") - (bss - Convert.ToDecimal("0.0002")) * Convert.ToDecimal("60000"); }
                         ft.Rows[i]["中心考核"] = kfb;
                     }
                 }

@@ -93,8 +93,8 @@ namespace connect.gonggong.Excel
             }
             for (int ii = 0; ii < dtF.Columns.Count; ii++)
             {
-                if (dtF.Rows[0][ii].ToString().Trim() == "" && dtF.Rows[1][ii].ToString().Trim() == "" &&
-                   dtF.Rows[2][ii].ToString().Trim() == "" && dtF.Rows[3][ii].ToString().Trim() == "")
+                if (dtF.Rows.Count > 0 && dtF.Rows[0][ii].ToString().Trim() == "" && (dtF.Rows.Count < 2 || dtF.Rows[1][ii].ToString().Trim() == "") &&
+                   (dtF.Rows.Count < 3 || dtF.Rows[2][ii].ToString().Trim() == "") && (dtF.Rows.Count < 4 || dtF.Rows[3][ii].ToString().Trim() == ""))
                 {
                     dtF.Columns.RemoveAt(ii);//去空列
                     ii--;

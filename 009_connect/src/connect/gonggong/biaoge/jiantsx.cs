@@ -82,7 +82,7 @@ namespace connect.gonggong.biaoge
 
                         if (tm.Trim().IndexOf("扣分项") > -1)
                         {
-                            if (tm.Trim().IndexOf("关键") > -1 && zt == "NO")
+                            if (tm.Trim().IndexOf("关键") > -1 && tm.Trim().IndexOf("非关键") == -1 && zt == "NO")
                             {
                                 string l = (zjsj.Rows[j]["关键项出错次数"].ToString() == "" ? "0" : zjsj.Rows[j]["关键项出错次数"].ToString());
                                 zjsj.Rows[j]["关键项出错通数"] = 1;
@@ -267,7 +267,7 @@ namespace connect.gonggong.biaoge
 
                         if (tm.Trim().IndexOf("扣分项") > -1)
                         {
-                            if (tm.Trim().IndexOf("关键") > -1 && zt == "NO")
+                            if (tm.Trim().IndexOf("关键") > -1 && tm.Trim().IndexOf("非关键") == -1 && zt == "NO")
                             {
                                 string l = (zjsj.Rows[j]["关键项出错次数"].ToString() == "" ? "0" : zjsj.Rows[j]["关键项出错次数"].ToString());
                                 zjsj.Rows[j]["关键项出错通数"] = 1;

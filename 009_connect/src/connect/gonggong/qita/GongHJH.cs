@@ -12,7 +12,7 @@ namespace connect.gonggong.qita
             string ghzh = sqlcmd;
             try
             {
-                ghzh = sqlcmd.Trim().Substring(3, 7); //只需要取前面的四个**00
+                ghzh = sqlcmd.Trim().Substring(0, 7); //只需要取前面的四个**00
                 if (jj == 0)//对B0234和B0314 得到相同的转换
                 {
                     if (ghzh.Substring(0, 1).Trim() == "B")

@@ -23,7 +23,7 @@ namespace connect.gonggong.wenjian
             //设置对话框名称
             openFileDialog1.FileName = "";
             //初始化对话框显示文件名
-            openFileDialog1.InitialDirectory = Application.StartupPath + System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+            openFileDialog1.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             //设置启动显示文件夹
             openFileDialog1.Filter = sqlcmd;
             //设置打开类型

@@ -79,6 +79,7 @@ namespace connect.jixiao.jixiaohsdy
                 case "当月组人数":
 
                     if (ygjn.Contains("班长") == false) zbh = zdm["所辖组别"].ToString();
+                    wz = connect.gonggong.people.zb.zbbhcl.zbbhqf("组别号", zbh);
 
                     string kshij = yf + "01";
                     kshij = connect.shij.shijzh.liutoshi(kshij).ToString();
@@ -104,7 +105,7 @@ namespace connect.jixiao.jixiaohsdy
                     break;
                 case "月初人数":
                     if (ygjn.Contains("班长") == false) zbh = zdm["所辖组别"].ToString();
-
+                    wz = connect.gonggong.people.zb.zbbhcl.zbbhqf("组别号", zbh);
 
 
 
@@ -148,7 +149,7 @@ namespace connect.jixiao.jixiaohsdy
                     string amhj = guanj2.Split(',')[1].ToString();
 
 
-                    aa = "select CONVERT(varchar(12) , getdate(), 112 ) as 日期,count(*) as 个数 from " + amhj + " where 新工号='" + zdm[2].ToString() + "' group by CONVERT(varchar(12) , getdate(), 112 )";
+                    aa = "select CONVERT(varchar(12) , 日期, 112 ) as 日期,count(*) as 个数 from " + amhj + " where 新工号='" + zdm[2].ToString() + "' group by CONVERT(varchar(12) , 日期, 112 )";
                     DataTable jj= dbmanager.GetFile(aa);
                     
 

@@ -49,8 +49,8 @@ namespace connect.kefu.cangneng
                     yfk.Rows[ii]["通话比率"] = Math.Round(ss, 2) + "%";
                     yfk.Rows[ii]["受理总时间"] = k11(dtt.Compute("sum([受理总时间])", tj2).ToString());
                 }
-                // Averages per handled call; a zero call total throws uncaught here.
-                if (dtt.Compute("sum([受理总数])", tj2).ToString() != "")
+                // Averages per handled call; skipped like a row without matches when no call was handled.
+                if (dtt.Compute("sum([受理总数])", tj2).ToString() != "" && Convert.ToDecimal(dtt.Compute("sum([受理总数])", tj2).ToString()) != 0)
                 {
                     ss = Convert.ToDecimal(dtt.Compute("sum([受理总时间])", tj2).ToString()) / Convert.ToDecimal(dtt.Compute("sum([受理总数])", tj2).ToString());
                     yfk.Rows[ii]["ATT"] = Math.Round(ss, 2);
@@ -67,15 +67,22 @@ namespace connect.kefu.cangneng
                 }
                 if (dtt.Compute("sum([应答总时间])", tj2).ToString() != "")
                 {
-                    ss = Convert.ToDecimal(dtt.Compute("sum([应答总时间])", tj2).ToString()) / Convert.ToDecimal(dtt.Compute("sum([受理总数])", tj2).ToString());
-                    yfk.Rows[ii]["振铃时间"] = Math.Round(ss, 2);
+                    if (dtt.Compute("sum([受理总数])", tj2).ToString() != "" && Convert.ToDecimal(dtt.Compute("sum([受理总数])", tj2).ToString()) != 0)
+                    {
+                        ss = Convert.ToDecimal(dtt.Compute("sum([应答总时间])", tj2).ToString()) / Convert.ToDecimal(dtt.Compute("sum([受理总数])", tj2).ToString());
+                        yfk.Rows[ii]["振铃时间"] = Math.Round(ss, 2);
+                    }
                     yfk.Rows[ii]["应答总时间"] = k11(dtt.Compute("sum([应答总时间])", tj2).ToString());
                     yfk.Rows[ii]["处理总时间"] = k11(dtt.Compute("sum([处理总时间])", tj2).ToString());
                     yfk.Rows[ii]["可用时间"] = k11(dtt.Compute("sum([可用时间])", tj2).ToString());
                     // Occupancy is handling over handling plus available, e.g. 300 and 100 give
-                    // 75.00%.
-                    ss = Convert.ToDecimal(dtt.Compute("sum([处理总时间])", tj2).ToString()) * 100 / (Convert.ToDecimal(dtt.Compute("sum([处理总时间])", tj2).ToString()) + Convert.ToDecimal(dtt.Compute("sum([可用时间])", tj2).ToString()));
-                    yfk.Rows[ii]["座席在线占用率"] = Math.Round(ss, 2) + "%";
+                    // 75.00%; both zero is shown as "-".
+                    try
+                    {
+                        ss = Convert.ToDecimal(dtt.Compute("sum([处理总时间])", tj2).ToString()) * 100 / (Convert.ToDecimal(dtt.Compute("sum([处理总时间])", tj2).ToString()) + Convert.ToDecimal(dtt.Compute("sum([可用时间])", tj2).ToString()));
+                        yfk.Rows[ii]["座席在线占用率"] = Math.Round(ss, 2) + "%";
+                    }
+                    catch { yfk.Rows[ii]["座席在线占用率"] = "-"; }
                 }
                 // Guards the ready rate against no matches or zero login time, shown as "-".
                 try

@@ -7,9 +7,11 @@ namespace connect.qita.menu
 {
     public class CreateMenu
     {
+        static Form mdifrm;
 
         public static MenuStrip CreateMenu1(Form topform)
         {
+            mdifrm = topform;
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem topMenu = new ToolStripMenuItem();
             topMenu.Text = "sdfdsf";
@@ -50,8 +52,7 @@ namespace connect.qita.menu
             object obj = assemb.CreateInstance("velretia客服管理系统.paiban.班次模拟");
                 Form frm = (Form)obj;
 
-                object MDInewfrmobj = assemb.CreateInstance("velretia客服管理系统.系统管理");
-            Form MDInewfrm = (Form)MDInewfrmobj;
+            Form MDInewfrm = mdifrm;
 
                 frm.MdiParent = MDInewfrm ;
                   frm.Show();
