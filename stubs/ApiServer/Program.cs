@@ -9,6 +9,14 @@ public class RenewalModel
     public int years { get; set; }
 }
 
+public class PasswordChangeModel
+{
+    public string Email { get; set; }
+    public string CurrentPassword { get; set; }
+    public string Password { get; set; }
+    public string ConfirmPassword { get; set; }
+}
+
 public static class ApiServer
 {
     /// <summary>Runs the server: --urls (default http://127.0.0.1:5080), --state FILE to keep the state in a JSON file.</summary>
@@ -139,16 +147,20 @@ public static class ApiServer
             return Results.Ok("Language changed");
         }));
 
-        api.MapPut("user/changeloggedpassword", (string email, string currentpassword, string password, string confirmpassword) => store.Change(s =>
+        api.MapPut("user/changeloggedpassword", async (HttpRequest r) =>
         {
-            var u = s.Users.FirstOrDefault(x => Same(x.Email, email));
-            if (u == null || u.Password != currentpassword)
-                return Bad("Wrong e-mail or current password");
-            if (string.IsNullOrEmpty(password) || password != confirmpassword)
-                return Bad("The new passwords differ");
-            u.Password = password;
-            return Results.Ok("Password changed");
-        }));
+            var m = await Body<PasswordChangeModel>(r);
+            return store.Change(s =>
+            {
+                var u = s.Users.FirstOrDefault(x => Same(x.Email, m?.Email));
+                if (u == null || u.Password != m.CurrentPassword)
+                    return Bad("Wrong e-mail or current password");
+                if (string.IsNullOrEmpty(m.Password) || m.Password != m.ConfirmPassword)
+                    return Bad("The new passwords differ");
+                u.Password = m.Password;
+                return Results.Ok("Password changed");
+            });
+        });
 
         api.MapGet("user/mailverify", (int userid, HttpRequest r) => store.Change(s =>
         {

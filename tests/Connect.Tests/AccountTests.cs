@@ -194,6 +194,38 @@ namespace Connect.Tests
             Assert.Contains("alert \"No internet connection\"", Do("tap BtnSignIn"));
         }
 
+        [Fact]
+        public void AnUnreachableServerGivesAnAlertOnEachAccountPage()
+        {
+            var email = NewEmail();
+            StartSignedIn(email);
+            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
+            Do("flyout \"Contact Us\"");
+            Do("type TB_Message A question");
+            Assert.Contains("alert \"An error occurred\"", Do("tap Btn_Send"));
+            Assert.Contains("Btn_Send", Do("yes"));
+            Do("flyout Settings");
+            Assert.Contains("alert \"Not saved\"", Do("tap عربى"));
+            Do("yes");
+            Assert.Contains("alert \"Email not sent\"", Do("tap Btn_SendVerify"));
+            Do("yes");
+            Do("tap \"Change Password\"");
+            Do("type TB_CurrentPass secret1");
+            Do("type TB_NewPass new1");
+            Do("type TB_ConfirmNewPass new1");
+            Assert.Contains("alert \"Not saved\"", Do("tap Btn_SavePass"));
+            Do("yes");
+            Do("flyout \"Log Out\"");
+            Do("type TB_Email " + email);
+            Do("type TB_password secret1");
+            Assert.Contains("alert \"Not signed in\"", Do("tap BtnSignIn"));
+            Do("yes");
+            Do("tap BtnSignup");
+            SignUp(NewEmail());
+            Assert.Contains("alert \"Not registered\"", Do("show"));
+            Assert.DoesNotContain(phone.Log, l => l.StartsWith("[app error]"));
+        }
+
         [Theory]
         [InlineData("other", "Egypt", "Search", "Incorrect password")]
         [InlineData("secret1", null, "Search", "No country selected")]

@@ -196,10 +196,36 @@ namespace Connect.Tests
             Assert.Contains("alert \"Under development\"", Do("tap \"Bank Transfer\""));
         }
 
+        [Fact]
+        public void AnUnreachableServerShowsTheErrorOnTheBalancePages()
+        {
+            StartSignedIn();
+            Refer(3);
+            var url = Settings.WebsiteUrl;
+            Do("flyout Balance");
+            Do("tap Btn_SubscribeOptions");
+            Do("type TB_Company Acme");
+            Do("type TB_Website acme.test");
+            Do("type TB_Mobile 0100000000");
+            Do("pick Picker_Years 2");
+            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
+            Assert.Contains("alert \"An error occurred\"", Do("tap Btn_Submit"));
+            Do("yes");
+            Assert.Contains("Lbl_error", Do("back"));
+            Settings.WebsiteUrl = url;
+            Do("tap Lbl_error");
+            Do("select CV_Plans 1");
+            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
+            Assert.Contains("alert \"Renewal failed\"", Do("tap Balance"));
+            Assert.Contains("Lbl_error", Do("yes"));
+            Assert.DoesNotContain(phone.Log, l => l.StartsWith("[app error]"));
+        }
+
         [Theory]
         [InlineData(null, "Acme", "10", "alert \"Years of subscription\"")]
         [InlineData("1", "", "10", "alert \"Fill the form\"")]
         [InlineData("1", "Acme", "0", "alert \"An error occurred\"")]
+        [InlineData("1", "Acme", "10.5", "alert \"Fill the form\"")]
         public void CompanyFormChecks(string years, string company, string accounts, string alert)
         {
             StartSignedIn();

@@ -158,6 +158,52 @@ namespace Connect.Tests
             Assert.Contains("Img_Contact \"" + img + "\"", Do("back"));
         }
 
+        /// <summary>Runs the command with the app pointed at a port where nothing listens.</summary>
+        string Unreached(string command)
+        {
+            var url = Settings.WebsiteUrl;
+            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
+            try { return Do(command); }
+            finally { Settings.WebsiteUrl = url; }
+        }
+
+        [Fact]
+        public void AnUnreachableServerGivesAnAlertOnEachCardPage()
+        {
+            StartWithCard();
+            var photo = Path.Combine(dataDir, "me.png");
+            File.WriteAllBytes(photo, new byte[] { 1, 2, 3 });
+            Do("select MyCardsList 1");
+            Do("tap Btn_Connect");
+            Do("tap Btn_Scan");
+            Assert.Contains("alert \"An error occurred\"", Unreached("scan nocard"));
+            Do("yes");
+            Do("tap Btn_ManualCon");
+            Do("type TB_Name Dan Manual");
+            Assert.Contains("alert \"Not added\"", Unreached("tap Btn_SaveChanges"));
+            Do("yes");
+            using (var db = new SQLite.SQLiteConnection(App.DBLocation))
+                Assert.Equal("Dan Manual", db.Table<ConnectionManualModel>().Single().UserName);
+            Do("tap Btn_CancelConnect");
+            Do("tap Btn_Edit");
+            Assert.Contains("alert \"Not saved\"", Unreached("tap Btn_SaveChanges"));
+            Do("yes");
+            Do("tap Btn_EditImage");
+            Do("photo " + photo);
+            Do("tap Btn_Select");
+            Assert.Contains("alert \"Not saved\"", Unreached("tap Btn_Save"));
+            Do("yes");
+            Do("back");
+            Do("back");
+            Do("back");
+            Assert.Contains("alert \"An error occurred\"", Unreached("swipe MyCardsList 1 Delete"));
+            Do("yes");
+            Do("tap \"+ Add Card\"");
+            Do("type TB_Name Sara");
+            Assert.Contains("alert \"Not saved\"", Unreached("tap Btn_AddCard"));
+            Assert.DoesNotContain(phone.Log, l => l.StartsWith("[app error]"));
+        }
+
         [Theory]
         [InlineData("add")]
         [InlineData("edit")]

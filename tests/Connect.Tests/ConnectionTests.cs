@@ -157,6 +157,21 @@ namespace Connect.Tests
         }
 
         [Fact]
+        public void AnUnreachableServerGivesAnAlertOnTheConnectionsPage()
+        {
+            SignInWithConnections(manual: "Dan Manual");
+            Do("tap \"View Connections\"");
+            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
+            Assert.Contains("alert \"An error occurred\"", Do("swipe List_Connection 1 Delete"));
+            Do("yes");
+            Assert.Contains("alert \"An error occurred\"", Do("swipe List_ConnectionManual 1 Delete"));
+            Do("yes");
+            Do("tap Export");
+            Assert.Contains("alert \"An error occurred\"", Do("back"));
+            Assert.DoesNotContain(phone.Log, l => l.StartsWith("[app error]"));
+        }
+
+        [Fact]
         public void ExportInstructionsOpenTheWebsite()
         {
             SignInWithConnections();

@@ -165,8 +165,8 @@ namespace Connect.Helpers
             {
                 try
                 {
-                    HttpClient client = new HttpClient();
-                    HttpResponseMessage httpResponse = await client.GetAsync(Settings.WebsiteUrl + "card/getmycards?userid=" + Settings.UserID.ToString());
+                    using HttpClient client = new HttpClient();
+                    using HttpResponseMessage httpResponse = await client.GetAsync(Settings.WebsiteUrl + "card/getmycards?userid=" + Settings.UserID.ToString());
                     if (httpResponse.StatusCode == HttpStatusCode.OK)
                     {
                         var MyCards = JsonConvert.DeserializeObject<List<ConnectionReplyModel>>(await httpResponse.Content.ReadAsStringAsync());
@@ -300,8 +300,8 @@ namespace Connect.Helpers
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                HttpClient client = new HttpClient();
-                HttpResponseMessage httpResponse = await client.GetAsync(Settings.WebsiteUrl + "card/get?cardid=" + cardid);
+                using HttpClient client = new HttpClient();
+                using HttpResponseMessage httpResponse = await client.GetAsync(Settings.WebsiteUrl + "card/get?cardid=" + cardid);
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     var cardModel = JsonConvert.DeserializeObject<CardModel>(await httpResponse.Content.ReadAsStringAsync());

@@ -69,20 +69,27 @@ namespace Connect.Views
                 string URL = Settings.WebsiteUrl + "user/getuser?userid=" + Settings.UserID.ToString();
 
 
-                HttpResponseMessage response = await client.GetAsync(URL);
-                string responsecontent = await response.Content.ReadAsStringAsync();
-                if (response.StatusCode == HttpStatusCode.OK)
+                try
                 {
+                    HttpResponseMessage response = await client.GetAsync(URL);
+                    string responsecontent = await response.Content.ReadAsStringAsync();
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
 
-                    var userdetails = JsonConvert.DeserializeObject<UserModel>(responsecontent);
-                    balancecents = userdetails.BalanceCents;
+                        var userdetails = JsonConvert.DeserializeObject<UserModel>(responsecontent);
+                        balancecents = userdetails.BalanceCents;
 
-                    Lbl_Balance.Text = "EGP " + Math.Round((decimal)balancecents / 100, 2).ToString();
-                    Lbl_DateEnd.Text = userdetails.SubscriptionEndDate.ToShortDateString();
-                    Settings.SubscriptionEndDate = userdetails.SubscriptionEndDate;
-                    MainStack.IsVisible = true;
+                        Lbl_Balance.Text = "EGP " + Math.Round((decimal)balancecents / 100, 2).ToString();
+                        Lbl_DateEnd.Text = userdetails.SubscriptionEndDate.ToShortDateString();
+                        Settings.SubscriptionEndDate = userdetails.SubscriptionEndDate;
+                        MainStack.IsVisible = true;
+                    }
+                    else
+                    {
+                        Lbl_error.IsVisible = true;
+                    }
                 }
-                else
+                catch
                 {
                     Lbl_error.IsVisible = true;
                 }
@@ -106,35 +113,42 @@ namespace Connect.Views
                 string URL = Settings.WebsiteUrl + "subscription/getplans";
 
 
-                HttpResponseMessage response = await client.GetAsync(URL);
-                string responsecontent = await response.Content.ReadAsStringAsync();
-                if (response.StatusCode == HttpStatusCode.OK)
+                try
                 {
-
-                    var plans = JsonConvert.DeserializeObject<List<PlanModel>>(responsecontent);
-                    if (Settings.Language == "ar")
+                    HttpResponseMessage response = await client.GetAsync(URL);
+                    string responsecontent = await response.Content.ReadAsStringAsync();
+                    if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        plans[0].PlanName = "اشترك لمدة عام";
-                        plans[1].PlanName = "اشترك لمدة عامين";
-                        plans[2].PlanName = "اشترك ثلاثة اعوام";
+
+                        var plans = JsonConvert.DeserializeObject<List<PlanModel>>(responsecontent);
+                        if (Settings.Language == "ar")
+                        {
+                            plans[0].PlanName = "اشترك لمدة عام";
+                            plans[1].PlanName = "اشترك لمدة عامين";
+                            plans[2].PlanName = "اشترك ثلاثة اعوام";
+                        }
+                        else
+                        {
+                            plans[0].PlanName = "subscribe 1 year";
+                            plans[1].PlanName = "subscribe 2 years";
+                            plans[2].PlanName = "subscribe 3 years";
+                        }
+                        foreach (var plan in plans)
+                        {
+                            plan.DiscountedCostView = Math.Round((decimal)plan.DiscountedCost / 100, 2).ToString() + " EGP";
+                            plan.OriginalCostView = Math.Round((decimal)plan.OriginalCost / 100, 2).ToString() + " EGP";
+                        }
+
+
+                        CV_Plans.ItemsSource = plans;
+                        MainStack.IsVisible = true;
                     }
                     else
                     {
-                        plans[0].PlanName = "subscribe 1 year";
-                        plans[1].PlanName = "subscribe 2 years";
-                        plans[2].PlanName = "subscribe 3 years";
+                        Lbl_error.IsVisible = true;
                     }
-                    foreach (var plan in plans)
-                    {
-                        plan.DiscountedCostView = Math.Round((decimal)plan.DiscountedCost / 100, 2).ToString() + " EGP";
-                        plan.OriginalCostView = Math.Round((decimal)plan.OriginalCost / 100, 2).ToString() + " EGP";
-                    }
-
-
-                    CV_Plans.ItemsSource = plans;
-                    MainStack.IsVisible = true;
                 }
-                else
+                catch
                 {
                     Lbl_error.IsVisible = true;
                 }
@@ -291,22 +305,30 @@ namespace Connect.Views
                 HttpClient client = new HttpClient();
                 string URL = Settings.WebsiteUrl + "subscription/balancerenewal";
 
-                HttpResponseMessage response = await client.PostAsync(URL, httpContent);
-                string responsecontent = await response.Content.ReadAsStringAsync();
-                if (response.StatusCode == HttpStatusCode.OK)
+                try
                 {
+                    HttpResponseMessage response = await client.PostAsync(URL, httpContent);
+                    string responsecontent = await response.Content.ReadAsStringAsync();
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
 
-                    MainStack.IsVisible = true;
-                    Settings.SubscriptionEndDate = Settings.SubscriptionEndDate.AddYears(selectedyears);
-                    await DisplayAlert(AppResources.renewalsuccess, AppResources.newsubsadded, AppResources.ok);
-                    await GetBalance();
+                        MainStack.IsVisible = true;
+                        Settings.SubscriptionEndDate = Settings.SubscriptionEndDate.AddYears(selectedyears);
+                        await DisplayAlert(AppResources.renewalsuccess, AppResources.newsubsadded, AppResources.ok);
+                        await GetBalance();
 
+                    }
+                    else
+                    {
+                        Lbl_error.IsVisible = true;
+                        await DisplayAlert(AppResources.renewalfailed, AppResources.newsubsfailed + responsecontent, AppResources.ok);
+
+                    }
                 }
-                else
+                catch
                 {
                     Lbl_error.IsVisible = true;
-                    await DisplayAlert(AppResources.renewalfailed, AppResources.newsubsfailed + responsecontent, AppResources.ok);
-
+                    await DisplayAlert(AppResources.renewalfailed, AppResources.errortryagain, AppResources.ok);
                 }
             }
             else
@@ -335,24 +357,32 @@ namespace Connect.Views
                     HttpClient client = new HttpClient();
                     string URL = Settings.WebsiteUrl + "subscription/applepay?userid=" + Settings.UserID.ToString() + "&years=" + selectedyears.ToString() + "&orderid=" + orderid;
 
-                    HttpResponseMessage response = await client.PostAsync(URL, httpContent);
-                    string responsecontent = await response.Content.ReadAsStringAsync();
-                    if (response.StatusCode == HttpStatusCode.OK)
+                    try
                     {
+                        HttpResponseMessage response = await client.PostAsync(URL, httpContent);
+                        string responsecontent = await response.Content.ReadAsStringAsync();
+                        if (response.StatusCode == HttpStatusCode.OK)
+                        {
 
                         
-                        MainStack.IsVisible = true;
-                        StackRenewMethod.IsVisible = false;
+                            MainStack.IsVisible = true;
+                            StackRenewMethod.IsVisible = false;
 
-                        await DisplayAlert(AppResources.renewalsuccess, AppResources.newsubsadded, AppResources.ok);
-                        await GetBalance();
+                            await DisplayAlert(AppResources.renewalsuccess, AppResources.newsubsadded, AppResources.ok);
+                            await GetBalance();
 
+                        }
+                        else
+                        {
+                            Lbl_error.IsVisible = true;
+                            await DisplayAlert(AppResources.renewalfailed, AppResources.newsubsfailed + responsecontent, AppResources.ok);
+
+                        }
                     }
-                    else
+                    catch
                     {
                         Lbl_error.IsVisible = true;
-                        await DisplayAlert(AppResources.renewalfailed, AppResources.newsubsfailed + responsecontent, AppResources.ok);
-
+                        await DisplayAlert(AppResources.renewalfailed, AppResources.errortryagain, AppResources.ok);
                     }
                 }
                 else

@@ -140,19 +140,26 @@ namespace Connect.Views
                 {
                     HttpClient httpClient = new HttpClient();
                     string URL = Settings.WebsiteUrl + "connection/connect?cardid=" + Card_Id + "&contactcardid=" + result.Text + "&userid=" + Settings.UserID.ToString();
-                    HttpResponseMessage response = await httpClient.PostAsync(URL, new StringContent(""));
-                    if (response.StatusCode == HttpStatusCode.OK)
+                    try
                     {
-                        ConnectedCardId = result.Text;
-                        QRScanner.IsVisible = false;
-                        ConnectFrame.IsVisible = false;
-                        ConnectedFrame.IsVisible = true;
+                        HttpResponseMessage response = await httpClient.PostAsync(URL, new StringContent(""));
+                        if (response.StatusCode == HttpStatusCode.OK)
+                        {
+                            ConnectedCardId = result.Text;
+                            QRScanner.IsVisible = false;
+                            ConnectFrame.IsVisible = false;
+                            ConnectedFrame.IsVisible = true;
+                        }
+                        else if (response.StatusCode == HttpStatusCode.BadRequest)
+                        {
+                            await DisplayAlert(AppResources.cardnotfound, AppResources.selectedcardnotexist, AppResources.ok);
+                        }
+                        else
+                        {
+                            await DisplayAlert(AppResources.erroroccured, AppResources.errorsavingdata, AppResources.ok);
+                        }
                     }
-                    else if (response.StatusCode == HttpStatusCode.BadRequest)
-                    {
-                        await DisplayAlert(AppResources.cardnotfound, AppResources.selectedcardnotexist, AppResources.ok);
-                    }
-                    else
+                    catch
                     {
                         await DisplayAlert(AppResources.erroroccured, AppResources.errorsavingdata, AppResources.ok);
                     }

@@ -24,7 +24,7 @@ namespace Connect.Views
             // selection.
             if (Picker_Years.SelectedIndex == -1)
                 await DisplayAlert(AppResources.yearsofsubscription, AppResources.pleaseyearsofsubscription, AppResources.ok);
-            else if (string.IsNullOrEmpty(TB_Company.Text) || string.IsNullOrEmpty(TB_Website.Text) || string.IsNullOrEmpty(TB_Accounts.Text) || string.IsNullOrEmpty(TB_Mobile.Text))
+            else if (string.IsNullOrEmpty(TB_Company.Text) || string.IsNullOrEmpty(TB_Website.Text) || !int.TryParse(TB_Accounts.Text, out _) || string.IsNullOrEmpty(TB_Mobile.Text))
                 await DisplayAlert(AppResources.fillform, AppResources.fillbasicfields, AppResources.ok);
 
             else
@@ -33,9 +33,8 @@ namespace Connect.Views
                 newvalues.UserId = Helpers.Settings.UserID;
                 newvalues.CompanyName = TB_Company.Text;
                 newvalues.CompanyWebsite = TB_Website.Text;
-                // Convert.ToInt32 throws FormatException for text such as "10.5" or "abc", and
-                // OverflowException above Int32.MaxValue; the numeric keyboard does not rule these
-                // out.
+                // The check above has refused text such as "10.5", "abc" or a number above
+                // Int32.MaxValue, which the numeric keyboard does not rule out.
                 newvalues.AccountsNeeded = Convert.ToInt32(TB_Accounts.Text);
                 // Picker items are the Int32 values 1 to 3, so the string round-trip gives back
                 // the chosen number.
@@ -51,30 +50,37 @@ namespace Connect.Views
                 HttpContent content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(newvalues));
                 var apiurl = Helpers.Settings.WebsiteUrl + "subscription/company";
                 content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
-                var response = await client.PostAsync(apiurl, content);
-                // The body is parsed before the status check, but reply is only read when the
-                // status is OK.
-                Models.CompanySubscribeReplyModel reply = Newtonsoft.Json.JsonConvert.DeserializeObject<Models.CompanySubscribeReplyModel>(await response.Content.ReadAsStringAsync());
-                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                try
                 {
+                    var response = await client.PostAsync(apiurl, content);
+                    // The body is parsed before the status check, but reply is only read when the
+                    // status is OK.
+                    Models.CompanySubscribeReplyModel reply = Newtonsoft.Json.JsonConvert.DeserializeObject<Models.CompanySubscribeReplyModel>(await response.Content.ReadAsStringAsync());
+                    if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                    {
 
-                    // On iOS Stack_Main starts hidden in XAML, so this path is only reachable on
-                    // Android.
-                    Stack_Main.IsVisible = false;
-                    Stack_Proceed.IsVisible = true;
+                        // On iOS Stack_Main starts hidden in XAML, so this path is only reachable on
+                        // Android.
+                        Stack_Main.IsVisible = false;
+                        Stack_Proceed.IsVisible = true;
 
-                    Lbl_Company.Text = TB_Company.Text;
-                    Lbl_Accounts.Text = TB_Accounts.Text;
-                    // OrderId stays 0 until a successful reply; Proceed reads it to build the
-                    // payment URL.
-                    OrderId = reply.OrderId;
-                    // For example, Subtotal 100 with Currency "USD" shows as "100 USD".
-                    Lbl_Subtotal.Text = reply.Subtotal.ToString() + " " + reply.Currency;
-                    Lbl_Discount.Text = reply.Discount.ToString() + " " + reply.Currency;
-                    Lbl_Total.Text = reply.Total.ToString() + " " + reply.Currency;
+                        Lbl_Company.Text = TB_Company.Text;
+                        Lbl_Accounts.Text = TB_Accounts.Text;
+                        // OrderId stays 0 until a successful reply; Proceed reads it to build the
+                        // payment URL.
+                        OrderId = reply.OrderId;
+                        // For example, Subtotal 100 with Currency "USD" shows as "100 USD".
+                        Lbl_Subtotal.Text = reply.Subtotal.ToString() + " " + reply.Currency;
+                        Lbl_Discount.Text = reply.Discount.ToString() + " " + reply.Currency;
+                        Lbl_Total.Text = reply.Total.ToString() + " " + reply.Currency;
+                    }
+                    else
+                        await DisplayAlert(AppResources.erroroccured, AppResources.errorloadingdata, AppResources.ok);
                 }
-                else
+                catch
+                {
                     await DisplayAlert(AppResources.erroroccured, AppResources.errorloadingdata, AppResources.ok);
+                }
             }
             ActivityInd.IsRunning = false;
         }

@@ -71,8 +71,16 @@ namespace Connect.Views
         /// </summary>
         protected override async void OnAppearing()
         {
-            await GetConnections();
-            await GetConnectionsManual();
+            try
+            {
+                await GetConnections();
+                await GetConnectionsManual();
+            }
+            catch
+            {
+                animation.IsVisible = false;
+                await DisplayAlert(AppResources.erroroccured, AppResources.errorloadingdata, AppResources.ok);
+            }
         }
         /// <summary>
         /// Filters both the server list and the manual list on every keystroke. The match is
@@ -272,20 +280,27 @@ namespace Connect.Views
 
                     HttpClient client = new HttpClient();
                     string url = Settings.WebsiteUrl + "connection/delete?conid=" + id;
-                    HttpResponseMessage response = await client.DeleteAsync(url);
-                    if (response.StatusCode == HttpStatusCode.OK)
+                    try
                     {
+                        HttpResponseMessage response = await client.DeleteAsync(url);
+                        if (response.StatusCode == HttpStatusCode.OK)
+                        {
 
-                        await DisplayAlert(AppResources.connectionremoved, AppResources.selectedconnectionremoved, AppResources.ok);
-                        // Only the server list is reloaded after a delete, and a 400 response is
-                        // reported as the connection no longer existing.
-                        await GetConnections();
+                            await DisplayAlert(AppResources.connectionremoved, AppResources.selectedconnectionremoved, AppResources.ok);
+                            // Only the server list is reloaded after a delete, and a 400 response is
+                            // reported as the connection no longer existing.
+                            await GetConnections();
+                        }
+                        else if (response.StatusCode == HttpStatusCode.BadRequest)
+                        {
+                            await DisplayAlert(AppResources.connectionnotfound, AppResources.selectedconnectionnotexist, AppResources.ok);
+                        }
+                        else
+                        {
+                            await DisplayAlert(AppResources.erroroccured, AppResources.errordeletingconnection, AppResources.ok);
+                        }
                     }
-                    else if (response.StatusCode == HttpStatusCode.BadRequest)
-                    {
-                        await DisplayAlert(AppResources.connectionnotfound, AppResources.selectedconnectionnotexist, AppResources.ok);
-                    }
-                    else
+                    catch
                     {
                         await DisplayAlert(AppResources.erroroccured, AppResources.errordeletingconnection, AppResources.ok);
                     }
@@ -378,20 +393,27 @@ namespace Connect.Views
 
                     HttpClient client = new HttpClient();
                     string url = Settings.WebsiteUrl + "connection/deletemanual?id=" + id.ToString();
-                    HttpResponseMessage response = await client.DeleteAsync(url);
-                    if (response.StatusCode == HttpStatusCode.OK)
+                    try
                     {
-                        // The local copy is removed only after the server confirms the delete, so
-                        // both stores stay in step.
-                        localCode.RemoveConnectionManual(id);
-                        // The reload below leaves the lists as they are when none is left, so the
-                        // deleted row is taken out here.
-                        ConnectionManualList = ConnectionManualList?.Where(x => x.Id != id).ToList();
-                        List_ConnectionManual.ItemsSource = ListGrid_ConnectionManual.ItemsSource = ConnectionManualList;
-                        await DisplayAlert(AppResources.connectionremoved, AppResources.selectedconnectionremoved, AppResources.ok);
-                        await GetConnectionsManual();
+                        HttpResponseMessage response = await client.DeleteAsync(url);
+                        if (response.StatusCode == HttpStatusCode.OK)
+                        {
+                            // The local copy is removed only after the server confirms the delete, so
+                            // both stores stay in step.
+                            localCode.RemoveConnectionManual(id);
+                            // The reload below leaves the lists as they are when none is left, so the
+                            // deleted row is taken out here.
+                            ConnectionManualList = ConnectionManualList?.Where(x => x.Id != id).ToList();
+                            List_ConnectionManual.ItemsSource = ListGrid_ConnectionManual.ItemsSource = ConnectionManualList;
+                            await DisplayAlert(AppResources.connectionremoved, AppResources.selectedconnectionremoved, AppResources.ok);
+                            await GetConnectionsManual();
+                        }
+                        else
+                        {
+                            await DisplayAlert(AppResources.erroroccured, AppResources.errordeletingconnection, AppResources.ok);
+                        }
                     }
-                    else
+                    catch
                     {
                         await DisplayAlert(AppResources.erroroccured, AppResources.errordeletingconnection, AppResources.ok);
                     }

@@ -472,6 +472,9 @@ namespace Connect.Views
             // Each extra's Value is opened as a link using the same scheme rule as the website
             // button.
             var cardextra = e.SelectedItem as CardExtraModel;
+            // A cleared selection raises this with no item.
+            if (cardextra == null)
+                return;
             string website = cardextra.Value;
             if (website.Contains("http://") || website.Contains("https://"))
             {

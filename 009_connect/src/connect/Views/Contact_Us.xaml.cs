@@ -50,7 +50,7 @@ namespace Connect.Views
 				// no-connection alert.
 				if (Connectivity.NetworkAccess == NetworkAccess.Internet)
 				{
-					HttpClient _client = new HttpClient();
+					using HttpClient _client = new HttpClient();
 
 					var WebsiteUrl = Settings.WebsiteUrl;
 					// Subject and message travel in the query string with an empty body. Null text
@@ -58,12 +58,19 @@ namespace Connect.Views
 					// keeps "&" or "=" in the text from splitting parameters.
 					string RegUrl = WebsiteUrl + "user/contactus?Subject=" + Uri.EscapeDataString(TB_Subject.Text ?? "") + "&Message=" + Uri.EscapeDataString(TB_Message.Text ?? "") + "&userid=" + Settings.UserID;
 
-					var response = await _client.PostAsync(RegUrl, new StringContent(""));
-					if (response.IsSuccessStatusCode)
+					try
 					{
-						await DisplayAlert(AppResources.success , AppResources.msgsent , AppResources.ok);
+						using var response = await _client.PostAsync(RegUrl, new StringContent(""));
+						if (response.IsSuccessStatusCode)
+						{
+							await DisplayAlert(AppResources.success , AppResources.msgsent , AppResources.ok);
+						}
+						else
+						{
+							await DisplayAlert(AppResources.erroroccured, AppResources.errorsavingdata , AppResources.ok);
+						}
 					}
-					else
+					catch
 					{
 						await DisplayAlert(AppResources.erroroccured, AppResources.errorsavingdata , AppResources.ok);
 					}

@@ -194,29 +194,36 @@ namespace Connect.Views
                 IsCurrentLocation = false,
                 CardExtras = cardExtras
             };
-            if (Switch_UseLocation.IsToggled == true)
+            try
             {
-                card.IsCurrentLocation = true;
-                Location GetLocation = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
-                // The location is narrowed to float to fit the model. A float keeps about 7
-                // significant digits.
-                card.Latitude = (float)GetLocation.Latitude;
-                card.Longitude = (float)GetLocation.Longitude;
+                if (Switch_UseLocation.IsToggled == true)
+                {
+                    card.IsCurrentLocation = true;
+                    Location GetLocation = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
+                    // The location is narrowed to float to fit the model. A float keeps about 7
+                    // significant digits.
+                    card.Latitude = (float)GetLocation.Latitude;
+                    card.Longitude = (float)GetLocation.Longitude;
+                }
+                // Latitude and longitude stay 0 with IsCurrentLocation false unless the switch is on.
+                // This is how a card without a location is sent.
+                var content = new StringContent(JsonConvert.SerializeObject(card));
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                var httpClient = new HttpClient();
+                HttpResponseMessage response = await httpClient.PutAsync(Settings.WebsiteUrl + "card/edit", content);
+                if (response.IsSuccessStatusCode)
+                {
+                    // The local copy is written only after the server accepts the change, so a failed
+                    // save leaves the local data as it was.
+                    saveLocal.SaveCard(card);
+                    await Navigation.PopAsync();
+                }
+                else
+                {
+                    await DisplayAlert(Connect.Resources.AppResources.notsaved, Connect.Resources.AppResources.errorsavingdata, Connect.Resources.AppResources.ok);
+                }
             }
-            // Latitude and longitude stay 0 with IsCurrentLocation false unless the switch is on.
-            // This is how a card without a location is sent.
-            var content = new StringContent(JsonConvert.SerializeObject(card));
-            content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-            var httpClient = new HttpClient();
-            HttpResponseMessage response = await httpClient.PutAsync(Settings.WebsiteUrl + "card/edit", content);
-            if (response.IsSuccessStatusCode)
-            {
-                // The local copy is written only after the server accepts the change, so a failed
-                // save leaves the local data as it was.
-                saveLocal.SaveCard(card);
-                await Navigation.PopAsync();
-            }
-            else
+            catch
             {
                 await DisplayAlert(Connect.Resources.AppResources.notsaved, Connect.Resources.AppResources.errorsavingdata, Connect.Resources.AppResources.ok);
             }
@@ -247,31 +254,38 @@ namespace Connect.Views
                 IsCurrentLocation = false,
                 CardExtras = cardExtras
             };
-            if (Switch_UseLocation.IsToggled == true)
+            try
             {
-                Location GetLocation = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
-                card.IsCurrentLocation = true;
-                card.Latitude = (float)GetLocation.Latitude;
-                card.Longitude = (float)GetLocation.Longitude;
+                if (Switch_UseLocation.IsToggled == true)
+                {
+                    Location GetLocation = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
+                    card.IsCurrentLocation = true;
+                    card.Latitude = (float)GetLocation.Latitude;
+                    card.Longitude = (float)GetLocation.Longitude;
+                }
+                HttpContent content = new StringContent(JsonConvert.SerializeObject(card));
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                HttpClient httpClient = new HttpClient();
+                HttpResponseMessage response = await httpClient.PostAsync(Settings.WebsiteUrl + "card/add", content);
+                if (response.IsSuccessStatusCode)
+                {
+                    // The add endpoint returns the new id as a JSON string, so the surrounding quotes
+                    // are stripped. For example, the body "\"42\"" becomes 42.
+                    string cardid = (await response.Content.ReadAsStringAsync()).Replace("\"", "");
+                    // The id is set before the local save, so the local copy is keyed the same as the
+                    // server record.
+                    card.CardId = cardid;
+                    saveLocal.SaveCard(card);
+                    // After adding, the new card is pushed on top of this page rather than popping
+                    // back.
+                    await Navigation.PushAsync(new Card(cardid, true));
+                }
+                else
+                {
+                    await DisplayAlert(Connect.Resources.AppResources.notsaved, Connect.Resources.AppResources.errorsavingdata, Connect.Resources.AppResources.ok);
+                }
             }
-            HttpContent content = new StringContent(JsonConvert.SerializeObject(card));
-            content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-            HttpClient httpClient = new HttpClient();
-            HttpResponseMessage response = await httpClient.PostAsync(Settings.WebsiteUrl + "card/add", content);
-            if (response.IsSuccessStatusCode)
-            {
-                // The add endpoint returns the new id as a JSON string, so the surrounding quotes
-                // are stripped. For example, the body "\"42\"" becomes 42.
-                string cardid = (await response.Content.ReadAsStringAsync()).Replace("\"", "");
-                // The id is set before the local save, so the local copy is keyed the same as the
-                // server record.
-                card.CardId = cardid;
-                saveLocal.SaveCard(card);
-                // After adding, the new card is pushed on top of this page rather than popping
-                // back.
-                await Navigation.PushAsync(new Card(cardid, true));
-            }
-            else
+            catch
             {
                 await DisplayAlert(Connect.Resources.AppResources.notsaved, Connect.Resources.AppResources.errorsavingdata, Connect.Resources.AppResources.ok);
             }

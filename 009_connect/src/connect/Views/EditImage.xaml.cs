@@ -50,24 +50,31 @@ namespace Connect.Views
             {
                 // The part name and file name are sent wrapped in quotes; the file name is the
                 // full local path of the picked photo.
-                var content = new MultipartFormDataContent
+                // Disposing the content also disposes the photo stream.
+                using var content = new MultipartFormDataContent
                 {
                     { new StreamContent(mediaFile.GetStream()), "\"file\"", $"\"{mediaFile.Path}\"" }
                 };
-                HttpClient httpClient = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
                 string url = Settings.WebsiteUrl + "card/cardimage/?cardid=" + Card_Id;
-                // A thrown exception here skips the closing line, so the indicator keeps running.
-                var response = await httpClient.PostAsync(url, content);
-                var serverresponse = await response.Content.ReadAsStringAsync();
+                try
+                {
+                    var response = await httpClient.PostAsync(url, content);
+                    var serverresponse = await response.Content.ReadAsStringAsync();
 
-                if (response.IsSuccessStatusCode)
-                {
-                    await DisplayAlert(AppResources.imagesaved, AppResources.imageuploaded, AppResources.ok);
+                    if (response.IsSuccessStatusCode)
+                    {
+                        await DisplayAlert(AppResources.imagesaved, AppResources.imageuploaded, AppResources.ok);
+                    }
+                    else
+                    {
+                        // On failure the raw response body is shown to the user as the alert message.
+                        await DisplayAlert(AppResources.notsaved, serverresponse, AppResources.ok);
+                    }
                 }
-                else
+                catch
                 {
-                    // On failure the raw response body is shown to the user as the alert message.
-                    await DisplayAlert(AppResources.notsaved, serverresponse, AppResources.ok);
+                    await DisplayAlert(AppResources.notsaved, AppResources.errorsavingdata, AppResources.ok);
                 }
 
             }

@@ -100,19 +100,26 @@ namespace Connect.Views
                 var content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(updatedModel));
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 var client = new HttpClient();
-                HttpResponseMessage httpResponse = await client.PostAsync($"{Settings.WebsiteUrl}connection/manual", content);
-                if (httpResponse.IsSuccessStatusCode)
+                try
                 {
-                    await DisplayAlert("Connection Saved", AppResources.connectioncreated, AppResources.ok);
-                    updatedModel.IsSavedOnline = true;
+                    HttpResponseMessage httpResponse = await client.PostAsync($"{Settings.WebsiteUrl}connection/manual", content);
+                    if (httpResponse.IsSuccessStatusCode)
+                    {
+                        await DisplayAlert("Connection Saved", AppResources.connectioncreated, AppResources.ok);
+                        updatedModel.IsSavedOnline = true;
+                    }
+                    else if (httpResponse.StatusCode == System.Net.HttpStatusCode.BadRequest)
+                    {
+                        await DisplayAlert(AppResources.notadded, AppResources.notaddedmsg, AppResources.ok);
+                    }
                 }
-                else if (httpResponse.StatusCode == System.Net.HttpStatusCode.BadRequest)
+                catch
                 {
                     await DisplayAlert(AppResources.notadded, AppResources.notaddedmsg, AppResources.ok);
                 }
-                // This runs after any server reply, not only a successful one. IsSavedOnline stays
-                // false unless the post succeeded, which tells a failed upload apart from a stored
-                // one.
+                // This runs after any server reply or failed request, not only a successful one.
+                // IsSavedOnline stays false unless the post succeeded, which tells a failed upload
+                // apart from a stored one.
                 localCode.SaveConnectionManual(updatedModel);
                 await Navigation.PopAsync();
             }

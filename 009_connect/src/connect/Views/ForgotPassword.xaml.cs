@@ -47,7 +47,7 @@ namespace Connect.Views
             {
                 try
                 {
-                    HttpClient loginClient = new HttpClient();
+                    using HttpClient loginClient = new HttpClient();
                     // A null Text becomes an empty string so the concatenation never fails, and
                     // escaping keeps characters like '+' or '&' in the address from breaking the
                     // query string.

@@ -193,20 +193,27 @@ namespace Connect.Views
                 {
                     HttpClient httpClient = new HttpClient();
                     var content =  Settings.WebsiteUrl + "card/delete?cardid=" + selectedCardId;
-                    HttpResponseMessage response = await httpClient.DeleteAsync(content);
-                    if (response.StatusCode == HttpStatusCode.OK)
+                    try
                     {
-                        localCode.RemoveCard(selectedCardId);
-                        await DisplayAlert(AppResources.cardremoved, AppResources.selectedcardremoved, AppResources.ok);
-                        await GetCards();
+                        HttpResponseMessage response = await httpClient.DeleteAsync(content);
+                        if (response.StatusCode == HttpStatusCode.OK)
+                        {
+                            localCode.RemoveCard(selectedCardId);
+                            await DisplayAlert(AppResources.cardremoved, AppResources.selectedcardremoved, AppResources.ok);
+                            await GetCards();
+                        }
+                        else if (response.StatusCode == HttpStatusCode.BadRequest)
+                        {
+                            await DisplayAlert(AppResources.cardnotfound, AppResources.selectedcardnotexist, AppResources.ok);
+                        }
+                        else
+                        {
+                            await DisplayAlert(AppResources.erroroccured, AppResources.errordeletingcard + response.RequestMessage?.ToString(), AppResources.ok);
+                        }
                     }
-                    else if (response.StatusCode == HttpStatusCode.BadRequest)
+                    catch
                     {
-                        await DisplayAlert(AppResources.cardnotfound, AppResources.selectedcardnotexist, AppResources.ok);
-                    }
-                    else
-                    {
-                        await DisplayAlert(AppResources.erroroccured, AppResources.errordeletingcard + response.RequestMessage?.ToString(), AppResources.ok);
+                        await DisplayAlert(AppResources.erroroccured, AppResources.errordeletingcard, AppResources.ok);
                     }
                 }
                 else

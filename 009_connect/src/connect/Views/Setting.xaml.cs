@@ -110,23 +110,30 @@ namespace Connect.Views
                 HttpContent c = new StringContent(json);
                 c.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 HttpClient httpClient = new HttpClient();
-                // Only the email is escaped. The language code goes into the query as it is, and
-                // the shown callers pass only "en" or "ar".
-                var br = await httpClient.PutAsync(Settings.WebsiteUrl + "user/changelanguage?email="
-                                       + Uri.EscapeDataString(Settings.Email ?? "") + "&language=" + lang, c);
-
-                if (br.IsSuccessStatusCode)
+                try
                 {
-                    // The new culture and the stored language are applied only after the server
-                    // accepts the change, so a failed request leaves the app's language as it was.
-                    AppResources.Culture = cult;
-                    Settings.Language = lang;
-                    // Text that is already on screen keeps the old language, so the user is asked
-                    // to restart.
-                    await DisplayAlert(AppResources.success, AppResources.editssaved + AppResources.pleaserestart, AppResources.ok);
+                    // Only the email is escaped. The language code goes into the query as it is, and
+                    // the shown callers pass only "en" or "ar".
+                    var br = await httpClient.PutAsync(Settings.WebsiteUrl + "user/changelanguage?email="
+                                           + Uri.EscapeDataString(Settings.Email ?? "") + "&language=" + lang, c);
 
+                    if (br.IsSuccessStatusCode)
+                    {
+                        // The new culture and the stored language are applied only after the server
+                        // accepts the change, so a failed request leaves the app's language as it was.
+                        AppResources.Culture = cult;
+                        Settings.Language = lang;
+                        // Text that is already on screen keeps the old language, so the user is asked
+                        // to restart.
+                        await DisplayAlert(AppResources.success, AppResources.editssaved + AppResources.pleaserestart, AppResources.ok);
+
+                    }
+                    else
+                    {
+                        await DisplayAlert(AppResources.notsaved, AppResources.errorsavingdata, AppResources.ok);
+                    }
                 }
-                else
+                catch
                 {
                     await DisplayAlert(AppResources.notsaved, AppResources.errorsavingdata, AppResources.ok);
                 }
@@ -171,15 +178,22 @@ namespace Connect.Views
                 HttpContent c = new StringContent(json);
                 c.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 HttpClient httpClient = new HttpClient();
-                // The server locates the user by UserID here, while the language change above uses
-                // the email.
-                var resp = await httpClient.GetAsync(Settings.WebsiteUrl + "user/mailverify?userid=" + Settings.UserID);
-
-                if (resp.IsSuccessStatusCode)
+                try
                 {
-                    await DisplayAlert(AppResources.emailsent, AppResources.verificationmailsent, AppResources.ok);
+                    // The server locates the user by UserID here, while the language change above uses
+                    // the email.
+                    var resp = await httpClient.GetAsync(Settings.WebsiteUrl + "user/mailverify?userid=" + Settings.UserID);
+
+                    if (resp.IsSuccessStatusCode)
+                    {
+                        await DisplayAlert(AppResources.emailsent, AppResources.verificationmailsent, AppResources.ok);
+                    }
+                    else
+                    {
+                        await DisplayAlert(AppResources.emailnotsent, AppResources.emailnotsentdetails, AppResources.ok);
+                    }
                 }
-                else
+                catch
                 {
                     await DisplayAlert(AppResources.emailnotsent, AppResources.emailnotsentdetails, AppResources.ok);
                 }

@@ -42,7 +42,14 @@ namespace Connect.Views
                 if ((!string.IsNullOrEmpty(TB_Email.Text))
                     && (!string.IsNullOrEmpty(TB_password.Text)))
                 {
-                    await LoginAsync(TB_Email.Text, TB_password.Text);
+                    try
+                    {
+                        await LoginAsync(TB_Email.Text, TB_password.Text);
+                    }
+                    catch
+                    {
+                        await DisplayAlert(Connect.Resources.AppResources.notloggedin, Connect.Resources.AppResources.errortryagain, Connect.Resources.AppResources.ok);
+                    }
                 }
                 else
                 {

@@ -120,11 +120,18 @@ namespace Connect.Views
                     }
                     else
                     {
-                        // Navigation happens only on success. Every failure alert is already shown
-                        // inside RegisterAsync.
-                        if (await RegisterAsync())
+                        // Navigation happens only on success. RegisterAsync shows the failure alerts,
+                        // and the catch shows one when the request throws.
+                        try
                         {
-                            await Navigation.PushAsync(new SignupSuccess());
+                            if (await RegisterAsync())
+                            {
+                                await Navigation.PushAsync(new SignupSuccess());
+                            }
+                        }
+                        catch
+                        {
+                            await DisplayAlert(AppResources.notregistered, AppResources.errortryagain, AppResources.ok);
                         }
                     }
 

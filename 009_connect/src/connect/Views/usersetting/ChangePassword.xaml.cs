@@ -35,7 +35,7 @@ namespace Connect.Views.usersetting
             string newpass = TB_NewPass.Text;
             string confirmpass = TB_ConfirmNewPass.Text;
 
-            var url = "?email=" + Uri.EscapeDataString(Settings.Email ?? "") + "&currentpassword=" + Uri.EscapeDataString(currentpass ?? "") + "&password=" + Uri.EscapeDataString(newpass ?? "") + "&confirmpassword=" + Uri.EscapeDataString(confirmpass ?? "");
+            var json = JsonConvert.SerializeObject(new { Email = Settings.Email, CurrentPassword = currentpass, Password = newpass, ConfirmPassword = confirmpass });
 
             if (newpass != confirmpass || string.IsNullOrEmpty(newpass))
             {
@@ -45,20 +45,27 @@ namespace Connect.Views.usersetting
             var current = Connectivity.NetworkAccess;
             if (current == NetworkAccess.Internet)
             {
-                HttpContent content = new StringContent(JsonConvert.SerializeObject(""));
+                HttpContent content = new StringContent(json);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 HttpClient client = new HttpClient();
 
-                var response = await client.PutAsync(Settings.WebsiteUrl + "user/changeloggedpassword" + url, content);
-                if (response.IsSuccessStatusCode)
+                try
                 {
-                    // Password Changed
-                    await DisplayAlert(AppResources.success, AppResources.editssaved, AppResources.ok);
-                    await Navigation.PopAsync(); // back to user settings page
+                    var response = await client.PutAsync(Settings.WebsiteUrl + "user/changeloggedpassword", content);
+                    if (response.IsSuccessStatusCode)
+                    {
+                        // Password Changed
+                        await DisplayAlert(AppResources.success, AppResources.editssaved, AppResources.ok);
+                        await Navigation.PopAsync(); // back to user settings page
+                    }
+                    else
+                    {
+                        await DisplayAlert(AppResources.notsaved, AppResources.errorsavingdata+":  " + response.RequestMessage, AppResources.ok);
+                    }
                 }
-                else
+                catch
                 {
-                    await DisplayAlert(AppResources.notsaved, AppResources.errorsavingdata+":  " + response.RequestMessage, AppResources.ok);
+                    await DisplayAlert(AppResources.notsaved, AppResources.errorsavingdata, AppResources.ok);
                 }
             }
             else
