@@ -199,7 +199,7 @@ namespace Connect.Tests
         {
             var email = NewEmail();
             StartSignedIn(email);
-            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
+            Settings.WebsiteUrl = NoServer;
             Do("flyout \"Contact Us\"");
             Do("type TB_Message A question");
             Assert.Contains("alert \"An error occurred\"", Do("tap Btn_Send"));

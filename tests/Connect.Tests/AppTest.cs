@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using Connect.Helpers;
 using Connect.Phone;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json;
@@ -85,6 +86,18 @@ namespace Connect.Tests
         }
 
         protected string Do(string command) => phone.Do(command);
+
+        /// <summary>An API address on this machine where nothing listens.</summary>
+        protected const string NoServer = "http://127.0.0.1:1/api/";
+
+        /// <summary>Runs the command with the app pointed at <see cref="NoServer"/>.</summary>
+        protected string Unreached(string command)
+        {
+            var url = Settings.WebsiteUrl;
+            Settings.WebsiteUrl = NoServer;
+            try { return Do(command); }
+            finally { Settings.WebsiteUrl = url; }
+        }
 
         public void Dispose()
         {

@@ -201,22 +201,18 @@ namespace Connect.Tests
         {
             StartSignedIn();
             Refer(3);
-            var url = Settings.WebsiteUrl;
             Do("flyout Balance");
             Do("tap Btn_SubscribeOptions");
             Do("type TB_Company Acme");
             Do("type TB_Website acme.test");
             Do("type TB_Mobile 0100000000");
             Do("pick Picker_Years 2");
-            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
-            Assert.Contains("alert \"An error occurred\"", Do("tap Btn_Submit"));
+            Assert.Contains("alert \"An error occurred\"", Unreached("tap Btn_Submit"));
             Do("yes");
-            Assert.Contains("Lbl_error", Do("back"));
-            Settings.WebsiteUrl = url;
+            Assert.Contains("Lbl_error", Unreached("back"));
             Do("tap Lbl_error");
             Do("select CV_Plans 1");
-            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
-            Assert.Contains("alert \"Renewal failed\"", Do("tap Balance"));
+            Assert.Contains("alert \"Renewal failed\"", Unreached("tap Balance"));
             Assert.Contains("Lbl_error", Do("yes"));
             Assert.DoesNotContain(phone.Log, l => l.StartsWith("[app error]"));
         }

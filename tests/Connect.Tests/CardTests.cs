@@ -158,15 +158,6 @@ namespace Connect.Tests
             Assert.Contains("Img_Contact \"" + img + "\"", Do("back"));
         }
 
-        /// <summary>Runs the command with the app pointed at a port where nothing listens.</summary>
-        string Unreached(string command)
-        {
-            var url = Settings.WebsiteUrl;
-            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
-            try { return Do(command); }
-            finally { Settings.WebsiteUrl = url; }
-        }
-
         [Fact]
         public void AnUnreachableServerGivesAnAlertOnEachCardPage()
         {

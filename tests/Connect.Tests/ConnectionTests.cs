@@ -161,7 +161,7 @@ namespace Connect.Tests
         {
             SignInWithConnections(manual: "Dan Manual");
             Do("tap \"View Connections\"");
-            Settings.WebsiteUrl = "http://127.0.0.1:1/api/";
+            Settings.WebsiteUrl = NoServer;
             Assert.Contains("alert \"An error occurred\"", Do("swipe List_Connection 1 Delete"));
             Do("yes");
             Assert.Contains("alert \"An error occurred\"", Do("swipe List_ConnectionManual 1 Delete"));
