@@ -25,32 +25,32 @@ namespace LibrariesExample
             string culture = args.Length > 1 ? args[1] : "fr-FR";
             string score = args.Length > 2 ? args[2] : "7";
 
-            // 001: a discovery announcement written and read back
+            // ConnectivityRequestVDrive: a discovery announcement written and read back
             var discovery = new DiscoveryMulticast(new Dictionary<string, string> { { "ServerPort", "50300" } });
             foreach (var item in discovery.ParseMessage(discovery.CreateMessage(DiscoveryMulticast.HelloMessage)))
-                Console.WriteLine("001 announcement {0} = {1}", item.Key, item.Value);
+                Console.WriteLine("ConnectivityRequestVDrive announcement {0} = {1}", item.Key, item.Value);
 
-            // 002: a setting read from a chosen config file
+            // elraRo: a setting read from a chosen config file
             string config = Path.Combine(Path.GetTempPath(), "LibrariesExample.config");
             File.WriteAllText(config, "<configuration><appSettings><add key=\"date\" value=\"" + date + "\" /></appSettings></configuration>");
             ConfigUtil.SetConfigurationFile(config);
-            Console.WriteLine("002 setting date = {0}", ConfigUtil.GetApplicationSetting("date"));
+            Console.WriteLine("elraRo setting date = {0}", ConfigUtil.GetApplicationSetting("date"));
             File.Delete(config);
 
-            // 003: case-insensitive search
-            Console.WriteLine("003 \"{0}\" contains \"-01-\": {1}", date, date.ContainsCaseInsensitive("-01-"));
+            // ConnectContent: case-insensitive search
+            Console.WriteLine("ConnectContent \"{0}\" contains \"-01-\": {1}", date, date.ContainsCaseInsensitive("-01-"));
 
-            // 005: the property ids a search asks for
+            // ConnectIndexing: the property ids a search asks for
             var ids = new PropertyIdsToReturn(new[] { new PropertyId("system", "Name"), new PropertyId("system", date) });
-            Console.WriteLine("005 property ids: {0}", string.Join(", ", ids.PropertyIdsAsStrings));
+            Console.WriteLine("ConnectIndexing property ids: {0}", string.Join(", ", ids.PropertyIdsAsStrings));
 
-            // 006 and 008: a job is on unless its setting says otherwise; it takes the application culture
+            // ConnectScheduler and ConnectSharedResourcesAndLocale: a job is on unless its setting says otherwise; it takes the application culture
             ApplicationCulture.CurrentUICulture = culture;
             var job = new ReportJob();
-            Console.WriteLine("006 job enabled: {0}", job.IsEnabled);
-            Console.WriteLine("008 culture {0}: {1}", ApplicationCulture.CurrentUICulture, 1234.5.ToString("N1"));
+            Console.WriteLine("ConnectScheduler job enabled: {0}", job.IsEnabled);
+            Console.WriteLine("ConnectSharedResourcesAndLocale culture {0}: {1}", ApplicationCulture.CurrentUICulture, 1234.5.ToString("N1"));
 
-            // 009: question import, attendance reshaping, formula
+            // ConnectLegacy: question import, attendance reshaping, formula
             var lines = new DataTable();
             lines.Columns.Add("text");
             lines.Columns.Add("category");
@@ -60,7 +60,7 @@ namespace LibrariesExample
             lines.Rows.Add("C.Blue", "general");
             lines.Rows.Add("答案：A,C", "general");
             DataRow question = daoruxt.xtbg("test", lines).Rows[0];
-            Console.WriteLine("009 question {0} \"{1}\" answer {2} ({3})", question["id"], question["题目名称"], question["答案"], question["题目类型"]);
+            Console.WriteLine("ConnectLegacy question {0} \"{1}\" answer {2} ({3})", question["id"], question["题目名称"], question["答案"], question["题目类型"]);
 
             var sheet = new DataTable();
             foreach (string c in new[] { "组别编号", "组别", "姓名", "新工号", date })
@@ -68,12 +68,12 @@ namespace LibrariesExample
             sheet.Rows.Add("C01", "Team 1", "Li", "W001", "年假0.5");
             DataTable days = gongszh.kefszh1(sheet);
             DataRow tally = gongszh.kefszh2(days).Rows[0];
-            Console.WriteLine("009 attendance {0} {1}: annual leave {2} h, AP {3} h", days.Rows[0]["工号"], days.Rows[0]["时间"], tally["年假"], tally["AP"]);
+            Console.WriteLine("ConnectLegacy attendance {0} {1}: annual leave {2} h, AP {3} h", days.Rows[0]["工号"], days.Rows[0]["时间"], tally["年假"], tally["AP"]);
 
             var row = new DataTable();
             row.Columns.Add("score");
             row.Rows.Add(score);
-            Console.WriteLine("009 if([score]>5,10,20) with score {0}: {1}", score, jiafgsjd.gstosz(row.Rows[0], "if([score]>5,10,20)"));
+            Console.WriteLine("ConnectLegacy if([score]>5,10,20) with score {0}: {1}", score, jiafgsjd.gstosz(row.Rows[0], "if([score]>5,10,20)"));
         }
     }
 }

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Libraries.Tests
 {
-    // The WinForms classes of 009; they need a display (xvfb-run).
+    // The WinForms classes of ConnectLegacy; they need a display (xvfb-run).
     public class LegacyFormsTests
     {
         [Fact]

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Libraries.Tests
 {
-    // The lowercase connect.* classes of 009 that are in the build.
+    // The lowercase connect.* classes that are in the build.
     public class LegacyTests
     {
         static DataTable Table(string[] cols, params object[][] rows)

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Libraries.Tests
 {
-    // 001-008: the classes of the parts that are in the build.
+    // The classes of the library folders that are in the build.
     public class PartsTests
     {
         public class OnJob : JobBase { }
