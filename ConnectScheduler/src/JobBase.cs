@@ -41,7 +41,7 @@ namespace Connect.Scheduler
                         return _enabledFlagPerDerivedCLass[derivedClassFullName];
 
                     string configPropertyName = derivedClassFullName + ".Enabled";
-                    string enabledPropertyValue = ConfigurationManager.AppSettings[configPropertyName].ToString().Trim();
+                    string enabledPropertyValue = ConfigurationManager.AppSettings[configPropertyName].Trim();
 
                     bool enabled;
                     // An empty value counts as enabled and is cached as true.

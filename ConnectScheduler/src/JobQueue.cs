@@ -19,8 +19,7 @@ namespace Connect.Scheduler
 
         public Job Dequeue(Job.JobPriority priority)
         {
-            Job nextJob = m_jobStore.DequeueJob(priority);
-            return nextJob;
+            return m_jobStore.DequeueJob(priority);
         }
 
         /// <summary>
