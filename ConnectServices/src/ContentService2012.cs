@@ -81,7 +81,7 @@ namespace Connect.Services
         /// </summary>
         public void Update(string path, CR2012.ManagedLocation edited)
         {
-            string edited_mappeddrive = edited.NetworkPath;
+            string edited_networkpath = edited.NetworkPath;
 
             if (OperationContext.IsLocalRequest)
             {
@@ -100,7 +100,7 @@ namespace Connect.Services
 
                     if (!localpath.StartsWith(@"\\"))
                     {
-                        edited_mappeddrive = path;
+                        edited_networkpath = path;
                         path = localpath;
                     }
                     else
@@ -109,7 +109,7 @@ namespace Connect.Services
                     }
                 }
 
-                ContentManager.Instance.Update(path, edited_mappeddrive, edited.Description, edited.Mapping);
+                ContentManager.Instance.Update(path, edited_networkpath, edited.Description, edited.Mapping);
             }
         }
 
@@ -318,15 +318,15 @@ namespace Connect.Services
             Guid folderId = Guid.Empty;
             if (!string.IsNullOrEmpty(localFolderPath))
             {
-                C.Object file = C.Objects.GetObjectByPath(localFolderPath);
+                C.Object folder = C.Objects.GetObjectByPath(localFolderPath);
 
                 // Folder requested probably doesn't exist, or isn't in the content service
-                if (null == file)
+                if (null == folder)
                 {
                     return null;
                 }
 
-                folderId = file.Id;
+                folderId = folder.Id;
             }
 
             return GetStatisticsByFolderId(folderId);

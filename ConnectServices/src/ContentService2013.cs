@@ -276,15 +276,15 @@ namespace Connect.Services
             Guid folderId = Guid.Empty;
             if (!string.IsNullOrEmpty(localFolderPath))
             {
-                C.Object file = C.Objects.GetObjectByPath(localFolderPath);
+                C.Object folder = C.Objects.GetObjectByPath(localFolderPath);
 
                 // Folder requested probably doesn't exist, or isn't in the content service
-                if (null == file)
+                if (null == folder)
                 {
                     return null;
                 }
 
-                folderId = file.Id;
+                folderId = folder.Id;
             }
 
             return GetStatisticsById(folderId);
