@@ -141,9 +141,7 @@ namespace Connect.Services
             SearchParameter coreQuery = Convert.ServiceToCoreQuery(currency);
             coreQuery.PredefinedFilters = new string[] { "SUPPORTED2012CLASSESANDSUBCLASSES" };
             SearchResult coreResults = ContentManager.Instance.Search(coreQuery);
-            CR2012.SearchResults searchResults = DataMemberTranslator<CR2012.SearchResults>.Instance().ToService<CR2012.SearchResults>(Convert.CoreResultsToServiceResults(coreResults));
-
-            return searchResults;
+            return DataMemberTranslator<CR2012.SearchResults>.Instance().ToService<CR2012.SearchResults>(Convert.CoreResultsToServiceResults(coreResults));
         }
 
         /// <summary>
@@ -394,9 +392,7 @@ namespace Connect.Services
                 throw new UnauthorizedAccessException();
             }
 
-            FileStream fs = new FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.Read);
-
-            return fs;
+            return new FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.Read);
         }
 
         /// <summary>

@@ -113,9 +113,7 @@ namespace Connect.Services
             Currency.Query currency = DataMemberTranslator<CR2013.Query>.Instance().ToCurrency<Currency.Query>(query);
             SearchParameter coreQuery = Convert.ServiceToCoreQuery(currency);
             SearchResult coreResults = ContentManager.Instance.Search(coreQuery);
-            CR2013.SearchResults searchResults = DataMemberTranslator<CR2013.SearchResults>.Instance().ToService<CR2013.SearchResults>(Convert.CoreResultsToServiceResults(coreResults));
-
-            return searchResults;
+            return DataMemberTranslator<CR2013.SearchResults>.Instance().ToService<CR2013.SearchResults>(Convert.CoreResultsToServiceResults(coreResults));
         }
 
         /// <summary>
@@ -126,9 +124,7 @@ namespace Connect.Services
             Currency.Query currency = DataMemberTranslator<CR2013.Query>.Instance().ToCurrency<Currency.Query>(query);
             SearchParameter coreQuery = Convert.ServiceToCoreQuery(currency);
             SearchResult coreResults = ContentManager.Instance.Search(coreQuery);
-            CR2013.SearchResults searchResults = DataMemberTranslator<CR2013.SearchResults>.Instance().ToService<CR2013.SearchResults>(Convert.CoreResultsToServiceResults(coreResults));
-
-            return searchResults;
+            return DataMemberTranslator<CR2013.SearchResults>.Instance().ToService<CR2013.SearchResults>(Convert.CoreResultsToServiceResults(coreResults));
         }
 
         /// <summary>
