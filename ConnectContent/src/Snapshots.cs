@@ -54,15 +54,15 @@ namespace Connect.Content
             _newSnapshotDirInfo.Create();
 
             //create snapshot
-            string _snapshotJpgFilename = Path.Combine(_newSnapshotDirPath, "Snapshot.bmp");
-            FileInfo _snapshotJpgFile = new FileInfo(_snapshotJpgFilename);
+            string _snapshotImagePath = Path.Combine(_newSnapshotDirPath, "Snapshot.bmp");
+            FileInfo _snapshotImageFile = new FileInfo(_snapshotImagePath);
             // The file name ends in .bmp and Save with no format argument writes the bitmap's own
             // raw format, so the extension and the actual encoding can differ.
-            thumbnail.Save(_snapshotJpgFilename);
+            thumbnail.Save(_snapshotImagePath);
 
             // The image is written to disk before the record exists; if this call fails, the
             // folder and file stay behind with no record pointing to them.
-            Snapshot _snapshot = _snapshotStore.CreateSnapshot(_snapshotID, fileId, description, _now, _snapshotJpgFilename);
+            Snapshot _snapshot = _snapshotStore.CreateSnapshot(_snapshotID, fileId, description, _now, _snapshotImagePath);
 
             //if this is the first snapshot created, update the entity.
             if (!_entityHasSnapshots)
