@@ -55,10 +55,10 @@ namespace Connect.Content.Jobs
             if (currentConfigDates != null)
             {
                 string dateString;
-                foreach (string fileTypeGroupueName in currentConfigDates.Keys)
+                foreach (string fileTypeName in currentConfigDates.Keys)
                 {
-                    dateString = currentConfigDates[fileTypeGroupueName].ToString(CONFIG_DATE_FORMAT_STRING, CultureInfo.InvariantCulture);
-                    Properties.Add(fileTypeGroupueName, dateString);
+                    dateString = currentConfigDates[fileTypeName].ToString(CONFIG_DATE_FORMAT_STRING, CultureInfo.InvariantCulture);
+                    Properties.Add(fileTypeName, dateString);
                 }
             }
         }
@@ -87,16 +87,16 @@ namespace Connect.Content.Jobs
             //compare each file type configuration date and in case anything is changed, schedule a content rescan for all folders
             Dictionary<string, DateTime> oldConfigDates = new Dictionary<string, DateTime>();
             DateTime configDate;
-            foreach (string fileTypeGroupueName in Properties.Keys)
+            foreach (string fileTypeName in Properties.Keys)
             {
                 configDate = DateTime.MinValue;
                 // A stored value that does not match the format becomes DateTime.MinValue. It then
                 // differs from any real configuration date, so that file type counts as changed.
-                if (!DateTime.TryParseExact(Properties[fileTypeGroupueName], CONFIG_DATE_FORMAT_STRING, CultureInfo.InvariantCulture, DateTimeStyles.None, out configDate))
+                if (!DateTime.TryParseExact(Properties[fileTypeName], CONFIG_DATE_FORMAT_STRING, CultureInfo.InvariantCulture, DateTimeStyles.None, out configDate))
                 {
                     configDate = DateTime.MinValue;
                 }
-                oldConfigDates.Add(fileTypeGroupueName, configDate);
+                oldConfigDates.Add(fileTypeName, configDate);
             }
 
             Dictionary<string, DateTime> currentConfigDates = GetCurrentFileExtensionConfigDates();
