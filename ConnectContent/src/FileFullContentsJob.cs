@@ -61,7 +61,7 @@ namespace Connect.Content
 
             // Full Contents Extraction
 
-            bool correlationIDUpdated = false;
+            bool extractionRaisedError = false;
             string fullContents = string.Empty;
 
             // A value of -1 means the step never ran, and the stats section below uses this to
@@ -74,7 +74,7 @@ namespace Connect.Content
 
                 timeTracker.Reset();
                 timeTracker.Start();
-                string[] extractedContents = extractor.ExtractFullContents(out correlationIDUpdated);
+                string[] extractedContents = extractor.ExtractFullContents(out extractionRaisedError);
                 timeTracker.Stop();
                 extractFileContentTime = timeTracker.ElapsedMilliseconds;
                 drillDownLog += Environment.NewLine + string.Format("{0,12}", timeTracker.ElapsedMilliseconds.ToString()) + "ms -> Extract Full Contents";
@@ -114,7 +114,7 @@ namespace Connect.Content
                 // If there is no error already due to file fidelity checking, we set the error code if extraction was not complete
                 if (containerEntity.IndexStatusError == null)
                 {
-                    if (correlationIDUpdated)
+                    if (extractionRaisedError)
                     {
                         containerEntity.UpdateSystemPropertyValue(PropertiesResources.SysProp_IndexStatusError_PropertyName, Entity.INDEXSTATUS_ERROR_PROPERTY_MONIKER, PropertiesResources.SysPropValue_IndexStatusError_Full);
                     }
