@@ -158,8 +158,7 @@ namespace Connect.Content
                         {
                             e.UpdateSystemPropertyValue(Entity.Stat_StorageTime_FullContent_PROPERTY_MONIKER, Entity.Stat_StorageTime_FullContent_PROPERTY_MONIKER, updatePropertiestime);
                         }
-                        Entity[] es = new Entity[] { e };
-                        EntityManager.Instance.UpdateEntities(es);
+                        EntityManager.Instance.UpdateEntities(new Entity[] { e });
                     }
                 }
             }
