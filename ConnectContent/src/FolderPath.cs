@@ -26,7 +26,6 @@ namespace Connect.Content
             // Relative paths are made absolute first so the id lookup always sees a full path.
             long[] pathIdArray = Objects.PathStringToIdArray(parsedPath.FullName);
 
-            string indexablePath = string.Empty;
             if (pathIdArray == null || pathIdArray.Length == 0)
                 return InvalidManagedPathString;
 
@@ -37,9 +36,7 @@ namespace Connect.Content
             {
                 buffer.AppendFormat("{0}{1}", IndexablePathDelimiterChar, pathIdArray[i]);
             }
-            indexablePath = buffer.ToString();
-
-            return indexablePath;
+            return buffer.ToString();
         }
 
         /// <summary>
