@@ -189,11 +189,11 @@ namespace Connect.Content.IndexMigration
                 conds = new List<SearchParameter.Condition>(sp.Conditions);
             }
 
-            SearchParameter.Condition searchIndexCondition = new SearchParameter.Condition();
-            searchIndexCondition.Property = new SearchParameter.Property(Properties.SysProp_RecordVersion_PropertyMoniker, DESIRED_RECORD_VERSION);
-            searchIndexCondition.Rule = SearchParameter.Condition.RuleType.Must;
-            searchIndexCondition.Operator = SearchParameter.Condition.OperatorType.GTEQ;
-            conds.Add(searchIndexCondition);
+            SearchParameter.Condition recordVersionCondition = new SearchParameter.Condition();
+            recordVersionCondition.Property = new SearchParameter.Property(Properties.SysProp_RecordVersion_PropertyMoniker, DESIRED_RECORD_VERSION);
+            recordVersionCondition.Rule = SearchParameter.Condition.RuleType.Must;
+            recordVersionCondition.Operator = SearchParameter.Condition.OperatorType.GTEQ;
+            conds.Add(recordVersionCondition);
 
             sp.Conditions = conds.ToArray();
             return sp;
