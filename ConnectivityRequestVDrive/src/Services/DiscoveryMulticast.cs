@@ -51,8 +51,7 @@ namespace Connectivity.Request.VDrive.Services
             {
                 listenerSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 IPAddress ipaddr = IPAddress.Any;
-                IPEndPoint ipEndPoint = new IPEndPoint(ipaddr, ListenerPort);
-                listenerSocket.Bind(ipEndPoint); ;
+                listenerSocket.Bind(new IPEndPoint(ipaddr, ListenerPort));
 
                 // IPAddress.Any as the local interface lets the system choose which interface
                 // joins the group.
@@ -71,9 +70,8 @@ namespace Connectivity.Request.VDrive.Services
             try
             {
                 broadcasterSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                IPAddress ipaddr = IPAddress.Any;
 
-                mcastOption = new MulticastOption(Address, ipaddr);
+                mcastOption = new MulticastOption(Address, IPAddress.Any);
                 broadcasterSocket.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, mcastOption);
                 broadcasterSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 255);
             }
@@ -150,11 +148,9 @@ namespace Connectivity.Request.VDrive.Services
         {
             try
             {
-                IPEndPoint endpoint = new IPEndPoint(Address, BroadcastPort);
-
                 // Sent to BroadcastPort, which defaults to 0; it must match the receivers'
                 // ListeningPort.
-                broadcasterSocket.SendTo(Encoding.ASCII.GetBytes(CreateMessage(action)), endpoint);
+                broadcasterSocket.SendTo(Encoding.ASCII.GetBytes(CreateMessage(action)), new IPEndPoint(Address, BroadcastPort));
             }
             catch (Exception ex)
             {
