@@ -446,14 +446,14 @@ namespace Connectivity.Request.VDrive.Currency
         /// One shared instance, exposed through NameComparer. It holds no state, so sharing is
         /// harmless.
         /// </summary>
-        static ManagedLocation.ManagedLocation_NameComparer m_StaticContentProviderComparer =
+        static ManagedLocation.ManagedLocation_NameComparer m_StaticNameComparer =
                                 new ManagedLocation.ManagedLocation_NameComparer();
         
         public static ManagedLocation.ManagedLocation_NameComparer NameComparer
         {
             get
             {
-                return m_StaticContentProviderComparer;
+                return m_StaticNameComparer;
             }
         }
 

@@ -11,34 +11,34 @@ namespace Connectivity.Request.VDrive.Services
     internal class VDriveChangedNotificationService<T>
     {
         private List<Action<T, Connectivity.Request.VDrive.ServiceInterface.VDriveChangeType>> m_monitorList = new List<Action<T, Connectivity.Request.VDrive.ServiceInterface.VDriveChangeType>>();
-        private ReaderWriterLockSlim m_locked = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+        private ReaderWriterLockSlim m_lock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
 
         /// <summary>
         /// 等待事件触发
         /// </summary>
         public void RegisterMonitor(Action<T, Connectivity.Request.VDrive.ServiceInterface.VDriveChangeType> monitor)
         {
-            m_locked.EnterUpgradeableReadLock();
+            m_lock.EnterUpgradeableReadLock();
             try
             {
                 // The upgradeable lock lets the Contains check and the Add act as one step, so the
                 // same callback is never added twice.
                 if (!m_monitorList.Contains(monitor))
                 {
-                    m_locked.EnterWriteLock();
+                    m_lock.EnterWriteLock();
                     try
                     {
                         m_monitorList.Add(monitor);
                     }
                     finally
                     {
-                        m_locked.ExitWriteLock();
+                        m_lock.ExitWriteLock();
                     }
                 }
             }
             finally
             {
-                m_locked.ExitUpgradeableReadLock();
+                m_lock.ExitUpgradeableReadLock();
             }
         }
 
@@ -48,14 +48,14 @@ namespace Connectivity.Request.VDrive.Services
         public bool UnRegisterMonitor(Action<T, Connectivity.Request.VDrive.ServiceInterface.VDriveChangeType> monitor)
         {
             var result = false;
-            m_locked.EnterWriteLock();
+            m_lock.EnterWriteLock();
             try
             {
                 result = m_monitorList.Remove(monitor);
             }
             finally
             {
-                m_locked.ExitWriteLock();
+                m_lock.ExitWriteLock();
             }
             return result;
         }
@@ -65,7 +65,7 @@ namespace Connectivity.Request.VDrive.Services
         /// </summary>
         public void Signal(T obj, Connectivity.Request.VDrive.ServiceInterface.VDriveChangeType type)
         {
-            m_locked.EnterUpgradeableReadLock();
+            m_lock.EnterUpgradeableReadLock();
             try
             {
                 // A null object or an empty list sends nothing.
@@ -78,7 +78,7 @@ namespace Connectivity.Request.VDrive.Services
                 // unregisters on another thread blocks until Signal returns; on the same thread it
                 // goes through and counts from the next Signal, as the loop runs over a copy. An
                 // exception in one callback stops the ones after it.
-                m_locked.EnterWriteLock();
+                m_lock.EnterWriteLock();
                 try
                 {
                     foreach (var m in m_monitorList.ToList())
@@ -91,12 +91,12 @@ namespace Connectivity.Request.VDrive.Services
                 }
                 finally
                 {
-                    m_locked.ExitWriteLock();
+                    m_lock.ExitWriteLock();
                 }
             }
             finally
             {
-                m_locked.ExitUpgradeableReadLock();
+                m_lock.ExitUpgradeableReadLock();
             }
         }
     }
