@@ -63,7 +63,7 @@ namespace elraRo.Client.Utilities.Windows
         {
             // Only a failure that was not a user cancel deletes the partial file and keeps the
             // error. After Escape, Canceled is already true and any file is left in place.
-            if( e.Cancelled == false && e.Error != null && null != e.Error )
+            if( e.Cancelled == false && e.Error != null )
             {
                 if( System.IO.File.Exists( DownloadPath ) )
                 {
@@ -82,7 +82,7 @@ namespace elraRo.Client.Utilities.Windows
         {
             // ProgressPercentage runs from 0 to 100, which matches the ProgressBar's default
             // range.
-            m_progressBar.Value = (Int32)e.ProgressPercentage;
+            m_progressBar.Value = e.ProgressPercentage;
         }
 
         private void DownloadDialog_PreviewKeyDown( object sender, KeyEventArgs e )
@@ -133,8 +133,7 @@ namespace elraRo.Client.Utilities.Windows
                 System.Drawing.Point screenPoint = new System.Drawing.Point();
                 Win32Util.GetCursorPos( ref screenPoint );
 
-                MoveDialogThreadSafe del = new MoveDialogThreadSafe( MoveDialog );
-                form.Dispatcher.Invoke( del, new object[] { form, screenPoint.X, screenPoint.Y } );
+                form.Dispatcher.Invoke( new MoveDialogThreadSafe( MoveDialog ), new object[] { form, screenPoint.X, screenPoint.Y } );
             }
         }
 
