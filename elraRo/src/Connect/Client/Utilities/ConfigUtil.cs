@@ -45,18 +45,18 @@ namespace Connect.Client.Utilities
 
     public static object GetSection(string sectionName)
     {
-      object s = null;
+      object section = null;
       // Until SetConfigurationFile succeeds, m_config is null and lookups read the exe's default
       // config through ConfigurationManager.
       if (m_config == null)
       {
-        s = System.Configuration.ConfigurationManager.GetSection(sectionName);
+        section = System.Configuration.ConfigurationManager.GetSection(sectionName);
       }
       else
       {
-        s = m_config.GetSection(sectionName);
+        section = m_config.GetSection(sectionName);
       }
-      return s;
+      return section;
     }
 
     public static string GetApplicationSetting(string appSettingKey)
