@@ -12,11 +12,11 @@ namespace connect.ddsj
             try
             {
                     string zd = ddsjqt.ddz(ft, "天数合计", jj, qs, jz, qy);
-                    decimal num = Convert.ToDecimal(zd);
+                    decimal tians = Convert.ToDecimal(zd);
                     zd = ddsjqt.ddz(ft, "资料完整申请件", jj, qs, jz,qy);
-                    decimal num2 = Convert.ToDecimal(zd);
-                    num = num/num2;
-                    hj=Convert.ToString(ddsjqt.bbxsd(num.ToString(),2));
+                    decimal sqj = Convert.ToDecimal(zd);
+                    tians = tians/sqj;
+                    hj=Convert.ToString(ddsjqt.bbxsd(tians.ToString(),2));
             }
             catch
             {
@@ -29,11 +29,11 @@ namespace connect.ddsj
             try
             {
                 string zd = ddsjqt.ddz(ft, "<7天处理", jj, qs, jz, qy);
-                decimal num = Convert.ToDecimal(zd);
+                decimal qitcl = Convert.ToDecimal(zd);
                 zd = ddsjqt.ddz(ft, "资料完整申请件", jj, qs, jz, qy);
-                decimal num2 = Convert.ToDecimal(zd);
-                num = num/num2*100;
-                hj=ddsjqt.bbxsd(num.ToString(),2);
+                decimal sqj = Convert.ToDecimal(zd);
+                qitcl = qitcl/sqj*100;
+                hj=ddsjqt.bbxsd(qitcl.ToString(),2);
             }
             catch
             {

@@ -11,11 +11,11 @@ namespace connect.jixiao
             string tsz = gs;
             gs = gs.Replace("if", "#").Replace("IF", "#");
             string[] tmp = gs.Split('#');
-            int num1 = tmp.GetLength(0);
+            int count = tmp.GetLength(0);
             string selc = "";
-            while (num1 > 1)
+            while (count > 1)
             {
-                selc = tmp[num1 - 1].ToString().TrimStart().Substring(1).ToString();
+                selc = tmp[count - 1].ToString().TrimStart().Substring(1).ToString();
                 selc = selc.Split(')')[0].ToString();//取第一个分组外边的数据
                 string[] t = selc.Split(',');//[0]为条件额,[1]为TURE时处理数据，[2]为FALSE处理数据
                 string jg = dgpd(qusfw, t[0].ToString());//判断得到条件
@@ -25,11 +25,11 @@ namespace connect.jixiao
                 xs = zz;
                 if (jg== "True")//条件成立
                     xs = qs;
-                gs = string.Join("#", tmp, 0, num1 - 1) + xs + tmp[num1 - 1].Substring(tmp[num1 - 1].IndexOf(')') + 1);
+                gs = string.Join("#", tmp, 0, count - 1) + xs + tmp[count - 1].Substring(tmp[count - 1].IndexOf(')') + 1);
                 tmp = gs.Split('#');
-                num1 = tmp.GetLength(0);
+                count = tmp.GetLength(0);
             }
-            if (num1 == 1)
+            if (count == 1)
                 if (gs.Contains("&"))
                     selc = gs.Replace("&", "").Trim();
                 else
@@ -42,20 +42,20 @@ namespace connect.jixiao
             try
             {
                 string value = "";
-                string[] strs2 = gs.Split('[');
-                int count = strs2.GetLength(0);
-                int num2 = 0;
-                while (num2 < count)
+                string[] parts = gs.Split('[');
+                int count = parts.GetLength(0);
+                int i = 0;
+                while (i < count)
                 {
-                    string str = strs2[num2].ToString();
-                    string[] strArray2 = str.Split(']');
-                    int length = strArray2.GetLength(0);
+                    string part = parts[i].ToString();
+                    string[] pieces = part.Split(']');
+                    int length = pieces.GetLength(0);
                     if (length > 1)
                     {
-                        value = (qusfw[strArray2[0].ToString()].ToString()=="")?"0":qusfw[strArray2[0].ToString()].ToString();
-                        gs = gs.Replace("[" + strArray2[0].ToString() + "]", value.ToString()).ToString();
+                        value = (qusfw[pieces[0].ToString()].ToString()=="")?"0":qusfw[pieces[0].ToString()].ToString();
+                        gs = gs.Replace("[" + pieces[0].ToString() + "]", value.ToString()).ToString();
                     }
-                    num2++;
+                    i++;
                 }
                 DataTable table = new DataTable();
                 table.Columns.Add("值");

@@ -97,9 +97,9 @@ namespace connect.jixiao.jixiaohsdy
                     aa = "入职时间<='" + kshij + "' and (离职时间 is null or 离职时间>='" + kshij + "') and (" + wz + ")";
 
                     DataTable Rens1 = connect.gonggong.people.ygcx.cxygxx2(aa, kshij, zbh.ToString(), colsring);
-                    decimal dfdfdf = System.Convert.ToDecimal(Rens.Rows.Count.ToString());
-                    decimal a11 = System.Convert.ToDecimal(Rens1.Rows.Count.ToString());
-                    pt = ((dfdfdf + a11) / (new decimal(2))).ToString();
+                    decimal ycrs = System.Convert.ToDecimal(Rens.Rows.Count.ToString());
+                    decimal ymrs = System.Convert.ToDecimal(Rens1.Rows.Count.ToString());
+                    pt = ((ycrs + ymrs) / (new decimal(2))).ToString();
 
 
                     break;

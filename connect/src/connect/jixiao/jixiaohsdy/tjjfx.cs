@@ -10,27 +10,27 @@ namespace connect.jixiao.jixiaohsdy
         {
             string zdm;
             string value;
-            double num;
-            foreach (DataRow rows in jieguo.Rows)
+            double score;
+            foreach (DataRow row in jieguo.Rows)
             {
-                rows["总分"] = 0m;
-                foreach (DataRow rows2 in ft.Rows)
+                row["总分"] = 0m;
+                foreach (DataRow item in ft.Rows)
                 {
-                    zdm = rows2["考核项"].ToString();
-                    value = rows[zdm].ToString();
+                    zdm = item["考核项"].ToString();
+                    value = row[zdm].ToString();
                     if ((value == "-") || (value == ""))
                         value = "0";
-                    num = Convert.ToDouble(value);
-                    rows["总分"] = Convert.ToDouble(rows["总分"].ToString()) + num;
+                    score = Convert.ToDouble(value);
+                    row["总分"] = Convert.ToDouble(row["总分"].ToString()) + score;
                 }
             }
             return jieguo;
         }
         public static DataTable q2(DataTable ft, DataTable jieguo)//删除用作计算的字段 
         {
-            foreach (DataRow rows in ft.Rows)
+            foreach (DataRow item in ft.Rows)
             {
-                jieguo.Columns.Remove(rows["考核项"].ToString());
+                jieguo.Columns.Remove(item["考核项"].ToString());
             }
             return jieguo;
         }
