@@ -14,10 +14,8 @@ namespace connect
         public static SqlConnection connection()
         {
             //创建数据库的连接
-            SqlConnection connection = new SqlConnection("server=dbhost.example\\sqlinstance;user id=sa;pwd=YOUR_PASSWORD;database=librarydatabase");//连接
-
             // Returned closed, so no database round trip happens here.
-            return connection;
+            return new SqlConnection("server=dbhost.example\\sqlinstance;user id=sa;pwd=YOUR_PASSWORD;database=librarydatabase");//连接
         }
     }
 }

@@ -21,11 +21,8 @@ namespace connect.biaoge
             string tj=ygzbsz.gxzb(cans.ygsx, cans.gxzbh, "上级代码");
             tj += " order by 业务块代码";
 
-            DataTable DT;
             //获取队列数据
-            DT=dbmanager.GetFile("select * from 队列名 where "+tj);
-
-            return DT;
+            return dbmanager.GetFile("select * from 队列名 where "+tj);
         }
     }
 }

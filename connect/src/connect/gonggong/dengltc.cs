@@ -31,9 +31,7 @@ namespace connect.gonggong
             string tj1=  "select * from 用户表 where  (rtrim(用户名)='" +yhm.Trim().Replace("'", "''")+ "' or rtrim(工号)='" + yhm.Trim().Replace("'", "''") + "' or rtrim(新工号)='" + yhm.Trim().Replace("'", "''") + "') "+
                         " and rtrim(密码)='" + mm.Trim().Replace("'", "''") + "' and 权限状态='运行中'";
 
-            DataTable DT = dbmanager.GetFile(tj1);
-
-            return DT;
+            return dbmanager.GetFile(tj1);
         }
 
         private static bool txbg()

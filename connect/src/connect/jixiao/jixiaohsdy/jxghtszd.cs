@@ -171,8 +171,7 @@ namespace connect.jixiao.jixiaohsdy
             {
 
                
-                string dfgg = jbsj;
-                DateTime dt = System.Convert.ToDateTime(dfgg);
+                DateTime dt = System.Convert.ToDateTime(jbsj);
                 DateTime dt1= new DateTime();
                 if (dt.Day == 1)
                 {

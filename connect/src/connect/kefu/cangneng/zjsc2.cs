@@ -132,7 +132,7 @@ namespace connect.kefu.cangneng
                 time = time + ":" + aa.ToString();
             }
             // Fractional seconds are dropped.
-            jisuan = Math.Floor(jisuan - ((decimal)aa * 60));
+            jisuan = Math.Floor(jisuan - (aa * 60));
             time = time + ":" + jisuan.ToString();
 
             return time;

@@ -49,8 +49,7 @@ namespace connect.qita.menu
             Assembly assemb = Assembly.Load("velretia客服管理系统");
 
 
-            object obj = assemb.CreateInstance("velretia客服管理系统.paiban.班次模拟");
-                Form frm = (Form)obj;
+                Form frm = (Form)assemb.CreateInstance("velretia客服管理系统.paiban.班次模拟");
 
             Form MDInewfrm = mdifrm;
 
