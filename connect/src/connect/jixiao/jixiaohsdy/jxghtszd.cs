@@ -186,7 +186,7 @@ namespace connect.jixiao.jixiaohsdy
                     dt = System.Convert.ToDateTime(connect.gonggong.qita.shijzh.liutoshi2(yf+"01"));
                     DateTime dt2 = new DateTime(dt.Year, dt.Month, 1);
 
-                    int hh = System.Convert.ToInt32(Math.Floor(System.Convert.ToDecimal(System.Convert.ToDecimal(dt2.Subtract(dt1).Days.ToString())/new decimal(30))));
+                    int hh = System.Convert.ToInt32(Math.Floor(System.Convert.ToDecimal(dt2.Subtract(dt1).Days.ToString())/new decimal(30)));
 
 
 
