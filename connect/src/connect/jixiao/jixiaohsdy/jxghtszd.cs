@@ -97,9 +97,9 @@ namespace connect.jixiao.jixiaohsdy
                     aa = "入职时间<='" + kshij + "' and (离职时间 is null or 离职时间>='" + kshij + "') and (" + wz + ")";
 
                     DataTable Rens1 = connect.gonggong.people.ygcx.cxygxx2(aa, kshij, zbh.ToString(), colsring);
-                    decimal dfdfdf = System.Convert.ToDecimal(Rens.Rows.Count.ToString());
-                    decimal a11 = System.Convert.ToDecimal(Rens1.Rows.Count.ToString());
-                    pt = ((dfdfdf + a11) / (new decimal(2))).ToString();
+                    decimal ycrs = System.Convert.ToDecimal(Rens.Rows.Count.ToString());
+                    decimal ymrs = System.Convert.ToDecimal(Rens1.Rows.Count.ToString());
+                    pt = ((ycrs + ymrs) / (new decimal(2))).ToString();
 
 
                     break;
@@ -171,8 +171,7 @@ namespace connect.jixiao.jixiaohsdy
             {
 
                
-                string dfgg = jbsj;
-                DateTime dt = System.Convert.ToDateTime(dfgg);
+                DateTime dt = System.Convert.ToDateTime(jbsj);
                 DateTime dt1= new DateTime();
                 if (dt.Day == 1)
                 {
@@ -187,7 +186,7 @@ namespace connect.jixiao.jixiaohsdy
                     dt = System.Convert.ToDateTime(connect.gonggong.qita.shijzh.liutoshi2(yf+"01"));
                     DateTime dt2 = new DateTime(dt.Year, dt.Month, 1);
 
-                    int hh = System.Convert.ToInt32(Math.Floor(System.Convert.ToDecimal(System.Convert.ToDecimal(dt2.Subtract(dt1).Days.ToString())/new decimal(30))));
+                    int hh = System.Convert.ToInt32(Math.Floor(System.Convert.ToDecimal(dt2.Subtract(dt1).Days.ToString())/new decimal(30)));
 
 
 
