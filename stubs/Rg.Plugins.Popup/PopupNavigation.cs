@@ -36,7 +36,7 @@ namespace Rg.Plugins.Popup.Services
 
 namespace Rg.Plugins.Popup.Extensions
 {
-    // Imported by the app (Setting.2) though nothing in it is used.
+    // Imported by the app (Setting.Layout) though nothing in it is used.
     static class NamespaceMarker
     {
     }
