@@ -323,9 +323,9 @@ namespace Connect.Helpers
         public void SaveConnectionRelation(string maincardid, string contactcardid)
         {
             DB.CreateTable<ConnectionsTable>();
-            ConnectionsTable cardFound = DB.Table<ConnectionsTable>().SingleOrDefault(p => (p.MainCardId == maincardid && p.ContactCardId == contactcardid) ||
+            ConnectionsTable relationFound = DB.Table<ConnectionsTable>().SingleOrDefault(p => (p.MainCardId == maincardid && p.ContactCardId == contactcardid) ||
                 (p.MainCardId == contactcardid && p.ContactCardId == maincardid));
-            if (cardFound == null)
+            if (relationFound == null)
             {
                 ConnectionsTable connectionsTable = new ConnectionsTable()
                 {
@@ -342,11 +342,11 @@ namespace Connect.Helpers
         public void RemoveConnectionRelation(string maincardid, string contactcardid)
         {
             DB.CreateTable<ConnectionsTable>();
-            ConnectionsTable cardFound = DB.Table<ConnectionsTable>().SingleOrDefault(p => (p.MainCardId == maincardid && p.ContactCardId == contactcardid) ||
+            ConnectionsTable relationFound = DB.Table<ConnectionsTable>().SingleOrDefault(p => (p.MainCardId == maincardid && p.ContactCardId == contactcardid) ||
                 (p.MainCardId == contactcardid && p.ContactCardId == maincardid));
-            if (cardFound != null)
+            if (relationFound != null)
             {
-                DB.Delete(cardFound);
+                DB.Delete(relationFound);
             }
         }
 
@@ -360,23 +360,23 @@ namespace Connect.Helpers
             List<CardTableModel> cardConns = new List<CardTableModel>();
             DB.CreateTable<CardTableModel>();
             DB.CreateTable<ConnectionsTable>();
-            TableQuery<ConnectionsTable> cConnections = DB.Table<ConnectionsTable>().Where(p => p.MainCardId == cardid || p.ContactCardId == cardid);
-            if (cConnections == null)
+            TableQuery<ConnectionsTable> relations = DB.Table<ConnectionsTable>().Where(p => p.MainCardId == cardid || p.ContactCardId == cardid);
+            if (relations == null)
             {
                 return null;
             }
             else
             {
-                foreach (var item in cConnections)
+                foreach (var relation in relations)
                 {
                     CardTableModel card = null;
-                    if (item.MainCardId == cardid)
+                    if (relation.MainCardId == cardid)
                     {
-                        card = DB.Table<CardTableModel>().SingleOrDefault(p => p.CardId == item.ContactCardId);
+                        card = DB.Table<CardTableModel>().SingleOrDefault(p => p.CardId == relation.ContactCardId);
                     }
-                    else if (item.ContactCardId == cardid)
+                    else if (relation.ContactCardId == cardid)
                     {
-                        card = DB.Table<CardTableModel>().SingleOrDefault(p => p.CardId == item.MainCardId);
+                        card = DB.Table<CardTableModel>().SingleOrDefault(p => p.CardId == relation.MainCardId);
                     }
 
                     if (card != null)

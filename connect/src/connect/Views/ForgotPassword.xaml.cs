@@ -22,10 +22,10 @@ namespace Connect.Views
         {
             InitializeComponent();
 
-            AdReplyModel adsiddata = AdsClass.GetAdId();
-            if (adsiddata.ShowAd)
+            AdReplyModel ad = AdsClass.GetAdId();
+            if (ad.ShowAd)
             {
-                myAds.AdsId = adsiddata.AdId;
+                myAds.AdsId = ad.AdId;
             }
             else
             {
@@ -47,15 +47,15 @@ namespace Connect.Views
             {
                 try
                 {
-                    using HttpClient loginClient = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     // A null Text becomes an empty string so the concatenation never fails, and
                     // escaping keeps characters like '+' or '&' in the address from breaking the
                     // query string.
                     string url = Settings.ResetPasswordUrl + "UserData/ResetPassword/?mainmail=" + Uri.EscapeDataString(mail ?? string.Empty);
-                    var sendoutputloginClient = await loginClient.GetStringAsync(url);
+                    var reply = await client.GetStringAsync(url);
                     // The body must be a JSON string literal; any other JSON makes this throw, so
                     // the alert shows instead of the confirmation.
-                    string getloginoutput = JsonConvert.DeserializeObject<string>(sendoutputloginClient);
+                    string message = JsonConvert.DeserializeObject<string>(reply);
 
                     // The form is hidden only after a successful reply, so a failed request leaves
                     // it available to retry.

@@ -154,8 +154,8 @@ namespace Connect.Views
             }
             catch
             {
-                bool check = await DisplayAlert(AppResources.erroroccured, AppResources.errorloadingdata, AppResources.tryagain, AppResources.cancel);
-                if (check)
+                bool tryAgain = await DisplayAlert(AppResources.erroroccured, AppResources.errorloadingdata, AppResources.tryagain, AppResources.cancel);
+                if (tryAgain)
                 {
                     await GetCards();
                 }
@@ -192,10 +192,10 @@ namespace Connect.Views
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
                     HttpClient httpClient = new HttpClient();
-                    var content =  Settings.WebsiteUrl + "card/delete?cardid=" + selectedCardId;
+                    var url = Settings.WebsiteUrl + "card/delete?cardid=" + selectedCardId;
                     try
                     {
-                        HttpResponseMessage response = await httpClient.DeleteAsync(content);
+                        HttpResponseMessage response = await httpClient.DeleteAsync(url);
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
                             localCode.RemoveCard(selectedCardId);

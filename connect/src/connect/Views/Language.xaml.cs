@@ -21,7 +21,7 @@ namespace Connect.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Language : ContentPage
     {
-        private CultureInfo cult;
+        private CultureInfo culture;
         readonly Helpers.AdsClass AdsClass = new Helpers.AdsClass();
         public Language()
         {
@@ -42,10 +42,10 @@ namespace Connect.Views
 
         private void Arabic_Clicked(object sender, EventArgs e)
         {
-            cult = new CultureInfo("ar");
+            culture = new CultureInfo("ar");
             // Resource lookups after this use the chosen culture; the saved setting below restores
             // it on later runs.
-            Connect.Resources.AppResources.Culture = cult;
+            Connect.Resources.AppResources.Culture = culture;
             Helpers.Settings.Language = "ar";
             // PushAsync is not awaited, so a second tap can push another OnBoarding page.
             Navigation.PushAsync(new OnBoarding());
@@ -53,8 +53,8 @@ namespace Connect.Views
 
         private void English_Clicked(object sender, EventArgs e)
         {
-            cult = new CultureInfo("en");
-            Connect.Resources.AppResources.Culture = cult;
+            culture = new CultureInfo("en");
+            Connect.Resources.AppResources.Culture = culture;
             Helpers.Settings.Language = "en";
             Navigation.PushAsync(new OnBoarding());
         }

@@ -21,10 +21,10 @@ namespace Connect.Views
             InitializeComponent();
 
             // The banner gets an id only when ShowAd is set; otherwise it is hidden.
-            var adClassReply = adsClass.GetAdId();
-            if (adClassReply.ShowAd)
+            var ad = adsClass.GetAdId();
+            if (ad.ShowAd)
             {
-                myAds.AdsId = adClassReply.AdId;
+                myAds.AdsId = ad.AdId;
             }
             else
             {
@@ -65,7 +65,7 @@ namespace Connect.Views
             }
         }
 
-        private CultureInfo cult;
+        private CultureInfo culture;
 
         protected override void OnAppearing()
         {
@@ -96,7 +96,7 @@ namespace Connect.Views
         {
             // The culture is built before the network check, so a language name that CultureInfo
             // does not know throws here even when offline.
-            cult = new CultureInfo(lang);
+            culture = new CultureInfo(lang);
 
             // Nothing is sent unless Xamarin.Essentials reports full internet access; limited or
             // local-only access gets the no-connection alert.
@@ -107,21 +107,21 @@ namespace Connect.Views
                 // Everything the server needs travels in the query string. The body is just the
                 // JSON form of an empty string.
                 var json = JsonConvert.SerializeObject(x);
-                HttpContent c = new StringContent(json);
-                c.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                HttpContent content = new StringContent(json);
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 HttpClient httpClient = new HttpClient();
                 try
                 {
                     // Only the email is escaped. The language code goes into the query as it is, and
                     // the shown callers pass only "en" or "ar".
-                    var br = await httpClient.PutAsync(Settings.WebsiteUrl + "user/changelanguage?email="
-                                           + Uri.EscapeDataString(Settings.Email ?? "") + "&language=" + lang, c);
+                    var response = await httpClient.PutAsync(Settings.WebsiteUrl + "user/changelanguage?email="
+                                           + Uri.EscapeDataString(Settings.Email ?? "") + "&language=" + lang, content);
 
-                    if (br.IsSuccessStatusCode)
+                    if (response.IsSuccessStatusCode)
                     {
                         // The new culture and the stored language are applied only after the server
                         // accepts the change, so a failed request leaves the app's language as it was.
-                        AppResources.Culture = cult;
+                        AppResources.Culture = culture;
                         Settings.Language = lang;
                         // Text that is already on screen keeps the old language, so the user is asked
                         // to restart.
@@ -175,8 +175,8 @@ namespace Connect.Views
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
                 var json = JsonConvert.SerializeObject("");
-                HttpContent c = new StringContent(json);
-                c.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                HttpContent content = new StringContent(json);
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 HttpClient httpClient = new HttpClient();
                 try
                 {

@@ -20,10 +20,10 @@ namespace Connect.Views
         {
             InitializeComponent();
 
-            var adInfo = AdsClass.GetAdId();
-            if (adInfo.ShowAd)
+            var ad = AdsClass.GetAdId();
+            if (ad.ShowAd)
             {
-                myAds.AdsId = adInfo.AdId;
+                myAds.AdsId = ad.AdId;
             }
             else
             {
@@ -88,42 +88,42 @@ namespace Connect.Views
             };
 
             var json = JsonConvert.SerializeObject(login);
-            HttpContent c = new StringContent(json);
-            c.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+            HttpContent content = new StringContent(json);
+            content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
             string url = Settings.WebsiteUrl + "user/login";
             
-            HttpResponseMessage response = await client.PutAsync(url, c);
+            HttpResponseMessage response = await client.PutAsync(url, content);
             string outputmsg = await response.Content.ReadAsStringAsync();
 
-            var output = JsonConvert.DeserializeObject<LoginReplyModel>(outputmsg);
+            var loginReply = JsonConvert.DeserializeObject<LoginReplyModel>(outputmsg);
 
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                if (output.IsLogged)
+                if (loginReply.IsLogged)
                 {
                     // STORE USER INFO
                     Settings.Email = email;
                     Settings.Password = password;
-                    Settings.UserID = output.UserId;
-                    Settings.FirstName = output.FirstName;
-                    Settings.LastName = output.LastName;
-                    Settings.Mobile = output.Mobile;
-                    Settings.RefKey = output.Ref_Key;
-                    Settings.SubscriptionEndDate = output.SubscriptionEndDate;
-                    Settings.Language = output.Language;
-                    Settings.IsCompanyAccount = output.IsCompanyAccount;
-                    Settings.IsEditsAllowed = output.IsEditsAllowed;
-                    Settings.IsAddCardAllowed = output.IsAddCardAllowed;
-                    Settings.IsDelConnAllowed = output.IsDelConnAllowed;
-                    Settings.MailVerified = output.MailVerified;
+                    Settings.UserID = loginReply.UserId;
+                    Settings.FirstName = loginReply.FirstName;
+                    Settings.LastName = loginReply.LastName;
+                    Settings.Mobile = loginReply.Mobile;
+                    Settings.RefKey = loginReply.Ref_Key;
+                    Settings.SubscriptionEndDate = loginReply.SubscriptionEndDate;
+                    Settings.Language = loginReply.Language;
+                    Settings.IsCompanyAccount = loginReply.IsCompanyAccount;
+                    Settings.IsEditsAllowed = loginReply.IsEditsAllowed;
+                    Settings.IsAddCardAllowed = loginReply.IsAddCardAllowed;
+                    Settings.IsDelConnAllowed = loginReply.IsDelConnAllowed;
+                    Settings.MailVerified = loginReply.MailVerified;
 
                     Settings.ConnectionCredits = Settings.ConnectionCredits + 1;
 
                     Application.Current.MainPage = new AppShell();
 
                 }
-                else if (!output.IsRegistered)
+                else if (!loginReply.IsRegistered)
                 {
                     if (await DisplayAlert(Connect.Resources.AppResources.accountnotregistered, Connect.Resources.AppResources.createnewaccount, Connect.Resources.AppResources.create, Connect.Resources.AppResources.cancel))
                     {

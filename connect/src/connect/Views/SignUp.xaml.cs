@@ -27,12 +27,12 @@ namespace Connect.Views
         {
             InitializeComponent();
 
-            var AdReply = AdsClass.GetAdId();
+            var ad = AdsClass.GetAdId();
             // The ad unit id comes from AdsClass. When no ad should show, the banner is hidden and
             // its platform ids from the XAML are left unused.
-            if (AdReply.ShowAd)
+            if (ad.ShowAd)
             {
-                myAds.AdsId = AdReply.AdId;
+                myAds.AdsId = ad.AdId;
             }
             else
             {
@@ -184,11 +184,11 @@ namespace Connect.Views
                 AppTheme = Settings.AppTheme
             });
             var url = Settings.WebsiteUrl + "user/register";
-            HttpContent c = new StringContent(json, Encoding.UTF8, "application/json");
+            HttpContent content = new StringContent(json, Encoding.UTF8, "application/json");
             // The content type is set explicitly on the content headers, replacing the one built
             // by StringContent.
-            c.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
-            var webResponse = await httpClient.PostAsync(url, c);
+            content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
+            var webResponse = await httpClient.PostAsync(url, content);
             // The reply body is parsed before the status is checked, and it is only used on the OK
             // branch.
             var registerReply = JsonConvert.DeserializeObject<RegisterReplyModel>(webResponse.Content.ReadAsStringAsync().Result);
@@ -262,27 +262,27 @@ namespace Connect.Views
 
         public List<string> GetCountryInfo()
         {
-            List<string> tmpList = new List<string>();
+            List<string> countries = new List<string>();
 
-            CultureInfo[] cInfoList = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
+            CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
 
-            foreach (CultureInfo cInfo in cInfoList)
+            foreach (CultureInfo culture in cultures)
             {
                 // here we get Culture info with Country Code and Name
-                RegionInfo regionInfo = new RegionInfo(cInfo.Name);
+                RegionInfo regionInfo = new RegionInfo(culture.Name);
 
                 // Names are deduplicated here, and the list is re-sorted after each insert so it
                 // stays alphabetical.
-                if (!tmpList.Contains(regionInfo.EnglishName))
+                if (!countries.Contains(regionInfo.EnglishName))
                 {
                     // here we add country name in our list collection
-                    tmpList.Add(regionInfo.EnglishName);
-                    tmpList.Sort();
+                    countries.Add(regionInfo.EnglishName);
+                    countries.Sort();
                 }
 
             }
             //return list with country name
-            return tmpList;
+            return countries;
         }
 
         private async void Lbl_Privacy_Tapped(object sender, EventArgs e)

@@ -14,10 +14,10 @@ namespace Connect.Views
             InitializeComponent();
             // The ad unit id from AdsClass replaces the per-platform id set in XAML; when ads are
             // off the banner is hidden, keeping its 50-unit height out of the layout.
-            var newLoad = AdsClass.GetAdId();
-            if (newLoad.ShowAd)
+            var ad = AdsClass.GetAdId();
+            if (ad.ShowAd)
             {
-                myAds.AdsId = newLoad.AdId;
+                myAds.AdsId = ad.AdId;
             }
             else
             {

@@ -24,23 +24,23 @@ namespace Connect.Views
             InitializeComponent();
             // The page is its own binding context so the back button can bind to BackCommand.
             BindingContext = this;
-            AdReplyModel CheckAd = AdsClass.GetAdId();
-            if (CheckAd.ShowAd)
+            AdReplyModel ad = AdsClass.GetAdId();
+            if (ad.ShowAd)
             {
-                myAds.AdsId = CheckAd.AdId;
+                myAds.AdsId = ad.AdId;
             }
             else
             {
                 // With ads off the banner is hidden, which collapses its Auto-sized row.
                 myAds.IsVisible = false;
             }
-            AdReplyModel CheckAd2 = AdsClass.GetInterstitial();
-            if (CheckAd2.ShowAd)
+            AdReplyModel interstitial = AdsClass.GetInterstitial();
+            if (interstitial.ShowAd)
             {
                 // The interstitial is shown before this page loads it, so what appears depends on
                 // one loaded earlier.
                 MarcTron.Plugin.CrossMTAdmob.Current.ShowInterstitial();
-                MarcTron.Plugin.CrossMTAdmob.Current.LoadInterstitial(CheckAd2.AdId);
+                MarcTron.Plugin.CrossMTAdmob.Current.LoadInterstitial(interstitial.AdId);
             }
         }
 
@@ -69,11 +69,11 @@ namespace Connect.Views
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
                         var Result = await response.Content.ReadAsStringAsync();
-                        List<TutorialModel> lst = JsonConvert.DeserializeObject<List<TutorialModel>>(Result);
-                        ListAll = lst;
+                        List<TutorialModel> tutorials = JsonConvert.DeserializeObject<List<TutorialModel>>(Result);
+                        ListAll = tutorials;
                         List<TutorialModel> EnList = new List<TutorialModel>();
                         List<TutorialModel> ArList = new List<TutorialModel>();
-                        foreach (var item in lst)
+                        foreach (var item in tutorials)
                         {
                             if(item.Language == "en")
                             {
@@ -87,7 +87,7 @@ namespace Connect.Views
                         // Shows the whole list, both languages, after each load; the language
                         // buttons only narrow it once ListAll is set. EnList and ArList built
                         // above are not used for display.
-                        List_Tutorials.ItemsSource = lst;
+                        List_Tutorials.ItemsSource = tutorials;
                         List_Tutorials.IsVisible = true;
                     }
                     else

@@ -18,10 +18,10 @@ namespace Connect.Views.usersetting
         public ChangePassword()
         {
             InitializeComponent();
-            var adcode = adsClass.GetAdId();
-            if (adcode.ShowAd)
+            var ad = adsClass.GetAdId();
+            if (ad.ShowAd)
             {
-                myAds.AdsId = adcode.AdId;
+                myAds.AdsId = ad.AdId;
             }
             else
             {

@@ -19,12 +19,12 @@ namespace Connect.Views.usersetting
             Lbl_Email.Text = Settings.Email;
             Lbl_Mobile.Text = Settings.Mobile;
 
-            AdReplyModel adString = adsClass.GetAdId();
+            AdReplyModel ad = adsClass.GetAdId();
 
             // When ads are on, the id from AdsClass replaces the per-platform AdsId set in XAML;
             // when off, hiding the view also drops its 50-unit slot.
-            if (adString.ShowAd)
-                myAds.AdsId = adString.AdId;
+            if (ad.ShowAd)
+                myAds.AdsId = ad.AdId;
             else
                 myAds.IsVisible = false;
         }
