@@ -437,7 +437,7 @@ namespace Connect.Helpers
             {
                 ConnectionManualModel connectionManualModel = new ConnectionManualModel()
                 {
-                    Id = manualModel.Id != 0 ? manualModel.Id : 0 - GenerateIds.Getnumid(),
+                    Id = manualModel.Id != 0 ? manualModel.Id : -GenerateIds.Getnumid(),
                     CardId = manualModel.CardId,
                     UserName = manualModel.UserName,
                     JobTitle = manualModel.JobTitle,
@@ -618,59 +618,53 @@ namespace Connect.Helpers
             DB.CreateTable<ColorThemesModel>();
             if (DB.Table<ColorThemesModel>().ToList().Count == 0)
             {
-                ColorThemesModel colorThemes1 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Blue",
                     ColorLight = "#1996F4",
                     ColorMiddle = "#0C4ADB",
                     ColorDark = "#154269"
-                };
-                DB.Insert(colorThemes1);
+                });
 
-                ColorThemesModel colorThemes2 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Red",
                     ColorLight = "#F41919",
                     ColorMiddle = "#C10E0E",
                     ColorDark = "#691515"
-                };
-                DB.Insert(colorThemes2);
+                });
 
-                ColorThemesModel colorThemes3 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Green",
                     ColorLight = "#19F4A8",
                     ColorMiddle = "#0DBE87",
                     ColorDark = "#156952"
-                };
-                DB.Insert(colorThemes3);
+                });
 
-                ColorThemesModel colorThemes4 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Purple",
                     ColorLight = "#A819F4",
                     ColorMiddle = "#9B0CDB",
                     ColorDark = "#421569"
-                };
-                DB.Insert(colorThemes4);
+                });
 
-                ColorThemesModel colorThemes5 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Yellow",
                     ColorLight = "#F4D219",
                     ColorMiddle = "#C3B40B",
                     ColorDark = "#696915"
-                };
-                DB.Insert(colorThemes5);
+                });
 
-                ColorThemesModel colorThemes6 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Black",
                     ColorLight = "#485563",
                     ColorMiddle = "#222222",
                     ColorDark = "#000000"
-                };
-                DB.Insert(colorThemes6);
+                });
             }
         }
 

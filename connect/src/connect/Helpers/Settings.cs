@@ -27,9 +27,8 @@ namespace Connect.Helpers
         public static decimal DistanceOption
         {
             get => AppSettings.GetValueOrDefault(nameof(DistanceOption), 0m);
-            // The cast is a no-op because value is already decimal; the default of 0m means an
-            // unset option reads as zero.
-            set => AppSettings.AddOrUpdateValue(nameof(DistanceOption), (decimal)value);
+            // The default of 0m means an unset option reads as zero.
+            set => AppSettings.AddOrUpdateValue(nameof(DistanceOption), value);
         }
 
         public static double Latitude

@@ -38,8 +38,7 @@ namespace Connect.Views
             indicator.IsRunning = true;
 
             string mail = TB_email.Text;
-            var current = Connectivity.NetworkAccess;
-            if (current != NetworkAccess.Internet)
+            if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
                 await DisplayAlert(AppResources.nointernetconnection, AppResources.pleaseconnecttry, AppResources.ok);
             }

@@ -47,7 +47,7 @@ namespace Connect.Views
                 shadow.Shades = (IEnumerable<Sharpnado.Shades.Shade>)Application.Current.Resources["ShadowGray"];
 
                 var mainBorder = new Frame();
-                mainBorder.Padding = (Thickness)8;
+                mainBorder.Padding = 8;
                 mainBorder.SetAppThemeColor(VisualElement.BackgroundColorProperty, Color.White, (Color)Application.Current.Resources["Gray5"]);
                 mainBorder.CornerRadius = 20;
                 // The Shadows wrapper draws the shadow, so the frame's own one stays off.

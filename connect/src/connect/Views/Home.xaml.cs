@@ -29,8 +29,7 @@ namespace Connect.Views
         {
             AdsClass = new AdsClass();
             localCode = new SaveLocalCode();
-            DateTime today = DateTime.UtcNow;
-            dateTime = today.AddHours(2);
+            dateTime = DateTime.UtcNow.AddHours(2);
             InitializeComponent();
             AdReplyModel adReplyModel = AdsClass.GetAdId();
             if (adReplyModel.ShowAd)
@@ -115,8 +114,7 @@ namespace Connect.Views
                     HttpResponseMessage response = await httpClient.GetAsync(Settings.WebsiteUrl + "card/getmycards?userid=" + Settings.UserID.ToString());
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        string jsonRespnse = await response.Content.ReadAsStringAsync();
-                        List<ConnectionReplyModel> allCards = JsonConvert.DeserializeObject<List<ConnectionReplyModel>>(jsonRespnse);
+                        List<ConnectionReplyModel> allCards = JsonConvert.DeserializeObject<List<ConnectionReplyModel>>(await response.Content.ReadAsStringAsync());
                         CardsCount = allCards.Count;
                         if (allCards.Count == 0)
                         {

@@ -102,11 +102,9 @@ namespace Connect.Views
             // local-only access gets the no-connection alert.
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                string x = "";
-
                 // Everything the server needs travels in the query string. The body is just the
                 // JSON form of an empty string.
-                var json = JsonConvert.SerializeObject(x);
+                var json = JsonConvert.SerializeObject("");
                 HttpContent content = new StringContent(json);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 HttpClient httpClient = new HttpClient();

@@ -94,9 +94,7 @@ namespace Connect.Views
             string url = Settings.WebsiteUrl + "user/login";
             
             HttpResponseMessage response = await client.PutAsync(url, content);
-            string outputmsg = await response.Content.ReadAsStringAsync();
-
-            var loginReply = JsonConvert.DeserializeObject<LoginReplyModel>(outputmsg);
+            var loginReply = JsonConvert.DeserializeObject<LoginReplyModel>(await response.Content.ReadAsStringAsync());
 
             if (response.StatusCode == HttpStatusCode.OK)
             {

@@ -95,10 +95,9 @@ namespace Connect.Views
             animation.IsVisible = true;
             animation.AutoPlay = true;
             StackMain.IsVisible = false;
-            var network = Connectivity.NetworkAccess;
             // Only full internet access continues. Limited, local-only or unknown states all get
             // the no-connection alert.
-            if (network == NetworkAccess.Internet)
+            if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
                 if (!string.IsNullOrEmpty(TB_Password.Text) && TB_Password.Text == TB_ConfirmPassword.Text)
                 {

@@ -68,8 +68,7 @@ namespace Connect.Views
                     var response = await httpClient.GetAsync(Settings.WebsiteUrl + "tutorials?userid=" + Settings.UserID);
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        var Result = await response.Content.ReadAsStringAsync();
-                        List<TutorialModel> tutorials = JsonConvert.DeserializeObject<List<TutorialModel>>(Result);
+                        List<TutorialModel> tutorials = JsonConvert.DeserializeObject<List<TutorialModel>>(await response.Content.ReadAsStringAsync());
                         ListAll = tutorials;
                         List<TutorialModel> EnList = new List<TutorialModel>();
                         List<TutorialModel> ArList = new List<TutorialModel>();

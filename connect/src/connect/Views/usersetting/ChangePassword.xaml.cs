@@ -42,8 +42,7 @@ namespace Connect.Views.usersetting
                 await DisplayAlert(AppResources.incorrectpass, AppResources.passnotidentical, AppResources.ok); return;
             }
 
-            var current = Connectivity.NetworkAccess;
-            if (current == NetworkAccess.Internet)
+            if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
                 HttpContent content = new StringContent(json);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
