@@ -613,7 +613,7 @@ namespace Connect.Helpers
         /// Seeds the six built-in colour themes, but only into an empty table. Calling it again
         /// never adds duplicates, and themes already stored are never changed.
         /// </summary>
-        public void GetColorThemes()
+        public void SeedColorThemes()
         {
             DB.CreateTable<ColorThemesModel>();
             if (DB.Table<ColorThemesModel>().ToList().Count == 0)

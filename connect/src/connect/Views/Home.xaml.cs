@@ -45,7 +45,7 @@ namespace Connect.Views
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            localCode.GetColorThemes();
+            localCode.SeedColorThemes();
             List<CardTableModel> cardsOffline = localCode.GetCardsOffline();
             if (cardsOffline.Count == 0)
             {
