@@ -323,9 +323,9 @@ namespace Connect.Helpers
         public void SaveConnectionRelation(string maincardid, string contactcardid)
         {
             DB.CreateTable<ConnectionsTable>();
-            ConnectionsTable cardFound = DB.Table<ConnectionsTable>().SingleOrDefault(p => (p.MainCardId == maincardid && p.ContactCardId == contactcardid) ||
+            ConnectionsTable relationFound = DB.Table<ConnectionsTable>().SingleOrDefault(p => (p.MainCardId == maincardid && p.ContactCardId == contactcardid) ||
                 (p.MainCardId == contactcardid && p.ContactCardId == maincardid));
-            if (cardFound == null)
+            if (relationFound == null)
             {
                 ConnectionsTable connectionsTable = new ConnectionsTable()
                 {
@@ -342,11 +342,11 @@ namespace Connect.Helpers
         public void RemoveConnectionRelation(string maincardid, string contactcardid)
         {
             DB.CreateTable<ConnectionsTable>();
-            ConnectionsTable cardFound = DB.Table<ConnectionsTable>().SingleOrDefault(p => (p.MainCardId == maincardid && p.ContactCardId == contactcardid) ||
+            ConnectionsTable relationFound = DB.Table<ConnectionsTable>().SingleOrDefault(p => (p.MainCardId == maincardid && p.ContactCardId == contactcardid) ||
                 (p.MainCardId == contactcardid && p.ContactCardId == maincardid));
-            if (cardFound != null)
+            if (relationFound != null)
             {
-                DB.Delete(cardFound);
+                DB.Delete(relationFound);
             }
         }
 
@@ -360,23 +360,23 @@ namespace Connect.Helpers
             List<CardTableModel> cardConns = new List<CardTableModel>();
             DB.CreateTable<CardTableModel>();
             DB.CreateTable<ConnectionsTable>();
-            TableQuery<ConnectionsTable> cConnections = DB.Table<ConnectionsTable>().Where(p => p.MainCardId == cardid || p.ContactCardId == cardid);
-            if (cConnections == null)
+            TableQuery<ConnectionsTable> relations = DB.Table<ConnectionsTable>().Where(p => p.MainCardId == cardid || p.ContactCardId == cardid);
+            if (relations == null)
             {
                 return null;
             }
             else
             {
-                foreach (var item in cConnections)
+                foreach (var relation in relations)
                 {
                     CardTableModel card = null;
-                    if (item.MainCardId == cardid)
+                    if (relation.MainCardId == cardid)
                     {
-                        card = DB.Table<CardTableModel>().SingleOrDefault(p => p.CardId == item.ContactCardId);
+                        card = DB.Table<CardTableModel>().SingleOrDefault(p => p.CardId == relation.ContactCardId);
                     }
-                    else if (item.ContactCardId == cardid)
+                    else if (relation.ContactCardId == cardid)
                     {
-                        card = DB.Table<CardTableModel>().SingleOrDefault(p => p.CardId == item.MainCardId);
+                        card = DB.Table<CardTableModel>().SingleOrDefault(p => p.CardId == relation.MainCardId);
                     }
 
                     if (card != null)
@@ -437,7 +437,7 @@ namespace Connect.Helpers
             {
                 ConnectionManualModel connectionManualModel = new ConnectionManualModel()
                 {
-                    Id = manualModel.Id != 0 ? manualModel.Id : 0 - GenerateIds.Getnumid(),
+                    Id = manualModel.Id != 0 ? manualModel.Id : -GenerateIds.Getnumid(),
                     CardId = manualModel.CardId,
                     UserName = manualModel.UserName,
                     JobTitle = manualModel.JobTitle,
@@ -613,64 +613,58 @@ namespace Connect.Helpers
         /// Seeds the six built-in colour themes, but only into an empty table. Calling it again
         /// never adds duplicates, and themes already stored are never changed.
         /// </summary>
-        public void GetColorThemes()
+        public void SeedColorThemes()
         {
             DB.CreateTable<ColorThemesModel>();
             if (DB.Table<ColorThemesModel>().ToList().Count == 0)
             {
-                ColorThemesModel colorThemes1 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Blue",
                     ColorLight = "#1996F4",
                     ColorMiddle = "#0C4ADB",
                     ColorDark = "#154269"
-                };
-                DB.Insert(colorThemes1);
+                });
 
-                ColorThemesModel colorThemes2 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Red",
                     ColorLight = "#F41919",
                     ColorMiddle = "#C10E0E",
                     ColorDark = "#691515"
-                };
-                DB.Insert(colorThemes2);
+                });
 
-                ColorThemesModel colorThemes3 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Green",
                     ColorLight = "#19F4A8",
                     ColorMiddle = "#0DBE87",
                     ColorDark = "#156952"
-                };
-                DB.Insert(colorThemes3);
+                });
 
-                ColorThemesModel colorThemes4 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Purple",
                     ColorLight = "#A819F4",
                     ColorMiddle = "#9B0CDB",
                     ColorDark = "#421569"
-                };
-                DB.Insert(colorThemes4);
+                });
 
-                ColorThemesModel colorThemes5 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Yellow",
                     ColorLight = "#F4D219",
                     ColorMiddle = "#C3B40B",
                     ColorDark = "#696915"
-                };
-                DB.Insert(colorThemes5);
+                });
 
-                ColorThemesModel colorThemes6 = new ColorThemesModel()
+                DB.Insert(new ColorThemesModel()
                 {
                     ThemeName = "Black",
                     ColorLight = "#485563",
                     ColorMiddle = "#222222",
                     ColorDark = "#000000"
-                };
-                DB.Insert(colorThemes6);
+                });
             }
         }
 

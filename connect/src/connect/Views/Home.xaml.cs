@@ -29,8 +29,7 @@ namespace Connect.Views
         {
             AdsClass = new AdsClass();
             localCode = new SaveLocalCode();
-            DateTime today = DateTime.UtcNow;
-            dateTime = today.AddHours(2);
+            dateTime = DateTime.UtcNow.AddHours(2);
             InitializeComponent();
             AdReplyModel adReplyModel = AdsClass.GetAdId();
             if (adReplyModel.ShowAd)
@@ -46,7 +45,7 @@ namespace Connect.Views
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            localCode.GetColorThemes();
+            localCode.SeedColorThemes();
             List<CardTableModel> cardsOffline = localCode.GetCardsOffline();
             if (cardsOffline.Count == 0)
             {
@@ -115,8 +114,7 @@ namespace Connect.Views
                     HttpResponseMessage response = await httpClient.GetAsync(Settings.WebsiteUrl + "card/getmycards?userid=" + Settings.UserID.ToString());
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
-                        string jsonRespnse = await response.Content.ReadAsStringAsync();
-                        List<ConnectionReplyModel> allCards = JsonConvert.DeserializeObject<List<ConnectionReplyModel>>(jsonRespnse);
+                        List<ConnectionReplyModel> allCards = JsonConvert.DeserializeObject<List<ConnectionReplyModel>>(await response.Content.ReadAsStringAsync());
                         CardsCount = allCards.Count;
                         if (allCards.Count == 0)
                         {
@@ -154,8 +152,8 @@ namespace Connect.Views
             }
             catch
             {
-                bool check = await DisplayAlert(AppResources.erroroccured, AppResources.errorloadingdata, AppResources.tryagain, AppResources.cancel);
-                if (check)
+                bool tryAgain = await DisplayAlert(AppResources.erroroccured, AppResources.errorloadingdata, AppResources.tryagain, AppResources.cancel);
+                if (tryAgain)
                 {
                     await GetCards();
                 }
@@ -192,10 +190,10 @@ namespace Connect.Views
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
                     HttpClient httpClient = new HttpClient();
-                    var content =  Settings.WebsiteUrl + "card/delete?cardid=" + selectedCardId;
+                    var url = Settings.WebsiteUrl + "card/delete?cardid=" + selectedCardId;
                     try
                     {
-                        HttpResponseMessage response = await httpClient.DeleteAsync(content);
+                        HttpResponseMessage response = await httpClient.DeleteAsync(url);
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
                             localCode.RemoveCard(selectedCardId);
