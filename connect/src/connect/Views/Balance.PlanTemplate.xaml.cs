@@ -17,7 +17,7 @@ namespace Connect.Views
             // Nesting order, outermost first: shadow, outline frame, inner frame, grid. The shadow
             // shape comes from its own CornerRadius, so it needs to match the frame style's
             // rounding.
-            Sharpnado.Shades.Shadows _shadows1 = new Sharpnado.Shades.Shadows
+            Sharpnado.Shades.Shadows planShadow = new Sharpnado.Shades.Shadows
             {
                 CornerRadius = 20,
                 Shades = (System.Collections.Generic.IEnumerable<Sharpnado.Shades.Shade>)FindStaticResource("ShadowAccent")
@@ -33,7 +33,7 @@ namespace Connect.Views
                 Style = (Xamarin.Forms.Style)FindStaticResource("RenewFrame")
             };
 
-            Grid sdf = new Grid
+            Grid planGrid = new Grid
             {
                 RowSpacing = 0
             };
@@ -49,41 +49,40 @@ namespace Connect.Views
 
                 Lbl_PlanName.SetBinding(Label.TextProperty, new Binding("PlanName"));
 
-                sdf.Children.Add(Lbl_PlanName);
+                planGrid.Children.Add(Lbl_PlanName);
             }
             {
-                Label Lbl_Duration = new Label();
+                Label Lbl_DiscountedCost = new Label();
 
-                Lbl_Duration.SetValue(Grid.RowProperty, 1);
-                // Column 1 holds the discounted price and column 0 the original price, despite the
-                // label names.
-                Lbl_Duration.SetValue(Grid.ColumnProperty, 1);
+                Lbl_DiscountedCost.SetValue(Grid.RowProperty, 1);
+                // Column 1 holds the discounted price and column 0 the original price.
+                Lbl_DiscountedCost.SetValue(Grid.ColumnProperty, 1);
 
-                Lbl_Duration.Style = (Xamarin.Forms.Style)FindStaticResource("RenewPrice");
-                Lbl_Duration.SetBinding(Label.TextProperty,
+                Lbl_DiscountedCost.Style = (Xamarin.Forms.Style)FindStaticResource("RenewPrice");
+                Lbl_DiscountedCost.SetBinding(Label.TextProperty,
                     new Binding("DiscountedCostView"));
 
-                sdf.Children.Add(Lbl_Duration);
+                planGrid.Children.Add(Lbl_DiscountedCost);
             }
             {
-                Label Lbl_Cost = new Label();
+                Label Lbl_OriginalCost = new Label();
 
-                Lbl_Cost.SetValue(Grid.RowProperty, 1);
-                Lbl_Cost.SetValue(Grid.ColumnProperty, 0);
+                Lbl_OriginalCost.SetValue(Grid.RowProperty, 1);
+                Lbl_OriginalCost.SetValue(Grid.ColumnProperty, 0);
 
-                Lbl_Cost.Style = (Xamarin.Forms.Style)FindStaticResource("RenewDiscount");
-                Lbl_Cost.SetBinding(Label.TextProperty, new Binding("OriginalCostView"));
+                Lbl_OriginalCost.Style = (Xamarin.Forms.Style)FindStaticResource("RenewDiscount");
+                Lbl_OriginalCost.SetBinding(Label.TextProperty, new Binding("OriginalCostView"));
 
-                sdf.Children.Add(Lbl_Cost);
+                planGrid.Children.Add(Lbl_OriginalCost);
             }
 
-            RenewFrame.Content = sdf;
+            RenewFrame.Content = planGrid;
 
             RenewFrameOutline.Content = RenewFrame;
 
-            _shadows1.Content = RenewFrameOutline;
+            planShadow.Content = RenewFrameOutline;
 
-            planStack.Children.Add(_shadows1);
+            planStack.Children.Add(planShadow);
 
             return planStack;
         });
