@@ -257,22 +257,22 @@ namespace Connect.Views
                 linetop.IsVisible = true;
                 grid.Children.Add(linetop);
 
-                var lbllk = new Label();
-                lbllk.Style = (Style)Application.Current.Resources["ProfileItemTitle"];
-                lbllk.SetBinding(Label.TextProperty, "Title");
-                lbllk.IsVisible = true;
-                grid.Children.Add(lbllk, 0, 1);
+                var lbltitle = new Label();
+                lbltitle.Style = (Style)Application.Current.Resources["ProfileItemTitle"];
+                lbltitle.SetBinding(Label.TextProperty, "Title");
+                lbltitle.IsVisible = true;
+                grid.Children.Add(lbltitle, 0, 1);
 
-                var lblfb = new Label();
-                lblfb.Style = (Style)Application.Current.Resources["ProfileItemValue"];
-                lblfb.IsVisible = true;
-                lblfb.SetBinding(Label.TextProperty, "Value");
-                grid.Children.Add(lblfb, 1, 1);
+                var lblvalue = new Label();
+                lblvalue.Style = (Style)Application.Current.Resources["ProfileItemValue"];
+                lblvalue.IsVisible = true;
+                lblvalue.SetBinding(Label.TextProperty, "Value");
+                grid.Children.Add(lblvalue, 1, 1);
 
-                var linelk = new BoxView();
-                linelk.Style =(Style)Application.Current.Resources["ProfileItemLine"];
-                linelk.IsVisible = true;
-                grid.Children.Add(linelk, 0, 2);
+                var linebottom = new BoxView();
+                linebottom.Style =(Style)Application.Current.Resources["ProfileItemLine"];
+                linebottom.IsVisible = true;
+                grid.Children.Add(linebottom, 0, 2);
                 return new ViewCell { View = grid };
             });
             MainStack.Children.Add(LV_Extras);
