@@ -57,8 +57,8 @@ namespace Connect.Views
             {
                 try
                 {
-                    HttpClient _client = new HttpClient();
-                    var response = await _client.GetStringAsync(Settings.WebsiteUrl + "card/get?cardid=" + Card_Id + "&userid=" + (Settings.UserID).ToString());
+                    HttpClient client = new HttpClient();
+                    var response = await client.GetStringAsync(Settings.WebsiteUrl + "card/get?cardid=" + Card_Id + "&userid=" + (Settings.UserID).ToString());
                     var card = JsonConvert.DeserializeObject<CardModel>(response);
                     if (card != null)
                     {

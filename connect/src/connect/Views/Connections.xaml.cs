@@ -355,17 +355,17 @@ namespace Connect.Views
         /// gradient. The gradient runs from dark at the bottom left (0,1), through middle, to light
         /// at the top right (1,0).
         /// </summary>
-        public LinearGradientBrush SetCoverColor(string Colo)
+        public LinearGradientBrush SetCoverColor(string themeName)
         {
             using (SQLiteConnection conn = new SQLiteConnection(App.DBLocation, true))
             {
-                var uviews = conn.Table<ColorThemesModel>().Where(pp => pp.ThemeName == Colo).FirstOrDefault();
+                var theme = conn.Table<ColorThemesModel>().Where(pp => pp.ThemeName == themeName).FirstOrDefault();
                 Point startPoint = new Point(0, 1);
                 Point endPoint = new Point(1, 0);
                 LinearGradientBrush linearGradient = new LinearGradientBrush { StartPoint = startPoint, EndPoint = endPoint };
-                linearGradient.GradientStops.Add(new GradientStop { Offset = 0.0f, Color = Color.FromHex(uviews.ColorDark) });
-                linearGradient.GradientStops.Add(new GradientStop { Offset = 0.5f, Color = Color.FromHex(uviews.ColorMiddle) });
-                linearGradient.GradientStops.Add(new GradientStop { Offset = 1.0f, Color = Color.FromHex(uviews.ColorLight) });
+                linearGradient.GradientStops.Add(new GradientStop { Offset = 0.0f, Color = Color.FromHex(theme.ColorDark) });
+                linearGradient.GradientStops.Add(new GradientStop { Offset = 0.5f, Color = Color.FromHex(theme.ColorMiddle) });
+                linearGradient.GradientStops.Add(new GradientStop { Offset = 1.0f, Color = Color.FromHex(theme.ColorLight) });
 
                 return linearGradient;
             }

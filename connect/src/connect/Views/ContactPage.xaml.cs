@@ -179,21 +179,21 @@ namespace Connect.Views
             {
                 try
                 {
-                    HttpClient _client = new HttpClient();
+                    HttpClient client = new HttpClient();
                     // The current user id goes with the card id in the query, so the response is
                     // tied to the signed-in user.
-                    var response = await _client.GetStringAsync(Settings.WebsiteUrl + "card/get?cardid=" + Card_Id + "&userid=" + (Settings.UserID).ToString());
-                    var Card = JsonConvert.DeserializeObject<CardModel>(response);
+                    var response = await client.GetStringAsync(Settings.WebsiteUrl + "card/get?cardid=" + Card_Id + "&userid=" + (Settings.UserID).ToString());
+                    var card = JsonConvert.DeserializeObject<CardModel>(response);
 
                     // A null result (for example a body of "null") shows nothing and raises no
                     // alert; the animation is still hidden below.
-                    if (Card != null)
+                    if (card != null)
                     {
                         // The card is shown before it is saved, so the page fills in even if the
                         // local save throws; that error then ends up in the catch and raises the
                         // load-error alert.
-                        ShowFields(Card);
-                        localCode.SaveCard(Card);
+                        ShowFields(card);
+                        localCode.SaveCard(card);
                     }
                 }
                 catch (Exception ex)
@@ -322,13 +322,13 @@ namespace Connect.Views
             await PopupNavigation.Instance.PushAsync(new ImageView(ProfileImgSrc));
         }
 
-        public void SetCoverColor(string Colo)
+        public void SetCoverColor(string themeName)
         {
-            using (var _conn = new SQLiteConnection(App.DBLocation))
+            using (var conn = new SQLiteConnection(App.DBLocation))
             {
                 // FirstOrDefault gives null for an unknown theme name, and the lines below then
                 // fail on themeColor.
-                ColorThemesModel themeColor = _conn.Table<ColorThemesModel>().Where(p => p.ThemeName == Colo).FirstOrDefault();
+                ColorThemesModel themeColor = conn.Table<ColorThemesModel>().Where(p => p.ThemeName == themeName).FirstOrDefault();
                 // Start at bottom left and end at top right, so the light colour sits in the lower
                 // left corner and the dark one in the upper right.
                 var startPoint = new Xamarin.Forms.Point(0, 1);
@@ -352,15 +352,15 @@ namespace Connect.Views
             {
                 try
                 {
-                    HttpClient _client = new HttpClient();
+                    HttpClient client = new HttpClient();
                     // Manual connections are found by reference key alone, with no user id.
-                    var response = await _client.GetStringAsync(Settings.WebsiteUrl + "connection/manual?refkey=" + Card_Id);
-                    var Card = JsonConvert.DeserializeObject<ConnectionManualModel>(response);
+                    var response = await client.GetStringAsync(Settings.WebsiteUrl + "connection/manual?refkey=" + Card_Id);
+                    var manualModel = JsonConvert.DeserializeObject<ConnectionManualModel>(response);
 
-                    if (Card != null)
+                    if (manualModel != null)
                     {
-                        ShowFieldsManual(Card);
-                        localCode.SaveConnectionManual(Card);
+                        ShowFieldsManual(manualModel);
+                        localCode.SaveConnectionManual(manualModel);
                     }
                     else
                     {

@@ -50,17 +50,17 @@ namespace Connect.Views
 				// no-connection alert.
 				if (Connectivity.NetworkAccess == NetworkAccess.Internet)
 				{
-					using HttpClient _client = new HttpClient();
+					using HttpClient client = new HttpClient();
 
 					var WebsiteUrl = Settings.WebsiteUrl;
 					// Subject and message travel in the query string with an empty body. Null text
 					// becomes "" so an untouched field is sent as an empty value, and escaping
 					// keeps "&" or "=" in the text from splitting parameters.
-					string RegUrl = WebsiteUrl + "user/contactus?Subject=" + Uri.EscapeDataString(TB_Subject.Text ?? "") + "&Message=" + Uri.EscapeDataString(TB_Message.Text ?? "") + "&userid=" + Settings.UserID;
+					string url = WebsiteUrl + "user/contactus?Subject=" + Uri.EscapeDataString(TB_Subject.Text ?? "") + "&Message=" + Uri.EscapeDataString(TB_Message.Text ?? "") + "&userid=" + Settings.UserID;
 
 					try
 					{
-						using var response = await _client.PostAsync(RegUrl, new StringContent(""));
+						using var response = await client.PostAsync(url, new StringContent(""));
 						if (response.IsSuccessStatusCode)
 						{
 							await DisplayAlert(AppResources.success , AppResources.msgsent , AppResources.ok);

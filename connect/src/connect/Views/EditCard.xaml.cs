@@ -37,10 +37,10 @@ namespace Connect.Views
             InitializeComponent();
             CV_Extras.ItemTemplate = CreateExtrasItemTemplate();
             // The banner is shown only when the ad lookup says so. Otherwise its space is hidden.
-            AdReplyModel GetAd = AdsClass.GetAdId();
-            if (GetAd.ShowAd == true)
+            AdReplyModel banner = AdsClass.GetAdId();
+            if (banner.ShowAd == true)
             {
-                myAds.AdsId = GetAd.AdId;
+                myAds.AdsId = banner.AdId;
             }
             else
             {
@@ -106,8 +106,8 @@ namespace Connect.Views
                     HttpClient httpClient = new HttpClient();
                     // Both ids go into the query string unencoded, so the server sees them exactly
                     // as stored.
-                    string domainurl = Settings.WebsiteUrl + "card/get?cardid=" + Card_Id + "&userid=" + Settings.UserID;
-                    string content = await httpClient.GetStringAsync(domainurl);
+                    string url = Settings.WebsiteUrl + "card/get?cardid=" + Card_Id + "&userid=" + Settings.UserID;
+                    string content = await httpClient.GetStringAsync(url);
                     CardModel cm = JsonConvert.DeserializeObject<CardModel>(content);
                     if (null != cm)
                     {
@@ -169,11 +169,11 @@ namespace Connect.Views
             activityind.IsRunning = true;
             // The interstitial is shown first, and then the next one is loaded with the returned
             // id, so one is ready for the next save.
-            AdReplyModel GetAd = AdsClass.GetInterstitial();
-            if (GetAd.ShowAd == true)
+            AdReplyModel interstitial = AdsClass.GetInterstitial();
+            if (interstitial.ShowAd == true)
             {
                 MarcTron.Plugin.CrossMTAdmob.Current.ShowInterstitial();
-                MarcTron.Plugin.CrossMTAdmob.Current.LoadInterstitial(GetAd.AdId);
+                MarcTron.Plugin.CrossMTAdmob.Current.LoadInterstitial(interstitial.AdId);
             }
             CardModel card = new CardModel()
             {
@@ -199,11 +199,11 @@ namespace Connect.Views
                 if (Switch_UseLocation.IsToggled == true)
                 {
                     card.IsCurrentLocation = true;
-                    Location GetLocation = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
+                    Location location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
                     // The location is narrowed to float to fit the model. A float keeps about 7
                     // significant digits.
-                    card.Latitude = (float)GetLocation.Latitude;
-                    card.Longitude = (float)GetLocation.Longitude;
+                    card.Latitude = (float)location.Latitude;
+                    card.Longitude = (float)location.Longitude;
                 }
                 // Latitude and longitude stay 0 with IsCurrentLocation false unless the switch is on.
                 // This is how a card without a location is sent.
@@ -258,10 +258,10 @@ namespace Connect.Views
             {
                 if (Switch_UseLocation.IsToggled == true)
                 {
-                    Location GetLocation = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
+                    Location location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
                     card.IsCurrentLocation = true;
-                    card.Latitude = (float)GetLocation.Latitude;
-                    card.Longitude = (float)GetLocation.Longitude;
+                    card.Latitude = (float)location.Latitude;
+                    card.Longitude = (float)location.Longitude;
                 }
                 HttpContent content = new StringContent(JsonConvert.SerializeObject(card));
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -353,7 +353,7 @@ namespace Connect.Views
             // CreateTable makes sure the table exists before the query, so a fresh database
             // returns an empty list instead of failing on a missing table.
             conn.CreateTable<ColorThemesModel>();
-            System.Collections.Generic.List<ColorThemesModel> ThemesT = conn.Table<ColorThemesModel>().ToList();
+            System.Collections.Generic.List<ColorThemesModel> themes = conn.Table<ColorThemesModel>().ToList();
             // The gradient runs from bottom-left (0,1) to top-right (1,0). The dark colour sits at
             // offset 0 and the light colour at 1, so each swatch lightens toward the top-right.
             Xamarin.Forms.Point StartPoint = new Xamarin.Forms.Point()
@@ -371,27 +371,27 @@ namespace Connect.Views
                 StartPoint = StartPoint,
                 EndPoint = EndPoint
             };
-            BlueTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[0].ColorLight), Offset = 1 });
-            BlueTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[0].ColorMiddle), Offset = 0.5f });
-            BlueTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[0].ColorDark), Offset = 0 });
+            BlueTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[0].ColorLight), Offset = 1 });
+            BlueTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[0].ColorMiddle), Offset = 0.5f });
+            BlueTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[0].ColorDark), Offset = 0 });
             CT_Blue.Background = BlueTheme;
             LinearGradientBrush RedTheme = new LinearGradientBrush
             {
                 StartPoint = StartPoint,
                 EndPoint = EndPoint
             };
-            RedTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[1].ColorLight), Offset = 1 });
-            RedTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[1].ColorMiddle), Offset = 0.5f });
-            RedTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[1].ColorDark), Offset = 0 });
+            RedTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[1].ColorLight), Offset = 1 });
+            RedTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[1].ColorMiddle), Offset = 0.5f });
+            RedTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[1].ColorDark), Offset = 0 });
             CT_Red.Background = RedTheme;
             LinearGradientBrush GreenTheme = new LinearGradientBrush
             {
                 StartPoint = StartPoint,
                 EndPoint = EndPoint
             };
-            GreenTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[2].ColorLight), Offset = 1 });
-            GreenTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[2].ColorMiddle), Offset = 0.5f });
-            GreenTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[2].ColorDark), Offset = 0 });
+            GreenTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[2].ColorLight), Offset = 1 });
+            GreenTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[2].ColorMiddle), Offset = 0.5f });
+            GreenTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[2].ColorDark), Offset = 0 });
             CT_Green.Background = GreenTheme;
 
             LinearGradientBrush PurpleTheme = new LinearGradientBrush
@@ -399,9 +399,9 @@ namespace Connect.Views
                 StartPoint = StartPoint,
                 EndPoint = EndPoint
             };
-            PurpleTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[3].ColorLight), Offset = 1 });
-            PurpleTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[3].ColorMiddle), Offset = 0.5f });
-            PurpleTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[3].ColorDark), Offset = 0 });
+            PurpleTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[3].ColorLight), Offset = 1 });
+            PurpleTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[3].ColorMiddle), Offset = 0.5f });
+            PurpleTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[3].ColorDark), Offset = 0 });
             CT_Purple.Background = PurpleTheme;
 
             LinearGradientBrush YellowTheme = new LinearGradientBrush
@@ -409,9 +409,9 @@ namespace Connect.Views
                 StartPoint = StartPoint,
                 EndPoint = EndPoint
             };
-            YellowTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[4].ColorLight), Offset = 1 });
-            YellowTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[4].ColorMiddle), Offset = 0.5f });
-            YellowTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[4].ColorDark), Offset = 0 });
+            YellowTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[4].ColorLight), Offset = 1 });
+            YellowTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[4].ColorMiddle), Offset = 0.5f });
+            YellowTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[4].ColorDark), Offset = 0 });
             CT_Yellow.Background = YellowTheme;
 
             LinearGradientBrush BlackTheme = new LinearGradientBrush
@@ -419,9 +419,9 @@ namespace Connect.Views
                 StartPoint = StartPoint,
                 EndPoint = EndPoint
             };
-            BlackTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[5].ColorLight), Offset = 1 });
-            BlackTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[5].ColorMiddle), Offset = 0.5f });
-            BlackTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(ThemesT[5].ColorDark), Offset = 0 });
+            BlackTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[5].ColorLight), Offset = 1 });
+            BlackTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[5].ColorMiddle), Offset = 0.5f });
+            BlackTheme.GradientStops.Add(new GradientStop { Color = Color.FromHex(themes[5].ColorDark), Offset = 0 });
             CT_Black.Background = BlackTheme;
         }
 
@@ -430,46 +430,46 @@ namespace Connect.Views
         /// unknown name marks nothing but is still stored as SelectedColorTheme and sent with the
         /// card.
         /// </summary>
-        public void SetCurrentBox(string Colo)
+        public void SetCurrentBox(string themeName)
         {
             ClearTheme();
-            if (Colo == "Blue")
+            if (themeName == "Blue")
             {
                 CT_Blue.Text = "\uF058";
                 CT_Blue.BorderColor = Color.DarkGray;
                 CT_Blue.BorderWidth = 1;
             }
-            else if (Colo == "Red")
+            else if (themeName == "Red")
             {
                 CT_Red.Text = "\uF058";
                 CT_Red.BorderColor = Color.DarkGray;
                 CT_Red.BorderWidth = 1;
             }
-            else if (Colo == "Green")
+            else if (themeName == "Green")
             {
                 CT_Green.Text = "\uF058";
                 CT_Green.BorderColor = Color.DarkGray;
                 CT_Green.BorderWidth = 1;
             }
-            else if (Colo == "Purple")
+            else if (themeName == "Purple")
             {
                 CT_Purple.Text = "\uF058";
                 CT_Purple.BorderColor = Color.DarkGray;
                 CT_Purple.BorderWidth = 1;
             }
-            else if (Colo == "Yellow")
+            else if (themeName == "Yellow")
             {
                 CT_Yellow.Text = "\uF058";
                 CT_Yellow.BorderColor = Color.DarkGray;
                 CT_Yellow.BorderWidth = 1;
             }
-            else if (Colo == "Black")
+            else if (themeName == "Black")
             {
                 CT_Black.Text = "\uF058";
                 CT_Black.BorderColor = Color.DarkGray;
                 CT_Black.BorderWidth = 1;
             }
-            SelectedColorTheme = Colo;
+            SelectedColorTheme = themeName;
         }
 
         void Btn_AddExtra_Clicked(object sender, EventArgs e)
