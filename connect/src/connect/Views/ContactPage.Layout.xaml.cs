@@ -21,7 +21,7 @@ namespace Connect.Views {
         /// <summary>
         /// Builds one extras row for LV_Extras from the row template below.
         /// </summary>
-        private sealed class LV_Extras___DataTemplateXaml {
+        private sealed class ExtrasTemplateLoader {
             public object[] parentValues;
             public ContactPage root;
 
@@ -123,14 +123,14 @@ namespace Connect.Views {
             Lbl_OverViewValue = new Label();
             myAds = new MarcTron.Plugin.Controls.MTAdView();
             
-            Grid grid = new Grid();
-            StackLayout Star_stackLayout = new StackLayout();
-            StackLayout CompayStack = new StackLayout();
-            Button Btn_share = new Button();
+            Grid profileGrid = new Grid();
+            StackLayout IconStack = new StackLayout();
+            StackLayout ShareSaveStack = new StackLayout();
+            Button Btn_shareContact = new Button();
             Button Btn_saveContact = new Button();
             ScrollView scroll = new ScrollView();
-            StackLayout FirstStack = new StackLayout();
-            StackLayout TheStack = new StackLayout();
+            StackLayout BodyStack = new StackLayout();
+            StackLayout PageStack = new StackLayout();
             
             this.SetAppThemeColor(VisualElement.BackgroundColorProperty, (Color)StaticResource("BackgroundColor"), (Color)StaticResource("BackgroundColorDark"));
             
@@ -141,9 +141,9 @@ namespace Connect.Views {
             lottieanim.SetValue(Lottie.Forms.AnimationView.RepeatModeProperty, Lottie.Forms.RepeatMode.Infinite);
             lottieanim.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
             lottieanim.SetValue(VisualElement.WidthRequestProperty, 300D);
-            TheStack.Children.Add(lottieanim);
+            PageStack.Children.Add(lottieanim);
             
-            FirstStack.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
+            BodyStack.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             
             OuterFrame.Margin = (Thickness)StaticResource("M0_-40_0_0");
             OuterFrame.Padding = (Thickness)StaticResource("M0");
@@ -155,13 +155,13 @@ namespace Connect.Views {
             MainFrame.Background = (Brush)StaticResource("grad3");
             MainFrame.SetValue(Frame.CornerRadiusProperty, 40F);
             
-            grid.Margin = (Thickness)StaticResource("M0_40_0_0");
-            grid.Padding = (Thickness)StaticResource("M0");
-            grid.SetValue(Grid.ColumnDefinitionsProperty, new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto,*,40"));
-            grid.SetValue(VisualElement.HeightRequestProperty, 180D);
-            grid.SetValue(Grid.RowDefinitionsProperty, new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("50,30"));
-            grid.SetValue(Grid.RowSpacingProperty, 0D);
-            grid.SetValue(View.VerticalOptionsProperty, LayoutOptions.Start);
+            profileGrid.Margin = (Thickness)StaticResource("M0_40_0_0");
+            profileGrid.Padding = (Thickness)StaticResource("M0");
+            profileGrid.SetValue(Grid.ColumnDefinitionsProperty, new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto,*,40"));
+            profileGrid.SetValue(VisualElement.HeightRequestProperty, 180D);
+            profileGrid.SetValue(Grid.RowDefinitionsProperty, new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("50,30"));
+            profileGrid.SetValue(Grid.RowSpacingProperty, 0D);
+            profileGrid.SetValue(View.VerticalOptionsProperty, LayoutOptions.Start);
             
             Img_Contact.SetValue(Grid.RowProperty, 0);
             Img_Contact.SetValue(Grid.RowSpanProperty, 2);
@@ -177,14 +177,14 @@ namespace Connect.Views {
             TapGestureRecognizer ProfileImg_Tapped_TapGestureRecognizer = new TapGestureRecognizer();
             ProfileImg_Tapped_TapGestureRecognizer.Tapped += new System.EventHandler(this.ProfileImg_Tapped);
             Img_Contact.GestureRecognizers.Add(ProfileImg_Tapped_TapGestureRecognizer);
-            grid.Children.Add(Img_Contact);
+            profileGrid.Children.Add(Img_Contact);
             
             Lbl_Name.SetValue(Grid.RowProperty, 0);
             Lbl_Name.SetValue(Grid.ColumnProperty, 1);
             Lbl_Name.SetValue(Label.HorizontalTextAlignmentProperty, TextAlignment.Start);
             Lbl_Name.Style = (Style)StaticResource("RenewPrice");
             Lbl_Name.SetValue(Label.TextColorProperty, Color.White);
-            grid.Children.Add(Lbl_Name);
+            profileGrid.Children.Add(Lbl_Name);
             
             Lbl_Title.SetValue(Grid.RowProperty, 1);
             Lbl_Title.SetValue(Grid.ColumnSpanProperty, 2);
@@ -192,49 +192,49 @@ namespace Connect.Views {
             Lbl_Title.SetValue(Label.FontSizeProperty, 16D);
             Lbl_Title.SetValue(Label.HorizontalTextAlignmentProperty, TextAlignment.Start);
             Lbl_Title.SetValue(Label.TextColorProperty, Color.White);
-            grid.Children.Add(Lbl_Title);
+            profileGrid.Children.Add(Lbl_Title);
             
-            Star_stackLayout.SetValue(Grid.RowProperty, 0);
-            Star_stackLayout.SetValue(Grid.RowSpanProperty, 2);
-            Star_stackLayout.SetValue(Grid.ColumnProperty, 2);
-            Star_stackLayout.Margin = (Thickness)StaticResource("M0");
-            Star_stackLayout.SetValue(StackLayout.OrientationProperty, StackOrientation.Vertical);
-            Star_stackLayout.SetValue(StackLayout.SpacingProperty, 12D);
+            IconStack.SetValue(Grid.RowProperty, 0);
+            IconStack.SetValue(Grid.RowSpanProperty, 2);
+            IconStack.SetValue(Grid.ColumnProperty, 2);
+            IconStack.Margin = (Thickness)StaticResource("M0");
+            IconStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Vertical);
+            IconStack.SetValue(StackLayout.SpacingProperty, 12D);
             
             Btn_Share.Clicked += new System.EventHandler(this.Btn_Share_Click);
             Btn_Share.Style = (Style)StaticResource("IconButton");
             Btn_Share.SetValue(Button.TextProperty, "\uF1E0");
-            Star_stackLayout.Children.Add(Btn_Share);
+            IconStack.Children.Add(Btn_Share);
             
             Btn_Save.Clicked += new System.EventHandler(this.Btn_Save_Clicked);
             Btn_Save.SetValue(VisualElement.IsVisibleProperty, false);
             Btn_Save.Style = (Style)StaticResource("IconButton");
             Btn_Save.SetValue(Button.TextProperty, "\uF0C7");
-            Star_stackLayout.Children.Add(Btn_Save);
-            grid.Children.Add(Star_stackLayout);
+            IconStack.Children.Add(Btn_Save);
+            profileGrid.Children.Add(IconStack);
             
-            MainFrame.SetValue(ContentView.ContentProperty, grid);
+            MainFrame.SetValue(ContentView.ContentProperty, profileGrid);
             OuterFrame.SetValue(ContentView.ContentProperty, MainFrame);
-            FirstStack.Children.Add(OuterFrame);
+            BodyStack.Children.Add(OuterFrame);
             
             MainGrid.SetValue(Grid.ColumnDefinitionsProperty, new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("*, Auto"));
             MainGrid.SetValue(VisualElement.IsVisibleProperty, false);
             MainGrid.SetValue(Grid.RowDefinitionsProperty, new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString(" Auto, Auto, Auto, 2, Auto, Auto, 2, Auto, Auto, 2, Auto, Auto, 2, Auto, Auto, 2, Auto, Auto, 2, Auto, 2, Auto, Auto"));
             MainGrid.SetValue(Grid.RowSpacingProperty, 2D);
             
-            CompayStack.SetValue(Grid.RowProperty, 0);
-            CompayStack.SetValue(Grid.ColumnProperty, 0);
-            CompayStack.SetValue(Grid.ColumnSpanProperty, 2);
-            CompayStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
-            Btn_share.Clicked += new System.EventHandler(this.Btn_Share_Click);
-            Btn_share.Style = (Style)StaticResource("ProfileItemButton");
-            Btn_share.SetValue(Button.TextProperty, Connect.Resources.AppResources.share);
-            CompayStack.Children.Add(Btn_share);
+            ShareSaveStack.SetValue(Grid.RowProperty, 0);
+            ShareSaveStack.SetValue(Grid.ColumnProperty, 0);
+            ShareSaveStack.SetValue(Grid.ColumnSpanProperty, 2);
+            ShareSaveStack.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
+            Btn_shareContact.Clicked += new System.EventHandler(this.Btn_Share_Click);
+            Btn_shareContact.Style = (Style)StaticResource("ProfileItemButton");
+            Btn_shareContact.SetValue(Button.TextProperty, Connect.Resources.AppResources.share);
+            ShareSaveStack.Children.Add(Btn_shareContact);
             Btn_saveContact.Clicked += new System.EventHandler(this.Btn_Save_Clicked);
             Btn_saveContact.Style = (Style)StaticResource("ProfileItemButton");
             Btn_saveContact.SetValue(Button.TextProperty, Connect.Resources.AppResources.savecontact);
-            CompayStack.Children.Add(Btn_saveContact);
-            MainGrid.Children.Add(CompayStack);
+            ShareSaveStack.Children.Add(Btn_saveContact);
+            MainGrid.Children.Add(ShareSaveStack);
             
             Lbl_CompanyTitle.SetValue(Grid.RowProperty, 1);
             Lbl_CompanyTitle.SetValue(Grid.ColumnProperty, 0);
@@ -378,19 +378,19 @@ namespace Connect.Views {
             LV_Extras.SetValue(ListView.HasUnevenRowsProperty, true);
             LV_Extras.ItemSelected += new System.EventHandler<SelectedItemChangedEventArgs>(this.LV_Extras_ItemSelected);
             LV_Extras.SetValue(ListView.SeparatorVisibilityProperty, SeparatorVisibility.None);
-            DataTemplate LV_Extras___DataTemplate = new DataTemplate();
-            ContactPage.LV_Extras___DataTemplateXaml LV_Extras___DataTemplateLoader = new ContactPage.LV_Extras___DataTemplateXaml();
-            LV_Extras___DataTemplateLoader.parentValues = new object[] {
-                    LV_Extras___DataTemplate,
+            DataTemplate extrasTemplate = new DataTemplate();
+            ContactPage.ExtrasTemplateLoader extrasTemplateLoader = new ContactPage.ExtrasTemplateLoader();
+            extrasTemplateLoader.parentValues = new object[] {
+                    extrasTemplate,
                     LV_Extras,
                     MainGrid,
                     scroll,
-                    FirstStack,
-                    TheStack,
+                    BodyStack,
+                    PageStack,
                     this};
-            LV_Extras___DataTemplateLoader.root = this;
-            ((Xamarin.Forms.Internals.IDataTemplate)LV_Extras___DataTemplate).LoadTemplate = new System.Func<object>(LV_Extras___DataTemplateLoader.LoadDataTemplate);
-            LV_Extras.SetValue(ItemsView<Cell>.ItemTemplateProperty, LV_Extras___DataTemplate);
+            extrasTemplateLoader.root = this;
+            ((Xamarin.Forms.Internals.IDataTemplate)extrasTemplate).LoadTemplate = new System.Func<object>(extrasTemplateLoader.LoadDataTemplate);
+            LV_Extras.SetValue(ItemsView<Cell>.ItemTemplateProperty, extrasTemplate);
             MainGrid.Children.Add(LV_Extras);
             
             Ln_OverView.SetValue(Grid.RowProperty, 20);
@@ -420,8 +420,8 @@ namespace Connect.Views {
                 Lbl_AddressTitle, Lbl_AddressValue, Ln_Address, Lbl_WebsiteTitle, Lbl_WebsiteValue, Btn_Website, Ln_Website, Ln_OverView, Lbl_OverViewTitle, Lbl_OverViewValue })
                 field.IsVisible = false;
             scroll.Content = MainGrid;
-            FirstStack.Children.Add(scroll);
-            TheStack.Children.Add(FirstStack);
+            BodyStack.Children.Add(scroll);
+            PageStack.Children.Add(BodyStack);
             
             myAds.SetValue(VisualElement.HeightRequestProperty, 50D);
             myAds.SetValue(View.VerticalOptionsProperty, LayoutOptions.EndAndExpand);
@@ -435,9 +435,9 @@ namespace Connect.Views {
                     break;
             }
             myAds.SetValue(MarcTron.Plugin.Controls.MTAdView.AdsIdProperty, adsId);
-            TheStack.Children.Add(myAds);
+            PageStack.Children.Add(myAds);
             
-            this.SetValue(ContentPage.ContentProperty, TheStack);
+            this.SetValue(ContentPage.ContentProperty, PageStack);
         }
     }
 }
