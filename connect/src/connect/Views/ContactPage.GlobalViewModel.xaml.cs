@@ -22,8 +22,8 @@ namespace Connect.Views
             LV_Extras.ItemTemplate = CreateExtrasTemplate();
             this.BindingContext = Global.contactViewModel;
 
-            var TapGestureRecognizer = new TapGestureRecognizer();
-            TapGestureRecognizer.Tapped += OpenShapeImage;
+            var imageTap = new TapGestureRecognizer();
+            imageTap.Tapped += OpenShapeImage;
             StartIconAnimation();
         }
 
@@ -54,8 +54,8 @@ namespace Connect.Views
                 {
                     // Only a file-backed image is expected; any other source type throws on this
                     // cast and the catch below ignores it.
-                    FileImageSource s = (FileImageSource)Img_Contact.Source;
-                    string imageFile = s.File;
+                    FileImageSource fileSource = (FileImageSource)Img_Contact.Source;
+                    string imageFile = fileSource.File;
                     NavigateToImageAsync(imageFile);
                 }
             }
