@@ -385,8 +385,7 @@ namespace Connect.Views
             var swipe = sender as SwipeItem;
             // The parameter is the manual entry's Id. It must parse as an int, or Convert throws.
             int id = Convert.ToInt32(swipe.CommandParameter.ToString());
-            bool del = Settings.IsDelConnAllowed;
-            if (del)
+            if (Settings.IsDelConnAllowed)
             {
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {

@@ -134,35 +134,35 @@ namespace Connect.Views
             string text = $"{AppResources.name}: {name}";
             if (!string.IsNullOrEmpty(mobile1))
             {
-                text += $"" + Environment.NewLine + AppResources.mobile1 + $": {mobile1}";
+                text += Environment.NewLine + AppResources.mobile1 + $": {mobile1}";
             }
 
             if (!string.IsNullOrEmpty(mobile2))
             {
-                text += $"" + Environment.NewLine + AppResources.mobile2 + $": {mobile2}";
+                text += Environment.NewLine + AppResources.mobile2 + $": {mobile2}";
             }
 
             if (!string.IsNullOrEmpty(email))
             {
-                text += $"" + Environment.NewLine + AppResources.emailplaceholder + $": {email}";
+                text += Environment.NewLine + AppResources.emailplaceholder + $": {email}";
 
             }
 
             if (!string.IsNullOrEmpty(company))
             {
-                text += $"" + Environment.NewLine + AppResources.companyname + $": {company}";
+                text += Environment.NewLine + AppResources.companyname + $": {company}";
 
             }
 
             if (!string.IsNullOrEmpty(address))
             {
-                text += $"" + Environment.NewLine + AppResources.address + $": {address}";
+                text += Environment.NewLine + AppResources.address + $": {address}";
 
             }
 
             if (!string.IsNullOrEmpty(website))
             {
-                text += $"" + Environment.NewLine + AppResources.website + $": {website}";
+                text += Environment.NewLine + AppResources.website + $": {website}";
 
             }
 

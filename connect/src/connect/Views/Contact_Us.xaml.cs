@@ -52,11 +52,10 @@ namespace Connect.Views
 				{
 					using HttpClient client = new HttpClient();
 
-					var WebsiteUrl = Settings.WebsiteUrl;
 					// Subject and message travel in the query string with an empty body. Null text
 					// becomes "" so an untouched field is sent as an empty value, and escaping
 					// keeps "&" or "=" in the text from splitting parameters.
-					string url = WebsiteUrl + "user/contactus?Subject=" + Uri.EscapeDataString(TB_Subject.Text ?? "") + "&Message=" + Uri.EscapeDataString(TB_Message.Text ?? "") + "&userid=" + Settings.UserID;
+					string url = Settings.WebsiteUrl + "user/contactus?Subject=" + Uri.EscapeDataString(TB_Subject.Text ?? "") + "&Message=" + Uri.EscapeDataString(TB_Message.Text ?? "") + "&userid=" + Settings.UserID;
 
 					try
 					{

@@ -234,10 +234,9 @@ namespace Connect.Views
         {
             activityind.IsVisible = true;
             activityind.IsRunning = true;
-            int UserID = Settings.UserID;
             CardModel card = new CardModel()
             {
-                UserId = UserID,
+                UserId = Settings.UserID,
                 UserName = TB_Name.Text,
                 Email = TB_Email.Text,
                 JobTitle = TB_Title.Text,
@@ -492,7 +491,7 @@ namespace Connect.Views
         {
             SwipeItem swipeItem = sender as SwipeItem;
             // The swipe item's CommandParameter carries the extra's numeric Id.
-            int id = Convert.ToInt32(((MenuItem)swipeItem).CommandParameter);
+            int id = Convert.ToInt32(swipeItem.CommandParameter);
             // SingleOrDefault throws if two extras share an Id. If none match, null is passed to
             // both Remove calls and nothing is removed.
             CardExtraModel remove = cardExtras.SingleOrDefault(p => p.Id == id);

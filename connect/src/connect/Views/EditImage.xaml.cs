@@ -97,17 +97,14 @@ namespace Connect.Views
                 await DisplayAlert(AppResources.erroroccured, AppResources.photonotsupported, AppResources.ok);
                 return;
             }
-            // Photos are scaled so neither side exceeds 300 pixels.
-            var file = await CrossMedia.Current.PickPhotoAsync(new Plugin.Media.Abstractions.PickMediaOptions
+            // Photos are scaled so neither side exceeds 300 pixels. The pick is assigned before
+            // the null check, so cancelling the picker clears any earlier choice and Save then
+            // does nothing until a new photo is picked.
+            mediaFile = await CrossMedia.Current.PickPhotoAsync(new Plugin.Media.Abstractions.PickMediaOptions
             {
                 PhotoSize = Plugin.Media.Abstractions.PhotoSize.MaxWidthHeight,
                 MaxWidthHeight = 300,
             });
-
-
-            // Assigned before the null check, so cancelling the picker clears any earlier choice
-            // and Save then does nothing until a new photo is picked.
-            mediaFile = file;
 
 
             if (mediaFile == null)
