@@ -14,12 +14,12 @@ namespace Connect.Views
         {
             InitializeComponent();
 
-            var FirstBanner = AdsClass.GetAdId();
+            var Banner = AdsClass.GetAdId();
             // When ads are off the banner is only hidden, so grid row 1 stays 50 high as blank
             // space.
-            if (FirstBanner.ShowAd)
+            if (Banner.ShowAd)
             {
-                myAd.AdsId = FirstBanner.AdId;
+                myAd.AdsId = Banner.AdId;
             }
             else
             {
